@@ -1,0 +1,9 @@
+namespace AccountManagement
+{
+    public abstract class EntityBase
+    {
+        protected EntityBase()
+        {
+        }
+    }
+}

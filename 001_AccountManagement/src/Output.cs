@@ -1,0 +1,21 @@
+using System;
+using Newtonsoft.Json;
+using SQLite;
+
+namespace AccountManagement
+{
+    public class Output
+    {
+        #region Generic (Identifiers and AccessPoints)
+        [PrimaryKey, AutoIncrement]
+        public int Id { get; set; }
+
+        [Indexed]
+        public int DeviceId { get; set; }
+
+        public int Number { get; set; }
+        public string Text { get; set; }
+        public DateTime UpdatedAt { get; set; }
+        #endregion
+    }
+}

@@ -1,0 +1,27 @@
+using AccountManagement.Dtos;
+using FluentValidation;
+
+namespace AccountManagement.Validators
+{
+    public class UpdateDeviceRequestValidator : AbstractValidator<UpdateDeviceRequest>
+    {
+        private readonly IUidChecksumService _checksumService;
+
+        public UpdateDeviceRequestValidator(IUidChecksumService checksumService)
+        {
+            _checksumService = checksumService;
+            // Unlike adding a device, there is no NotEmpty rule, so an empty identifier fails only
+            // the checksum check.
+            RuleFor(x => x.Device.UId)
+                .Must(BeAValidUId);
+
+            RuleFor(x => x.Device.Name)
+                .NotEmpty();
+        }
+
+        private bool BeAValidUId(string uId)
+        {
+            return _checksumService.Validate(uId);
+        }
+    }
+}

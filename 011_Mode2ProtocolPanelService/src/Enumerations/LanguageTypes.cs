@@ -1,0 +1,11 @@
+namespace Mode2Protocol.PanelService.Enumerations
+{
+    /// <summary>
+    /// English is zero, so a default value selects English text.
+    /// </summary>
+    public enum LanguageTypes
+    {
+        English = 0,
+        SecondLanguage = 1,
+    }
+}

@@ -1,0 +1,26 @@
+using Mode2Protocol.PanelService.Enumerations;
+using Mode2Protocol.PanelService.Interfaces;
+using ServiceModel.Enumerations;
+
+namespace Mode2Protocol.PanelService.PanelReplies
+{
+    /// <summary>
+    /// Login result with the user index; both properties stay settable after construction.
+    /// </summary>
+    public class LoginUserReply : IPanelReply
+    {
+        public int UserIndex { get; set; }
+        public ActionResults ActionResult { get; set; }
+        
+        public LoginUserReply(ActionResults actionResult, int userIndex)
+        {
+            ActionResult = actionResult;
+            UserIndex = userIndex;
+        }
+
+        public PanelReplyTypes ReplyType
+        {
+            get{ return PanelReplyTypes.LoginUser;}
+        }
+    }
+}

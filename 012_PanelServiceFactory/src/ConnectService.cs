@@ -1,0 +1,240 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ConnectionProvider;
+using BrivaTia.Model.AutoMapping;
+using BrivaTia.Model.CertificateRepository;
+using BrivaTia.Model.Models;
+using Ixdalin.Core.Enumerations;
+using Ixdalin.RSC.Certificates;
+using Mode2Protocol.PanelService;
+using ServiceModel.Enumerations;
+using ServiceModel.Interfaces;
+using log4net;
+using System.Reflection;
+using ServiceModel.Exceptions;
+using ServiceModel;
+using Ssi.Utility.ExtensionMethods;
+using Session = BrivaTia.Model.Models.Session;
+
+namespace PanelServiceFactory
+{
+    /// <summary>
+    /// Outcomes of ValidateConnectionValues. Each one is the first failing check, in the order they
+    /// are tested.
+    /// </summary>
+    public enum ConnectionValidationResponses
+    {
+        Valid,
+        NoCertificateChosen,
+        NameResolutionFailed,
+        PasscodeMissing,
+        CertificateInactive,
+        PanelTypeNotSupported
+    }
+
+    public class ConnectService
+    {
+        private readonly ICertificateRepository _certificateRepository;
+        private readonly bool _platformHasFragmentationBug;
+        ILog Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
+
+        public event Action<ConnectPaths> EstablishingConnection;
+
+        public ConnectService(ICertificateRepository certificateRepository, bool platformHasFragmentationBug)
+        {
+            _certificateRepository = certificateRepository;
+            _platformHasFragmentationBug = platformHasFragmentationBug;
+        }
+
+        /// <summary>
+        /// Checks run in a fixed order: missing record, inactive status, unsupported panel type,
+        /// then passcode. A record that fails several checks reports only the first.
+        /// </summary>
+        public ConnectionValidationResponses ValidateConnectionValues(ConnectInfoV2 chosenConnectInfo, string passcode)
+        {
+            if (chosenConnectInfo == null)
+            {
+                return ConnectionValidationResponses.NoCertificateChosen;
+            }
+            // The record is looked up by Id, so the status and panel type come from the
+            // repository, not from the passed object.
+            var cert = _certificateRepository.Retrieve(chosenConnectInfo.Id);
+            if (cert.Status == CertificateStatus.Restricted || cert.Status == CertificateStatus.Revoked)
+            {
+                return ConnectionValidationResponses.CertificateInactive;
+            }
+            if (!BrivaTia.Model.Models.Validation.IsSupportedPanelType(cert.PanelType))
+            {
+                return ConnectionValidationResponses.PanelTypeNotSupported;
+            }
+            if (string.IsNullOrEmpty(passcode))
+            {
+                return ConnectionValidationResponses.PasscodeMissing;
+            }
+            return ConnectionValidationResponses.Valid;
+        }
+
+        /// <summary>
+        /// Tries Cloud, then Network, then Wyless, and stops at the first path that yields a
+        /// provider. A path is tried only if its Allowed flag is set. Throws
+        /// ConnectToPanelException when no path succeeds.
+        /// </summary>
+        public Session ConnectToPanel(ConnectInfoV2 chosenConnectInfo, string passcode, ISessionLog sessionLog, byte[] certificateAuthority)
+        {
+            var start = DateTime.Now;
+
+            // The log is cleared before any attempt, so it holds only this login.
+            sessionLog.Clear();
+
+            IPanelServiceProvider serviceProvider = null;
+            var exceptionReason = ConnectToPanelFailedReasons.None;
+            var returnedHttpStatusCode = 0;
+            // Stays true if no path sets it. Each successful path sets it from that path's
+            // Mode2ConnectionUser.
+            var singleUser = true;
+
+            var userIndexes = chosenConnectInfo.PanelUsers.Select(u => u.UserIndex).ToList();
+
+            if (chosenConnectInfo.CloudInfo.Allowed)
+            {
+                if (EstablishingConnection != null) { EstablishingConnection(ConnectPaths.Cloud); }
+                if (Logger.IsInfoEnabled) Logger.Info("Attempting Cloud connection");
+                try
+                {
+                    serviceProvider = this.CreateServiceProvider(ConnectPaths.Cloud, chosenConnectInfo, sessionLog,
+                        certificateAuthority, passcode, userIndexes);
+                    singleUser = chosenConnectInfo.CloudInfo.Mode2ConnectionUser == Mode2ConnectionUsers.Global;
+                }
+                catch (ConnectToPanelException ex)
+                {
+                    exceptionReason = ex.Reason;
+                    returnedHttpStatusCode = ex.HttpStatusCode;
+                }
+                catch (Exception ex)
+                {
+                    if (Logger.IsInfoEnabled) Logger.Info("Cloud connection failed", ex);
+                }
+            }
+
+            if (serviceProvider == null && chosenConnectInfo.NetworkInfo.Allowed)
+            {
+                // The cloud failure reason is cleared before the network attempt. If a later path
+                // runs and also fails, the thrown exception carries reason None but keeps the
+                // cloud HTTP status.
+                exceptionReason = ConnectToPanelFailedReasons.None;
+                if (EstablishingConnection != null) { EstablishingConnection(ConnectPaths.Network); }
+                if (Logger.IsInfoEnabled) Logger.Info("Attempting Network connection");
+                try
+                {
+                    serviceProvider = this.CreateServiceProvider(ConnectPaths.Network, chosenConnectInfo, sessionLog, 
+                        certificateAuthority, passcode, userIndexes);
+                    singleUser = chosenConnectInfo.NetworkInfo.Mode2ConnectionUser == Mode2ConnectionUsers.Global;
+                }
+                catch (Exception ex)
+                {
+                    if (Logger.IsInfoEnabled) Logger.Info("Network connection failed", ex);
+                }
+            }
+
+            if (serviceProvider == null && chosenConnectInfo.WylessInfo.Allowed)
+            {
+                exceptionReason = ConnectToPanelFailedReasons.None;
+                if (EstablishingConnection != null) { EstablishingConnection(ConnectPaths.Wyless); }
+                if (Logger.IsInfoEnabled) Logger.Info("Attempting Wyless connection");
+                try
+                {
+                    serviceProvider = this.CreateServiceProvider(ConnectPaths.Wyless, chosenConnectInfo, sessionLog, 
+                        certificateAuthority, passcode, userIndexes);
+                    singleUser = chosenConnectInfo.WylessInfo.Mode2ConnectionUser == Mode2ConnectionUsers.Global;
+                }
+                catch (Exception ex)
+                {
+                    if (Logger.IsInfoEnabled) Logger.Info("Wyless connection failed", ex);
+                }
+            }
+
+            if (serviceProvider == null)
+            {
+                // Reached when every allowed path failed or none was allowed. With no path
+                // allowed, the reason is None and the status is 0.
+                throw new ServiceModel.Exceptions.ConnectToPanelException { Reason = exceptionReason, HttpStatusCode = returnedHttpStatusCode };
+            }
+
+            if (Logger.IsInfoEnabled) Logger.Info("Creating Session");
+
+            // The session gets a 10-minute span. It takes its data-lock code from NetworkInfo
+            // whichever path connected, and is marked demo only for DemoPanel.
+            var session =
+                new Session(chosenConnectInfo.PanelType, serviceProvider, passcode, chosenConnectInfo.PanelUsers.Select(u => u.UserIndex).ToList(),
+                    new TimeSpan(0, 0, 10, 0),
+                    new Dealer
+                    {
+                        Name = chosenConnectInfo.DealerName,
+                        Address = chosenConnectInfo.DealerAddress,
+                        Website = chosenConnectInfo.DealerWebsite,
+                        ContactName = chosenConnectInfo.DealerContactName,
+                        Email = chosenConnectInfo.DealerEmail,
+                        PhoneNumber = chosenConnectInfo.DealerPhoneNumber,
+                        LogoByteArray = chosenConnectInfo.DealerLogoByteArray
+                    },
+                    chosenConnectInfo.NetworkInfo.DataLockCode, this._certificateRepository, chosenConnectInfo.Id,
+                    singleUser, chosenConnectInfo.PanelType == ProductIds.DemoPanel) {LoginStartTime = start};
+            return session;
+        }
+
+        /// <summary>
+        /// Builds encryption, then the connection, then the protocol provider, and loads area,
+        /// door, output and point names from the repository. A failure at any step throws, and the
+        /// caller moves on to the next path.
+        /// </summary>
+        internal IPanelServiceProvider CreateServiceProvider(ConnectPaths connectionMethod, ConnectInfoV2 chosenConnectInfo, ISessionLog sessionLog, byte[] certificateAuthority, string passcode, List<int> userIndexes)
+        {
+            if (Logger.IsInfoEnabled) Logger.Info("Creating Encryption Service");
+
+            ConnectionTypeInfoBase connectionTypeInfo;
+            switch (connectionMethod)
+            {
+                case ConnectPaths.Network: connectionTypeInfo = chosenConnectInfo.NetworkInfo; break;
+                case ConnectPaths.Wyless: connectionTypeInfo = chosenConnectInfo.WylessInfo; break;
+                case ConnectPaths.Cloud: connectionTypeInfo = chosenConnectInfo.CloudInfo; break;
+                // ConnectPaths values other than these three are rejected here before any
+                // connection is opened.
+                default: throw new InvalidOperationException("Unsupported connection method {0}".Fmt(connectionMethod));
+            }
+
+            var encryptionService = ServiceFactory.GetEncryptionService(chosenConnectInfo.PanelType, connectionTypeInfo);
+
+            if (Logger.IsInfoEnabled) Logger.Info("Creating Connection");
+            var connection = ServiceFactory.GetConnectionProvider(connectionMethod, chosenConnectInfo,
+                encryptionService, certificateAuthority, _platformHasFragmentationBug);
+            // An unconnected link is turned into an exception so the caller's fallback loop treats
+            // it like any other failure.
+            if (connection.IsConnected == false)
+            {
+                if (Logger.IsInfoEnabled) Logger.Info("Connection Failed");
+                Console.WriteLine(@"Connection failed");
+                throw new ConnectToPanelException("Connection failed");
+            }
+
+            if (Logger.IsInfoEnabled) Logger.Info("Creating Provider");
+            var serviceProvider = ServiceFactory.GetServiceProvider(chosenConnectInfo.PanelType, connectionTypeInfo, connection, sessionLog, passcode, userIndexes);
+
+            // Names are applied after the provider exists, because the setters are on the
+            // provider.
+            var areaNames = ByHandMapper.ConvertAreaList(_certificateRepository.GetAreas(chosenConnectInfo.Id));
+            serviceProvider.SetAreaNames(areaNames);
+
+            var doorNames = ByHandMapper.ConvertDoorList(_certificateRepository.GetDoors(chosenConnectInfo.Id));
+            serviceProvider.SetDoorNames(doorNames);
+
+            var outputNames = ByHandMapper.ConvertOutputList(_certificateRepository.GetOutputs(chosenConnectInfo.Id));
+            serviceProvider.SetOutputNames(outputNames);
+
+            var pointDetails = ByHandMapper.ConvertPointList(_certificateRepository.GetPoints(chosenConnectInfo.Id));
+            serviceProvider.SetPointDetails(pointDetails);
+
+            return serviceProvider;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace ServiceModel.Enumerations
+{
+    /// <summary>
+    /// How a panel is reached; Network is zero, so an unset value means a direct network route.
+    /// </summary>
+    public enum ConnectionMethods
+    {
+        /// <summary>
+        /// Network/CSIM/Standard.
+        /// </summary>
+        Network = 0,
+
+        /// <summary>
+        /// Intrusion Compactor(Others) using GPRS module.
+        /// </summary>
+        Wyless = 1,
+
+        /// <summary>
+        /// Intrusion Compactor(Others) using M2M module.
+        /// </summary>
+        IntrusionCloud = 2
+    }
+}
