@@ -10,22 +10,28 @@ namespace Ixdalin.FeatureBits
         /// Codes are not contiguous: gaps such as 0x0D to 0x0F and 0x84 to 0x9F are left
         /// unassigned, so a code absent from this list is not an error by itself.
         /// </summary>
-        UnauthenticatedCommands = 0x01,               //Unauthenticated Commands
+        WhatAreYou = 0x01,                            //Unauthenticated Commands
         SetupEncryption = 0x02,                       //Request to setup encryption with the Panel
         PublicKey = 0x03,                             //Request for panel's public key
         CheckEncryption = 0x04,                       //Confirm good encryption connection
         TerminateSession = 0x05,                      //Close session with panel, events <-> buffered
         PasscodeandUserTypeCheck = 0x06,              //Get user type from panel
+        Mode2Login = PasscodeandUserTypeCheck,
         RequestPermissionForPanelAction = 0x07,       //Verifies that action is permitted
+        OkForPanelAction = RequestPermissionForPanelAction,
         /// <summary>
         /// Kept alongside its replacement so older panels that only know this code can still be
         /// addressed.
         /// </summary>
         RequestAlarmMemorySummary = 0x08,             //Returns number of memory events - being replaced by 21h
+        AlarmMemorySummary = RequestAlarmMemorySummary,
         RequestAllowedAreasForAreaAction = 0x09,      //Returns permitted areas for area command pass in
+        RequestAllowedAreasforAreaAction = RequestAllowedAreasForAreaAction, AllowedAreas = RequestAllowedAreasForAreaAction,
         RequestAllowedDoorsforDoorAction = 0x0A,      //Returns permitted doors for door commands passed in
         RequestPermissionForOutputAction = 0x0B,      //Verifies output action is permitted
+        OkToControlOutput = RequestPermissionForOutputAction,
         RequestAllowedPointsForPointAction = 0x0C,    //Returns the allowed points for point command passed in
+        AllowedPoints = RequestAllowedPointsForPointAction,
         RequestProtocolVersion = 0x10,                //Returns the Version and Revision information of Panel Protocol
         SetPanelDateTime = 0x11,                      //Set Panel date and time (not UTC time)
         RequestPanelDateTime = 0x12,                  //Request Panel date and time (not UTC time)
@@ -36,6 +42,7 @@ namespace Ixdalin.FeatureBits
         /// </summary>
         RequestRawHistoryEvents = 0x15,               //Returns History Buffer Events (Events Only) - being replaced by 99h
         RequestHistoryTextEvents = 0x16,              //Returns Text History_Buffer Events (Events Only)
+        RequestTextHistoryEvents = RequestHistoryTextEvents,
         SetWatchMode = 0x17,                          //Set Panel into Watch Mode
         ResetSensors = 0x18,                          //Allows request to reset sensors on panel (reset keypad, sdi,( and watchdog
         SilenceBells = 0x19,                          //Allows request to silence panel bells
@@ -55,25 +62,30 @@ namespace Ixdalin.FeatureBits
         ArmPanelAreas = 0x27,                         //Arm Areas
         RequestAreasNotReadyToArm = 0x28,             //Returns the areas not ready to arm
         RequestAreaText = 0x29,                       //Returns programmed text for area,
+        AreaText = RequestAreaText,
         SetAreaText = 0x2A,                           //Set Area Text in panel
         RequestConfiguredDoors = 0x2B,                //Doors Configured in panel
         RequestDoorStatus = 0x2C,                     //Status of doors configured in panel
         SetDoorState = 0x2D,                          //Perform Door States
         RequestDoorText = 0x2E,                       //Programmed text for doors
+        DoorText = RequestDoorText,
         SetDoorText = 0x2F,                           //Set Door Text in panel
         RequestConfiguredOutputs = 0x30,              //Configured outputs programmed in panel
         RequestOutputStatus = 0x31,                   //Status of outputs in panel
         SetOutputState = 0x32,                        //Set outputs in panel
         RequestOutputText = 0x33,                     //Programmed text for output
+        OutputText = RequestOutputText,
         SetOutputText = 0x34,                         //Set Output Text in panel
         RequestConfiguredPoints = 0x35,               //Point Information Programmed in panel
         RequestPointsInArea = 0x36,                   //Returns the list of points for the area specified
         RequestFaultedPoints = 0x37,                  //Returns the list of faulted points for areas specified
         RequestPointsStatus = 0x38,                   //Request the status of a specific set of points
         RequestBypassedPoints = 0x39,                 //Returns the bypassed points
+        ReadBypassed = RequestBypassedPoints, BypassPoint = RequestBypassedPoints,
         BypassPoints = 0x3A,                          //Bypass the specified set of points
         UnbypassPoints = 0x3B,                        //Unbypass the specified set of points
         RequestPointText = 0x3C,                      //Programmed text for points
+        PointText = RequestPointText,
         SetPointText = 0x3D,                          //Set Point Text in panel
         LoginRemoteUser = 0x3E,                       //Login - passcode check
         ChangeRemoteAccessUserPasscode = 0x3F,        //Change user passcode - Closed Door only?
@@ -93,7 +105,9 @@ namespace Ixdalin.FeatureBits
         ResetDiagnosticCounts = 0x49,                      //Resets diagnostic info in the panel
         RequestProductSerialIDandVersionInfo = 0x4A,       //Returns the Manufacturer, Version, Model and ID of Radio
         RequestNetworkInterfaceIdentifierInfo = 0x4B,      //Returns the ID of devices based on index - only works with cellular
+        IpAddressQuery = RequestNetworkInterfaceIdentifierInfo,
         RequestSDI2NetworkModuleState = 0x4C,              //Returns the state of the devices on the SDI2 Bus - Like Comsta
+        RequestSdi2NetworkModuleState = RequestSDI2NetworkModuleState,
         RequestSdiFaultSummary = 0x4D,                     //Returns the number of times a module has died on SDI2 Network
         RequestCellularDiagnostics = 0x4E,                 //Returns info from Cellular including Signal Strength
         RequestCellularHistoricalSignalStrength = 0x4F,    //Returns signal strength information from cellular
@@ -111,6 +125,7 @@ namespace Ixdalin.FeatureBits
         /// </summary>
         RequestPanelUtcDateTime = 0x57,             //Gets UTC of panel (part of Clockcontrol)
         SetPanelUTCDateTime = 0x58,                 //Sets UTC of panel clock (will overwrite set panel time)
+        SetPanelUtcDateTime = SetPanelUTCDateTime,
         RequestPointsStatusExtended = 0x59,         //ALL Point Information (not just points in areas)
         RequestUserInfo = 0x5A,                     //Return Data from preset Tables except for PIN
         SetUserInfo = 0x5B,                         //Modify user data in predetermined tables
@@ -120,11 +135,15 @@ namespace Ixdalin.FeatureBits
         SetSubscriptions = 0x5F,                    // Sets subscriptions for enabling and disabling events to be sent to remote connections
         RequestUserInformation = 0x60,              // Request user info
         SetUserInformation = 0x61,                  // Modify user info
+        SetUserInformationCommand = SetUserInformation,
         UserBasedLogin = 0x62,                      // Login with user authority
         RequestRawHistoryEventsExtended = 0x63,     // Request Raw History Events with Extended Timestamps
+        RequestRawHistoryEventsExt = RequestRawHistoryEventsExtended,
         RequestBusModuleDiagnosticsExtended = 0x64, // Request Extended Bus Module Diagnostics (Fw Rev)
         RequestBypassedPointsExtended = 0x65,       // Returns bypassed points extended data structure
+        RequestBypassedPointsExt = RequestBypassedPointsExtended, ReadIsolatedPoints = RequestBypassedPointsExtended,
         ServiceBypassPoints = 0x66,                 // Bypass/Unbypass points as a service authority level user regardless of area assignment
+        IsolatePoints = ServiceBypassPoints,
         UpdateRestrictedUserAccess = 0x67,          // Update access to a restricted user
         AuthorizeFirmwareUpdate = 0x68,             // Enable firmware update of existing partition
         PerformCustomFunction = 0x69,               // Used to perform custom non-standard functions
@@ -137,18 +156,24 @@ namespace Ixdalin.FeatureBits
         WriteItemSlice = 0x75,                // Write a Slice of Firmware Item Data
         ReadItemSlice = 0x76,                 // Read a Slice of Firmware Item Data
         RequestConfigElementCrc = 0x77,       // Request the CRC of the Config Element
+        RequestControlPanelConfigurationElementCrc = RequestConfigElementCrc,
         RequestConfigElement = 0x78,          // Request the Config Element
+        RequestControlPanelConfigurationElement = RequestConfigElement,
         WriteConfigElement = 0x79,            // Write the Config Element
+        WriteControlPanelConfigurationElement = WriteConfigElement,
         StartFirmwareUpdate = 0x7A,           // Start the Firmware Update of the Flash
         RequestFirmwareUpdateStatus = 0x7B,   // Get Status and Results of a Firmware Update
         RequestModuleFirmwareStatus = 0x7C,   // Get Status of Module Firmware Copy
+        RequestModuleFirmwareState = RequestModuleFirmwareStatus,
         /// <summary>
         /// Asks the panel which of these codes it supports; its answer is what fills the command
         /// lists in PanelFeatures and PanelMetadata.
         /// </summary>
         RequestSupportedCommandList = 0x7D,   // Request of list of supported commands
         GetWirelessInfo = 0x80,               //  Request for infomation on the wireless module
+        GetWireless = GetWirelessInfo,
         SetWirelessInfo = 0x81,               //  Set infomation on the wireless module
+        SetWireless = SetWirelessInfo,
         GetThermostatStatus = 0x82,           //  Request for status information on a thermostat
         SetThermostatStatus = 0x83,           //  Set status information on a thermostat
         /// <summary>
@@ -180,18 +205,22 @@ namespace Ixdalin.FeatureBits
         RequestPanelDiagnostics = 0xC7,       // Request other diagnostics
         RequestConfiguredUsers = 0xC8,        // Request the configured users from PIF block
         RequestConfiguredUserNames = 0xC9,    // Request the configured users from PIF block with their names
+        UserNames = RequestConfiguredUserNames,
         SetupEngineeringLogRetrieve = 0xCA,   // Panel Engineering Debug Log Extraction
+        SetupEnginieeringLogRetrieve = SetupEngineeringLogRetrieve,
         GetEngineeringLogChunk = 0xCB,        // Panel Chunk of Engineering Log Extraction
         /// <summary>
         /// Listed out of numeric order; its value falls between 0x6A and 0x70, so check for clashes
         /// by value, not by position.
         /// </summary>
         RequestCardType = 0x6B,               // Request Card Type, if a card is present
+        CardTyoe = RequestCardType,
         /// <summary>
         /// Also out of order; its value lies just after 0x7D, which matters when adding codes near
         /// it.
         /// </summary>
         SilenceClearBells = 0x7E,             // Silence siren and bell bursts
+        UserLanguage = RequestPanelLanguage,
         /// <summary>
         /// Largest code listed here is 0xCC; new codes must not reuse any value already taken
         /// above.

@@ -6,19 +6,19 @@ namespace Ixdalin.FeatureBits
     /// </summary>
     public enum CommandGroups
     {
-        Connection,
-        System,
-        AlarmsAndEvents,
-        Area,
-        Door,
-        Output,
-        Thermostat,
-        Point,
-        RemoteUser,
-        Programming,
-        Test,
-        Diagnostic,
-        FirmwareUpdate,
-        Users
+        UnauthenticatedCommands,
+        AuthenticatedCommands,
+        RequestCommands,
+        AreaCommands,
+        DoorCommands,
+        OutputCommands,
+        WirelessCommands,
+        PointCommands,
+        RemoteUserCommands,
+        ConfigurationCommands,
+        DeviceCommands,
+        NetworkCommands,
+        FirmwareCommands,
+        UserCommands
     }
 }

@@ -18,7 +18,7 @@ namespace Ixdalin.FeatureBits
 			var list = new List<CommandFormat>();
 
 			// A command with no matching PanelCommands entry yields an empty list.
-			var commandFormats = Enumeration.FindByName<PanelCommands>(commandCode.ToString())?.CommandFormats;
+			var commandFormats = Enumeration.Enumerate<PanelCommands>().FirstOrDefault(c => c.Name == commandCode.ToString())?.CommandFormats;
 			foreach (var commandFormat in commandFormats ?? new List<CommandFormat>())
 			{
 				// ByteNumber is 1-based, so a byte past the end of a shorter mask is treated as

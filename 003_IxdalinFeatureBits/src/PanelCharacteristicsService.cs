@@ -70,7 +70,7 @@ namespace Ixdalin.FeatureBits
 		}
 
 		/// <summary>
-		/// Needs at least one byte; the second byte is optional and only adds the last four flags.
+		/// Needs at least one byte; the second byte is optional and only adds the last five flags.
 		/// </summary>
 		public Pies DecodePies(byte[] pieBitMask)
 		{
@@ -109,15 +109,18 @@ namespace Ixdalin.FeatureBits
 			if (pieBitMask.Length > 1)
 			{
 				if (pieBitMask[1].IsBitOn(1))
-					pies |= Pies.RequestWalkTest;
+					pies |= Pies.PointState;
 
 				if (pieBitMask[1].IsBitOn(2))
-					pies |= Pies.SystemState;
+					pies |= Pies.RequestWalkTest;
 
 				if (pieBitMask[1].IsBitOn(3))
-					pies |= Pies.WirelessLeareMode;
+					pies |= Pies.SystemState;
 
 				if (pieBitMask[1].IsBitOn(4))
+					pies |= Pies.WirelessLeareMode;
+
+				if (pieBitMask[1].IsBitOn(5))
 					pies |= Pies.ExtendedPointState;
 			}
 
@@ -152,7 +155,7 @@ namespace Ixdalin.FeatureBits
 			// the start of the full feature block; byte 1 is always off, and ByteNumber 2 reads
 			// the mask's first byte.
 			byte[] fullPanelFeaturesBytesUsingReserved = new byte[] {0}.Concat(_commandsBitMask).ToArray();
-			var commandFormats = Enumeration.FindByName<PanelCommands>(commandCode.ToString())?.CommandFormats;
+			var commandFormats = Enumeration.Enumerate<PanelCommands>().FirstOrDefault(c => c.Name == commandCode.ToString())?.CommandFormats;
 			foreach (var commandFormat in (commandFormats ?? new List<CommandFormat>()))
 			{
 				// Formats whose byte lies beyond the shifted mask are skipped as unsupported.

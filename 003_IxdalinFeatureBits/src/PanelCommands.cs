@@ -19,7 +19,7 @@ namespace Ixdalin.FeatureBits
             new PanelCommands(
                 WhatAreYou, 
                 "Unauthenticated commands", 
-                AuthenticatedCommands, 
+                UnauthenticatedCommands, 
                 new List<CommandFormat>(new CommandFormat[]
                 {
                     new CommandFormat

@@ -3,7 +3,7 @@ using System.Reflection;
 using log4net;
 using ServiceModel.Enumerations;
 using ServiceModel.Interfaces;
-using Brasatec.Utility;
+using Ssi.Utility;
 
 namespace EncryptionService
 {

@@ -3,7 +3,7 @@ using System.IO;
 using System.Reflection;
 using log4net;
 using System.Security.Cryptography;
-using Brasatec.Utility;
+using Ssi.Utility;
 
 namespace EncryptionService
 {

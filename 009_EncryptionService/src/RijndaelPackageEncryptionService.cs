@@ -4,7 +4,7 @@ using System.Security.Cryptography;
 using log4net;
 using ServiceModel.Enumerations;
 using ServiceModel.Interfaces;
-using Brasatec.Utility;
+using Ssi.Utility;
 
 namespace EncryptionService
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using Brasatec.Utility;
+using Ssi.Utility;
 
 namespace EncryptionService
 {

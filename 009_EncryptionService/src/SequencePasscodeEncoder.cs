@@ -1,7 +1,7 @@
 using System.Reflection;
 using ServiceModel.Interfaces;
 using log4net;
-using Brasatec.Utility;
+using Ssi.Utility;
 
 namespace EncryptionService
 {

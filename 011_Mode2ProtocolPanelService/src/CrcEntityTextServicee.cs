@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using log4net;
 using Mode2Protocol.PanelService.Interfaces;
-using Brasatec.Utility;
-using Brasatec.Utility.ExtensionMethods;
+using Ssi.Utility;
+using Ssi.Utility.ExtensionMethods;
 using ServiceModel;
 using ServiceModel.Model;
 

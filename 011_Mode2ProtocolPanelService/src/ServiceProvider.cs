@@ -18,6 +18,7 @@ using Mode2Protocol.PanelService.PanelReplies;
 using Mode2Protocol.PanelService.Queue;
 using ServiceModel;
 using ServiceModel.Enumerations;
+using Ixdalin.Core.Enumerations;
 using ServiceModel.Exceptions;
 using ServiceModel.Interfaces;
 using ServiceModel.Model;
@@ -47,6 +48,7 @@ using DoorStatusCollection = ServiceModel.Model.DoorStatusCollection;
 using DoorTextReply = Mode2Protocol.PanelService.PanelReplies.DoorTextReply;
 using PanelProtocolVersions = ServiceModel.Model.PanelProtocolVersions;
 using ProtocolFeatures = ServiceModel.Model.ProtocolFeatures;
+using PanelFeatures = ServiceModel.Model.PanelFeatures;
 using OutputActionRights = ServiceModel.Model.OutputActionRights;
 
 using OutputDetail = ServiceModel.Model.OutputDetail;
@@ -2926,7 +2928,7 @@ namespace Mode2Protocol.PanelService
                 case ProductIds.Modular5000:
                 case ProductIds.Modular6000:
                 case ProductIds.Modular6000v23:
-                    eventLogDataParser = new EventLogDataParser.SolutionSeriesEventLogDataParser(this /*this is an IPanelServiceProvider*/, _device);
+                    eventLogDataParser = new ServiceModel.EventLogDataParser.SolutionSeriesEventLogDataParser(this /*this is an IPanelServiceProvider*/);
                     break;
             }
 

@@ -1,5 +1,5 @@
 using ServiceModel.Interfaces;
-using Brasatec.Utility;
+using Ssi.Utility;
 using System;
 
 namespace RpsProtocol.PanelService

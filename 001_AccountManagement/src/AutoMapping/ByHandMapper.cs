@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using AccountManagement.Dtos;
 using ServiceModel.Enumerations;
-using ServiceModel.Extensions;
 
 namespace AccountManagement.AutoMapping
 {

@@ -1,4 +1,5 @@
 using ServiceModel.Enumerations;
+using Ixdalin.Core.Enumerations;
 using ServiceModel.Interfaces;
 using System.IO;
 

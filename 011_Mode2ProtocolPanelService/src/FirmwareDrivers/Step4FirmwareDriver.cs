@@ -9,7 +9,7 @@ using Ssi.Utility.ExtensionMethods;
 
 using ServiceModel;
 using ServiceModel.Enumerations;
-using ServiceModel.Asn1Encoding;
+using Ixdalin.Core.Enumerations;
 using ServiceModel.Exceptions;
 
 using Mode2Protocol.PanelService.Interfaces;

@@ -6,6 +6,7 @@ using Mode2Protocol.PanelService.Enumerations;
 using Mode2Protocol.PanelService.Model;
 using Mode2Protocol.PanelService.PanelReplies;
 using ServiceModel.Enumerations;
+using Ixdalin.Core.Enumerations;
 using ServiceModel.Interfaces;
 using ServiceModel.Model;
 

@@ -6,6 +6,7 @@ using Mode2Protocol.PanelService.Enumerations;
 using Mode2Protocol.PanelService.Interfaces;
 using Mode2Protocol.PanelService.PanelReplies;
 using ServiceModel.Enumerations;
+using Ixdalin.Core.Enumerations;
 using ServiceModel.Exceptions;
 using ServiceModel.Interfaces;
 using Ssi.Utility;

@@ -10,8 +10,8 @@ using Mode2Protocol.PanelService.PanelReplies;
 using ServiceModel.Enumerations;
 using ServiceModel.Exceptions;
 using ServiceModel.Interfaces;
-using Brasatec.Utility;
-using Brasatec.Utility.ExtensionMethods;
+using Ssi.Utility;
+using Ssi.Utility.ExtensionMethods;
 
 namespace Mode2Protocol.PanelService.Operations
 {

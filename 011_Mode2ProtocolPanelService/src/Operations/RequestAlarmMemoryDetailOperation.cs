@@ -9,8 +9,8 @@ using Mode2Protocol.PanelService.PanelReplies;
 using ServiceModel.Enumerations;
 using ServiceModel.Interfaces;
 using ServiceModel.Model;
-using Brasatec.Utility;
-using Brasatec.Utility.ExtensionMethods;
+using Ssi.Utility;
+using Ssi.Utility.ExtensionMethods;
 
 namespace Mode2Protocol.PanelService.Operations
 {

@@ -3,7 +3,7 @@ using Mode2Protocol.PanelService.Interfaces;
 using Mode2Protocol.PanelService.PanelReplies;
 using ServiceModel.Enumerations;
 using ServiceModel.Interfaces;
-using Brasatec.Utility.ExtensionMethods;
+using Ssi.Utility.ExtensionMethods;
 
 namespace Mode2Protocol.PanelService.Operations
 {

@@ -4,8 +4,8 @@ using Mode2Protocol.PanelService.Interfaces;
 using Mode2Protocol.PanelService.PanelReplies;
 using ServiceModel.Enumerations;
 using ServiceModel.Interfaces;
-using Brasatec.Utility;
-using Brasatec.Utility.ExtensionMethods;
+using Ssi.Utility;
+using Ssi.Utility.ExtensionMethods;
 
 namespace Mode2Protocol.PanelService.Operations
 {

@@ -5,7 +5,7 @@ using log4net;
 using Mode2Protocol.PanelService.Enumerations;
 using Mode2Protocol.PanelService.Interfaces;
 using Mode2Protocol.PanelService.PanelReplies;
-using Brasatec.Utility.ExtensionMethods;
+using Ssi.Utility.ExtensionMethods;
 using ServiceModel.Enumerations;
 using ServiceModel.Exceptions;
 using ServiceModel.Interfaces;

@@ -7,6 +7,7 @@ namespace Mode2Protocol.PanelService.Operations
     using Mode2Protocol.PanelService.Interfaces;
     using Mode2Protocol.PanelService.PanelReplies;
     using ServiceModel.Enumerations;
+    using Ixdalin.Core.Enumerations;
     using ServiceModel.Exceptions;
     using ServiceModel.Interfaces;
     using Ssi.Utility.ExtensionMethods;

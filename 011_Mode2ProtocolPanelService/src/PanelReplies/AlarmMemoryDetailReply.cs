@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Mode2Protocol.PanelService.Enumerations;
 using Mode2Protocol.PanelService.Interfaces;
-using Brasatec.Utility.ExtensionMethods;
+using Ssi.Utility.ExtensionMethods;
 using ServiceModel.Enumerations;
 using ServiceModel.Model;
 

@@ -1,6 +1,7 @@
 using Mode2Protocol.PanelService.Enumerations;
 using Mode2Protocol.PanelService.Interfaces;
 using ServiceModel.Enumerations;
+using Ixdalin.Core.Enumerations;
 using ServiceModel.Model;
 
 namespace Mode2Protocol.PanelService.PanelReplies

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Reflection;
 using System.Text;
 using log4net;
-using Brasatec.Utility.ExtensionMethods;
+using Ssi.Utility.ExtensionMethods;
 using Mode2Protocol.PanelService.Interfaces;
 using ServiceModel.Enumerations;
 

@@ -3,7 +3,7 @@ using System.Reflection;
 using System.Threading;
 using log4net;
 using ServiceModel.Exceptions;
-using Brasatec.Utility.ExtensionMethods;
+using Ssi.Utility.ExtensionMethods;
 using Mode2Protocol.PanelService.Interfaces;
 using Mode2Protocol.PanelService.PanelReplies;
 using ServiceModel.Enumerations;

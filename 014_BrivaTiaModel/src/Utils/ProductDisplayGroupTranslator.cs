@@ -1,4 +1,5 @@
 using ServiceModel.Enumerations;
+using Ixdalin.Core.Enumerations;
 namespace BrivaTia.Model.Utils
 {
     /// <summary>

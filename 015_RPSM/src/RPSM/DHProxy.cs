@@ -1,5 +1,5 @@
 using System;
-using Brasatec.Utilities;
+using Ssi.Utility;
 
 namespace RPSM
 {

@@ -1,5 +1,5 @@
 using ServiceModel.Enumerations;
-using Brasatec.Utility;
+using Ssi.Utility;
 using RpsProtocol.PanelService.Interfaces;
 using RpsProtocol.PanelService;
 

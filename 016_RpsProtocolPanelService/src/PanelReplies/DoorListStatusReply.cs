@@ -5,7 +5,7 @@ using log4net;
 using ServiceModel.Enumerations;
 using RpsProtocol.PanelService.Interfaces;
 using RpsProtocol.PanelService.PanelReplies.ReplyModel;
-using Brasatec.Utility;
+using Ssi.Utility;
 
 namespace RpsProtocol.PanelService.PanelReplies
 {

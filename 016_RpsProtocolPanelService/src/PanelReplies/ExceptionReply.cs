@@ -1,6 +1,6 @@
 using System;
 using ServiceModel.Enumerations;
-using Brasatec.Utility;
+using Ssi.Utility;
 using RpsProtocol.PanelService.Interfaces;
 
 namespace RpsProtocol.PanelService.PanelReplies

@@ -2,7 +2,7 @@ using System.Reflection;
 using log4net;
 using RpsProtocol.PanelService.Interfaces;
 using ServiceModel.Enumerations;
-using Brasatec.Utility;
+using Ssi.Utility;
 
 namespace RpsProtocol.PanelService.PanelReplies
 {

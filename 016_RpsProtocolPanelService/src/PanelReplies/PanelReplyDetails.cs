@@ -1,5 +1,5 @@
 using RpsProtocol.PanelService.Interfaces;
-using Brasatec.Utility;
+using Ssi.Utility;
 
 namespace RpsProtocol.PanelService.PanelReplies
 {

@@ -1,9 +1,8 @@
 using Ixdalin.Core.Enumerations;
 using RpsProtocol.PanelService.Interfaces;
 using ServiceModel.Enumerations;
-using ServiceModel.Interface;
 using ServiceModel.Model;
-using Brasatec.Utility;
+using Ssi.Utility;
 
 namespace RpsProtocol.PanelService.PanelReplies
 {

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using RpsProtocol.PanelService.Interfaces;
 using RpsProtocol.PanelService.PanelReplies.ReplyModel;
 using ServiceModel.Enumerations;
-using Brasatec.Utility;
+using Ssi.Utility;
 
 namespace RpsProtocol.PanelService.PanelReplies
 {

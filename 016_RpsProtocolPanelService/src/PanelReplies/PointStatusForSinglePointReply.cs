@@ -2,7 +2,7 @@ using System;
 using RpsProtocol.PanelService.Interfaces;
 using RpsProtocol.PanelService.PanelReplies.ReplyModel;
 using ServiceModel.Enumerations;
-using Brasatec.Utility;
+using Ssi.Utility;
 
 namespace RpsProtocol.PanelService.PanelReplies
 {

@@ -1,6 +1,6 @@
 using RpsProtocol.PanelService.Interfaces;
 using ServiceModel.Enumerations;
-using Brasatec.Utility;
+using Ssi.Utility;
 
 namespace RpsProtocol.PanelService.PanelReplies
 {

@@ -6,7 +6,7 @@ using log4net;
 using RpsProtocol.PanelService.Interfaces;
 using RpsProtocol.PanelService.PanelReplies.ReplyModel;
 using ServiceModel.Enumerations;
-using Brasatec.Utility;
+using Ssi.Utility;
 
 namespace RpsProtocol.PanelService.PanelReplies
 {

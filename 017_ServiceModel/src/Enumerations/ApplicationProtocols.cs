@@ -9,6 +9,9 @@ namespace ServiceModel.Enumerations
         RPS = 0,
         Mode1 = 1,
         Mode2 = 2,
-        RemoteControlDemo = 3
+        RemoteControlDemo = 3,
+        rps = RPS,
+        mode2 = Mode2,
+        demo = RemoteControlDemo
     }
 }

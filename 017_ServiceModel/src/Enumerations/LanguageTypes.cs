@@ -1,11 +1,11 @@
 namespace ServiceModel.Enumerations
 {
     /// <summary>
-    /// No explicit values, so Primary is 0 and Secondary is 1; reordering changes stored values.
+    /// English is zero, so a default value selects English text.
     /// </summary>
     public enum LanguageTypes
     {
-        Primary,
-        Secondary,
+        English = 0,
+        SecondLanguage = 1,
     }
 }

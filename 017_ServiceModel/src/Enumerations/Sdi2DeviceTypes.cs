@@ -7,6 +7,7 @@ namespace ServiceModel.Enumerations
         // Summary:
         //   SDI2 control panel.
         ControlPanel = 0,
+        Panel = ControlPanel,
         // Summary:
         //   SDI2 eight zone input module.
         OctoInputModule = 1,

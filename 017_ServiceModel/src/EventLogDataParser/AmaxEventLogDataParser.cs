@@ -1,12 +1,9 @@
 using log4net;
 using ServiceModel.Enumerations;
 using ServiceModel.Interfaces;
-using ServiceModel.Interfaces.Helpers;
-using ServiceModel.Interfaces.Services;
 using ServiceModel.Model;
 using System;
 using System.Linq;
-using Ssi.Diagnostics.Logging;
 
 namespace ServiceModel.EventLogDataParser
 {

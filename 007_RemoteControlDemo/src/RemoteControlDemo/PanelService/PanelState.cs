@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ServiceModel.Enumerations;
+using Ixdalin.Core.Enumerations;
 using ServiceModel.Model;
 
 namespace RemoteControlDemo.PanelService

@@ -5,9 +5,9 @@ using System.Linq;
 using System.Threading;
 using System.Timers;
 using ServiceModel.Enumerations;
+using Ixdalin.Core.Enumerations;
 using ServiceModel.Interfaces;
 using ServiceModel.Model;
-using ServiceModel.Util;
 using log4net;
 using Timer = System.Timers.Timer;
 

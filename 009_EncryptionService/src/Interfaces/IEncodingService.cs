@@ -1,8 +1,0 @@
-namespace EncryptionService.Interfaces
-{
-    public interface IEncodingService
-    {
-        byte[] Encode(byte[] dataToEncode);
-        byte[] Decode(byte[] dataToDecode);
-    }
-}

@@ -1,8 +1,0 @@
-namespace EncryptionService.Interfaces
-{
-    public interface IEncryptionService
-    {
-        byte[] Encrypt(byte[] dataToEncrypt);
-        byte[] Decrypt(byte[] dataToDecrypt);
-    }
-}

@@ -1,0 +1,8 @@
+using ServiceModel.Interfaces;
+
+namespace ServiceModel
+{
+    public class CheckSumCalculator : ICheckSumCalculator
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace ServiceModel.Enumerations
+{
+    public enum EncryptionTypes
+    {
+        PassThru,
+        DiffieHellman,
+        RijndaelPackage
+    }
+}

@@ -1,0 +1,10 @@
+namespace ServiceModel.Enumerations
+{
+    public enum LogMessageTypes
+    {
+        SswToDlx,
+        DlxToSsw,
+        ProtocolRequest,
+        ProtocolResponse
+    }
+}

@@ -1,0 +1,9 @@
+namespace ServiceModel.Enumerations
+{
+    public enum PanelFamily
+    {
+        Gen3,
+        S4,
+        Magellan
+    }
+}

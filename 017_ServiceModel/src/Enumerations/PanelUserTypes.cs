@@ -1,0 +1,11 @@
+namespace ServiceModel.Enumerations
+{
+    /// <summary>
+    /// User type byte an Rps session logs in with.
+    /// </summary>
+    public enum PanelUserTypes
+    {
+        App = 0,
+        Master = 1
+    }
+}

@@ -1,0 +1,9 @@
+using ServiceModel.Model;
+
+namespace ServiceModel.EventLogDataParser
+{
+    public interface IPushMessageParser
+    {
+        PushMessage Parse(string message);
+    }
+}

@@ -1,0 +1,6 @@
+namespace ServiceModel.Interfaces
+{
+    public interface ICheckSumCalculator
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace ServiceModel.Interfaces
+{
+    public interface ISequenceNumberGenerator
+    {
+        int NextSequenceNumber { get; }
+        int LastUsedSequenceNumber { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using ServiceModel.Enumerations;
+
+namespace ServiceModel.Model
+{
+    public class BypassPointsEventStatus
+    {
+        public ActionResults ActionResult { get; set; }
+        public List<int> AttemptedPoints { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace ServiceModel.Model
+{
+    public class ModuleUidInfoC
+    {
+        public string sModule1UID { get; set; }
+        public string sModule2UID { get; set; }
+    }
+}

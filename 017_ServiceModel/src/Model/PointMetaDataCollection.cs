@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace ServiceModel.Model
+{
+    public class PointMetaDataCollection : List<PointMetaData>
+    {
+        public PointMetaDataCollection(IEnumerable<PointMetaData> pointMetaData) : base(pointMetaData)
+        {
+        }
+    }
+}
