@@ -51,20 +51,22 @@ namespace Android.Host
 			var sp = line.IndexOf(' ');
 			var cmd = sp < 0 ? line : line.Substring(0, sp);
 			var arg = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+			if (cmd == "quit") return "bye";
 			string note = null;
-			switch (cmd)
+			try
 			{
-				case "quit": return "bye";
-				case "screen": break;
-				case "wait": Thread.Sleep(Number(arg, "wait <ms>")); break;
-				case "log": lock (Android.Util.Log.Lines) return string.Join("\n", Android.Util.Log.Lines.Skip(Math.Max(0, Android.Util.Log.Lines.Count - (arg == "" ? 20 : Number(arg, "log [n]")))));
-				case "network": NetworkConnected = arg == "on"; break;
-				case "until": note = Until(arg); break;
-				default:
-					if (Crash != null) { note = "?? the app has stopped"; break; }
-					if (!Looper.Invoke(() => note = Command(cmd, arg), TimeoutMs)) note = $"?? the UI thread gave no answer within {TimeoutMs} ms";
-					break;
+				if (cmd == "log") return Logcat(arg == "" ? 20 : Number(arg, "log [n]"));
+				note = cmd switch
+				{
+					"screen" => null,
+					"wait" => Wait(Number(arg, "wait <ms>")),
+					"network" => Network(arg == "on"),
+					"until" => Until(arg),
+					_ when Crash != null => "?? the app has stopped",
+					_ => Act(cmd, arg)
+				};
 			}
+			catch (HostError e) { note = "?? " + e.Message; }
 			Settle();
 			return (note != null ? note + "\n" : "") + Screen();
 		}
@@ -88,14 +90,29 @@ namespace Android.Host
 		public string Screen()
 		{
 			string text = null;
-			if (!Looper.Invoke(() => { try { text = Render(); } catch (Exception e) { OnCrash(e); text = Render(); } }, TimeoutMs))
+			if (!Looper.Invoke(() => { try { text = Render(true); } catch (Exception e) { OnCrash(e); text = Render(true); } }, TimeoutMs))
 				return $"?? the UI thread gave no answer within {TimeoutMs} ms";
 			return text;
 		}
 
+		private string Act(string cmd, string arg)
+		{
+			string note = null;
+			return Looper.Invoke(() => note = Command(cmd, arg), TimeoutMs) ? note : $"?? the UI thread gave no answer within {TimeoutMs} ms";
+		}
+
+		private string Network(bool on) { NetworkConnected = on; return null; }
+
+		private static string Wait(int ms) { Thread.Sleep(ms); return null; }
+
+		private static string Logcat(int n)
+		{
+			lock (Android.Util.Log.Lines) return string.Join("\n", Android.Util.Log.Lines.Skip(Math.Max(0, Android.Util.Log.Lines.Count - n)));
+		}
+
 		private void Settle() => Looper.WaitIdle(30, 3000);
 
-		private static int Number(string s, string usage) => int.TryParse(s, out var n) ? n : throw new ArgumentException("usage: " + usage);
+		private static int Number(string s, string usage) => int.TryParse(s, out var n) ? n : throw new HostError("usage: " + usage);
 
 		private string Until(string arg)
 		{
@@ -103,8 +120,11 @@ namespace Android.Host
 			var ms = Number(sp < 0 ? arg : arg.Substring(0, sp), "until <ms> <text>");
 			var wanted = sp < 0 ? "" : arg.Substring(sp + 1);
 			var end = Environment.TickCount64 + ms;
-			while (!Screen().Contains(wanted))
+			while (true)
 			{
+				string text = null;
+				Looper.Invoke(() => { try { text = Render(false); } catch (Exception) { } }, TimeoutMs);
+				if (text != null && text.Contains(wanted)) return null;
 				if (Environment.TickCount64 > end) return $"?? \"{wanted}\" not on screen after {ms} ms";
 				Thread.Sleep(50);
 			}
@@ -194,7 +214,6 @@ namespace Android.Host
 				}
 			}
 			catch (HostError e) { return "?? " + e.Message; }
-			catch (ArgumentException e) when (e.Message.StartsWith("usage:")) { return "?? " + e.Message; }
 			catch (Exception e) { OnCrash(e); return null; }
 		}
 
@@ -259,13 +278,14 @@ namespace Android.Host
 			var hash = spec.LastIndexOf('#');
 			var name = hash > 0 ? spec.Substring(0, hash) : spec;
 			var index = hash > 0 ? Number(spec.Substring(hash + 1), "<view>#<n>") : 0;
-			var root = TopDialog()?.Root ?? Top.Content;
+			var dialog = TopDialog();
+			var root = dialog?.Root ?? Top.Content;
 			LayoutAll(root);
 			return All(root, true).Where(v => v.Id != View.NoId && (IdName(v.Id) == name || v.Id.ToString() == name)).ElementAtOrDefault(index)
-				?? throw new HostError($"no view {spec} on screen");
+				?? throw new HostError($"no view {spec} on screen" + (dialog != null ? " (a dialog is on top)" : ""));
 		}
 
-		private string Render()
+		private string Render(bool takeToasts)
 		{
 			var sb = new StringBuilder();
 			var top = Top;
@@ -281,7 +301,7 @@ namespace Android.Host
 				var dialog = TopDialog();
 				if (dialog != null) RenderDialog(sb, dialog);
 			}
-			lock (_toasts) { foreach (var t in _toasts) sb.AppendLine("toast: " + t); _toasts.Clear(); }
+			lock (_toasts) { foreach (var t in _toasts) sb.AppendLine("toast: " + t); if (takeToasts) _toasts.Clear(); }
 			lock (_notifications.Active)
 				for (var i = 0; i < _notifications.Active.Count; i++) sb.AppendLine($"notification {i}: {_notifications.Active[i].Notification}");
 			return sb.ToString().TrimEnd('\n', '\r');
