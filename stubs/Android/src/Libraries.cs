@@ -13,11 +13,13 @@ namespace AndroidX.AppCompat.Widget
 		private Action<View> _onNavigation;
 		internal string NavigationIcon;
 		internal Action<View> DefaultNavigation;
+		internal Func<bool> UpShown;
 		public Toolbar(Context context) : base(context) { }
 		public string Title { get; set; }
 		public void SetNavigationIcon(int resId) => NavigationIcon = Android.Content.Res.ResourceTable.Name(resId);
 		public void SetNavigationOnClickListener(IOnClickListener listener) => _onNavigation = listener == null ? null : listener.OnClick;
 		public event EventHandler NavigationClick { add { _onNavigation = v => value(v, EventArgs.Empty); } remove { _onNavigation = null; } }
+		internal bool ShowsUp => _onNavigation != null || NavigationIcon != null || UpShown?.Invoke() == true;
 		internal bool PerformNavigationClick()
 		{
 			var action = _onNavigation ?? DefaultNavigation;
@@ -56,6 +58,7 @@ namespace AndroidX.AppCompat.App
 			_actionBar.Toolbar = toolbar;
 			if (toolbar == null) return;
 			toolbar.Title ??= title;
+			toolbar.UpShown = () => _actionBar.HomeAsUp;
 			toolbar.DefaultNavigation = v =>
 			{
 				var home = new Menu().Add(0, Android.Resource.Id.Home, 0, "home");

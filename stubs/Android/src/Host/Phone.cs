@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Xml;
 using Android.App;
 using Android.Content;
@@ -71,6 +72,9 @@ namespace Android.Host
 		public IReadOnlyList<Activity> Activities { get { lock (_stack) return _stack.ToList(); } }
 		public string PackageName => Manifest?.Package ?? ResourceTable.ResourceClass?.Namespace ?? "app";
 		public void Dispose() => Looper.Quit();
+
+		/// <summary>Runs code on the UI thread and waits for it (views may be touched on that thread only).</summary>
+		public void OnUiThread(Action action) => Looper.Invoke(action, Timeout.Infinite);
 
 		internal Manifest Manifest
 		{
@@ -365,19 +369,27 @@ namespace Android.Host
 		/// <summary>Delivers on the UI thread to the receivers the manifest or the app's [IntentFilter] attributes declare for the action.</summary>
 		internal void SendBroadcast(Intent intent) => Looper.Post(() =>
 		{
-			var types = new List<Type>();
-			if (intent.Component?.Type != null) types.Add(intent.Component.Type);
-			else
-			{
-				if (Manifest != null) types.AddRange(Manifest.Receivers.Where(r => r.Actions.Contains(intent.Action)).Select(r => ResolveType(r.Name)).Where(t => t != null));
-				List<Assembly> app;
-				lock (_appAssemblies) app = _appAssemblies.ToList();
-				types.AddRange(app.SelectMany(SafeTypes).Where(t => typeof(BroadcastReceiver).IsAssignableFrom(t) && !t.IsAbstract
-					&& t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action))));
-			}
-			foreach (var t in types.Distinct())
+			var types = intent.Component?.Type != null ? new List<Type> { intent.Component.Type } : Declared<BroadcastReceiver>(Manifest?.Receivers, intent.Action);
+			foreach (var t in types)
 				((BroadcastReceiver)Activator.CreateInstance(t, true)).OnReceive(Application, intent);
 		});
+
+		/// <summary>Firebase's token refresh: each service declared for com.google.firebase.INSTANCE_ID_EVENT hears OnTokenRefresh.</summary>
+		internal void RefreshToken()
+		{
+			foreach (var t in Declared<Firebase.Iid.FirebaseInstanceIdService>(Manifest?.Services, "com.google.firebase.INSTANCE_ID_EVENT"))
+				((Firebase.Iid.FirebaseInstanceIdService)ServiceFor(t, true).Instance).OnTokenRefresh();
+		}
+
+		private List<Type> Declared<T>(List<(string Name, string[] Actions)> manifest, string action)
+		{
+			var types = (manifest ?? new List<(string, string[])>()).Where(r => r.Actions.Contains(action)).Select(r => ResolveType(r.Name)).Where(t => t != null).ToList();
+			List<Assembly> app;
+			lock (_appAssemblies) app = _appAssemblies.ToList();
+			types.AddRange(app.SelectMany(SafeTypes).Where(t => typeof(T).IsAssignableFrom(t) && !t.IsAbstract
+				&& t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(action))));
+			return types.Where(t => typeof(T).IsAssignableFrom(t)).Distinct().ToList();
+		}
 	}
 
 	/// <summary>What the phone reads from the app's AndroidManifest.xml.</summary>
@@ -387,6 +399,7 @@ namespace Android.Host
 		public int VersionCode;
 		public readonly List<(string Name, string Label, bool Launcher)> Activities = new List<(string, string, bool)>();
 		public readonly List<(string Name, string[] Actions)> Receivers = new List<(string, string[])>();
+		public readonly List<(string Name, string[] Actions)> Services = new List<(string, string[])>();
 
 		private static string A(XmlElement e, string name) => e.Attributes.OfType<XmlAttribute>().FirstOrDefault(a => a.LocalName == name && a.Prefix != "tools")?.Value;
 		private static List<string> Filter(XmlElement e, string tag) => e.GetElementsByTagName(tag).OfType<XmlElement>().Select(x => A(x, "name")).ToList();
@@ -403,6 +416,8 @@ namespace Android.Host
 				m.Activities.Add((A(a, "name"), A(a, "label"), Filter(a, "action").Contains(Intent.ActionMain) && Filter(a, "category").Contains(Intent.CategoryLauncher)));
 			foreach (XmlElement r in root.GetElementsByTagName("receiver"))
 				m.Receivers.Add((A(r, "name"), Filter(r, "action").ToArray()));
+			foreach (XmlElement r in root.GetElementsByTagName("service"))
+				m.Services.Add((A(r, "name"), Filter(r, "action").ToArray()));
 			return m;
 		}
 	}

@@ -10,6 +10,8 @@
 //   back                      the back key (closes a cancelable dialog first)
 //   up                        the toolbar's navigation (up) button
 //   push <key=value,...>      deliver a push message (action com.google.android.c2dm.intent.RECEIVE) with these extras
+//   token                     Firebase refreshes the push token (OnTokenRefresh of the services declared for it)
+//   start <activity> [key=value,...]   start an activity by class name, with string extras (true/false: bool)
 //   open <n>                  tap notification n (from 0)
 //   wait <ms>                 let the phone run for ms milliseconds
 //   until <ms> <text>         wait up to ms milliseconds for the screen to show text
@@ -62,6 +64,7 @@ namespace Android.Host
 					"wait" => Wait(Number(arg, "wait <ms>")),
 					"network" => Network(arg == "on"),
 					"until" => Until(arg),
+					"start" => Act(cmd, arg),
 					_ when Crash != null => "?? the app has stopped",
 					_ => Act(cmd, arg)
 				};
@@ -137,7 +140,7 @@ namespace Android.Host
 			{
 				var top = Top;
 				var dialog = TopDialog();
-				if (top == null && cmd != "push" && cmd != "open") throw new HostError("no activity on screen");
+				if (top == null && cmd != "push" && cmd != "open" && cmd != "start" && cmd != "token") throw new HostError("no activity on screen");
 				switch (cmd)
 				{
 					case "type":
@@ -194,11 +197,19 @@ namespace Android.Host
 						if (top is AppCompatActivity ab && ab.SupportActionBar.HomeAsUp) { if (!top.OnOptionsItemSelected(new Android.Views.Menu().Add(0, Android.Resource.Id.Home, 0, "home"))) ab.OnSupportNavigateUp(); return null; }
 						throw new HostError("no up button");
 					case "push":
+						SendBroadcast(Extras(new Intent("com.google.android.c2dm.intent.RECEIVE"), arg));
+						return null;
+					case "token":
+						RefreshToken();
+						return null;
+					case "start":
 						{
-							var intent = new Intent("com.google.android.c2dm.intent.RECEIVE");
-							foreach (var kv in Regex.Split(arg, @",(?=\s*[\w.\-]+=)").Where(s => s.Contains('=')))
-								intent.PutExtra(kv.Substring(0, kv.IndexOf('=')).Trim(), kv.Substring(kv.IndexOf('=') + 1));
-							SendBroadcast(intent);
+							var sp = arg.IndexOf(' ');
+							var name = sp < 0 ? arg : arg.Substring(0, sp);
+							var type = ResolveType(name);
+							if (type == null || !typeof(Activity).IsAssignableFrom(type)) throw new HostError("no activity " + name);
+							Crash = null;
+							Launch(Extras(new Intent(Intent.ActionMain) { Component = new ComponentName(Application, type) }, sp < 0 ? "" : arg.Substring(sp + 1)), -1, null, null);
 							return null;
 						}
 					case "open":
@@ -210,11 +221,23 @@ namespace Android.Host
 							entry.N.ContentIntent?.Send();
 							return null;
 						}
-					default: throw new HostError("unknown command " + cmd + " (type, tap, pick, longpick, button, menu, back, up, push, open, wait, until, network, log, screen, quit)");
+					default: throw new HostError("unknown command " + cmd + " (type, tap, pick, longpick, button, menu, back, up, push, token, start, open, wait, until, network, log, screen, quit)");
 				}
 			}
 			catch (HostError e) { return "?? " + e.Message; }
 			catch (Exception e) { OnCrash(e); return null; }
+		}
+
+		private static Intent Extras(Intent intent, string pairs)
+		{
+			foreach (var kv in Regex.Split(pairs, @",(?=\s*[\w.\-]+=)").Where(s => s.Contains('=')))
+			{
+				var key = kv.Substring(0, kv.IndexOf('=')).Trim();
+				var value = kv.Substring(kv.IndexOf('=') + 1);
+				if (value == "true" || value == "false") intent.PutExtra(key, value == "true");
+				else intent.PutExtra(key, value);
+			}
+			return intent;
 		}
 
 		private static string Tap(View view, string spec)
@@ -344,7 +367,7 @@ namespace Android.Host
 			string s;
 			switch (v)
 			{
-				case Toolbar tb: s = id == null ? null : $"{kind}{idText}" + (tb.NavigationIcon != null || tb.DefaultNavigation != null ? " (up)" : ""); break;
+				case Toolbar tb: s = id == null ? null : $"{kind}{idText}" + (tb.ShowsUp ? " (up)" : ""); break;
 				case TextView tv:
 					if (id == null && tv.Text.Length == 0) return null;
 					var text = tv.Password ? new string('•', tv.Text.Length) : tv.Text;
