@@ -105,7 +105,7 @@ namespace Android.Content.Res
 				Dir = dir;
 				foreach (var nested in resourceClass.GetNestedTypes(BindingFlags.Public | BindingFlags.NonPublic))
 					foreach (var f in nested.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int)))
-						Add(TypeName(nested.Name), f.Name, (int)f.GetValue(null));
+						if ((int)f.GetValue(null) >> 24 != 0) Add(TypeName(nested.Name), f.Name, (int)f.GetValue(null));
 				if (dir == null || !Directory.Exists(Path.Combine(dir, "values"))) return;
 				foreach (var file in Directory.GetFiles(Path.Combine(dir, "values"), "*.xml"))
 				{
