@@ -64,7 +64,7 @@ namespace Android.Host
 					"wait" => Wait(Number(arg, "wait <ms>")),
 					"network" => Network(arg == "on"),
 					"until" => Until(arg),
-					"start" => Act(cmd, arg),
+					"start" or "open" or "push" or "token" => Act(cmd, arg),
 					_ when Crash != null => "?? the app has stopped",
 					_ => Act(cmd, arg)
 				};
@@ -218,6 +218,7 @@ namespace Android.Host
 							lock (_notifications.Active) entry = _notifications.Active.ElementAtOrDefault(Number(arg, "open <n>"));
 							if (entry.N == null) throw new HostError("no notification " + arg);
 							if (entry.N.AutoCancel) _notifications.Cancel(entry.Id);
+							Crash = null;
 							entry.N.ContentIntent?.Send();
 							return null;
 						}
