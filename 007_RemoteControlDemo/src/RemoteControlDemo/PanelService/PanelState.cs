@@ -46,8 +46,8 @@ namespace RemoteControlDemo.PanelService
             _doorStatusCollection = new DoorStatusCollection(doors);
 
             var pointMetaData = new List<PointMetaData>();
-            // Point metadata is always 1 to 100, independent of the counts passed in, while only
-            // the seven points below get a live status.
+            // Point metadata is always 1 to 100, independent of the counts passed in; the seven
+            // points below are named and the rest get a Normal live status after them.
             for (var x = 1; x <= 100; x++)
             {
                 pointMetaData.Add(new PointMetaData(x, 1, string.Format("Point {0}", x), true));
@@ -77,6 +77,8 @@ namespace RemoteControlDemo.PanelService
             pointStatus.Add(new PointStatus(5, 1, PointLogicalStates.Supervisory, 0) {Description = "Bedroom Window"});
             pointStatus.Add(new PointStatus(6, 2, PointLogicalStates.Supervisory, 0) {Description = "Garage Window"});
             pointStatus.Add(new PointStatus(7, 3, PointLogicalStates.Supervisory, 0) { Description = "Front Gate" });
+            for (var x = pointStatus.Count + 1; x <= pointMetaData.Count; x++)
+                pointStatus.Add(new PointStatus(x, 1, PointLogicalStates.Normal, 0) {Description = pointMetaData[x - 1].PointText});
             _pointStatusCollection = new PointStatusCollection(pointStatus);
 
             PanelStatus = new PanelStatus(new PanelFirmwareVersion(new byte[] { 08, 00, 11 }), productId, false, false, true, false, false, false, true, false, false, false, false, false, false, BatteryStates.Missing, false, false, false);

@@ -58,6 +58,7 @@ namespace RemoteControlDemo.PanelService
         readonly Dictionary<AlarmMemoryPriorities, int> _alarmMemorySummary;
         readonly AlarmEventDetailCollection _fireAlarmMemoryDetails;
         readonly AlarmEventDetailCollection _burglaryAlarmMemoryDetails;
+        AlarmMemoryPriorities _alarmDetailPriority;
 
         readonly int _doorCycleMilliseconds;
         readonly int _areaArmDelayMilliseconds;
@@ -99,6 +100,7 @@ namespace RemoteControlDemo.PanelService
             };
             _panelTimeTimer.Elapsed += (a, e) => RequestPanelTime();
             _alarmEventTimer.Elapsed += (a, e) => RequestAlarmEventSummary();
+            _alarmDetailTimer.Elapsed += (a, e) => RequestAlarmEventDetails(_alarmDetailPriority);
 
             // Unnamed slots stay null. Of the 20 zone slots, only the first 6 are named, and the
             // whole arrays go to PanelState.
@@ -156,8 +158,9 @@ namespace RemoteControlDemo.PanelService
 
             _areaArmer = new AreaArmer();
             // areaId is the 0-based list index that the arm methods pass to AddToSchedule. The
-            // callback runs from the scheduler and writes into the shared area list.
-            _areaArmer.ArmArea += (areaId) => _panelState.Areas.AreaStatusList[areaId].AreaArmingState = AreaArmingStates.ArmedAway;
+            // callback runs from the scheduler and writes into the shared area list; only an area
+            // still in exit delay becomes ArmedAway, so a stay-armed area stays stay-armed.
+            _areaArmer.ArmArea += (areaId) => { if (_panelState.Areas.AreaStatusList[areaId].AreaArmingState == AreaArmingStates.ExitDelay) _panelState.Areas.AreaStatusList[areaId].AreaArmingState = AreaArmingStates.ArmedAway; };
 
             _faultedPoints = new List<PointMetaData>();
             // These fixed faulted points are never changed, so arming areas 1 or 2 always reports
@@ -166,8 +169,7 @@ namespace RemoteControlDemo.PanelService
             _faultedPoints.Add(new PointMetaData(primaryAreaNumber: 1, pointNumber: 3, pointText: "Front Door"));
 
             ProtocolVersions = new PanelProtocolVersions();
-            // The reported product is always Bp32, whatever productId is passed in.
-            ProtocolVersions.ProductId = ProductIds.Bp32;
+            ProtocolVersions.ProductId = productId;
 
             // These are the fixed counts returned by the alarm summary. The same dictionary
             // instance is handed to every listener.
@@ -279,6 +281,8 @@ namespace RemoteControlDemo.PanelService
 
         /// <summary> Event queue for all listeners interested in HistoryArrived events. </summary>
         public event Action<HistoryEventCollection> HistoryArrived;
+
+        public event Action<int> HistoryLastNumberArrived;
 
         public event Action<AlarmEventDetailCollection> AlarmEventDetailArrived;
 
@@ -596,17 +600,17 @@ namespace RemoteControlDemo.PanelService
         /// <summary>
         /// Runs on its own thread and takes a 0-based door index. While DoorsBeingCycled is set,
         /// the lock, unlock, secure and unsecure commands leave the door mode alone, so the cycle
-        /// always ends with the door Secured.
+        /// always ends with the door Locked.
         /// </summary>
         void CycleDoors(int door)
         {
             // The flag is set before the mode changes, so no other door command can slip in
-            // between the Unlocked and Secured steps.
+            // between the Unlocked and Locked steps.
             this._panelState.DoorsBeingCycled[door] = true;
             _panelState.Doors.InternalDoorStatusList[door].DoorMode = DoorModes.Unlocked;
             Thread.Sleep(_doorCycleMilliseconds);
-            _panelState.Doors.InternalDoorStatusList[door].DoorMode = DoorModes.Secured;
-            // The flag is cleared only after the door is back to Secured. If this order were
+            _panelState.Doors.InternalDoorStatusList[door].DoorMode = DoorModes.Locked;
+            // The flag is cleared only after the door is back to Locked. If this order were
             // reversed, a command arriving in between could be overwritten.
             this._panelState.DoorsBeingCycled[door] = false;
         }
@@ -638,7 +642,7 @@ namespace RemoteControlDemo.PanelService
             door--;
             if (!_panelState.DoorsBeingCycled[door])
             {
-                _panelState.Doors.InternalDoorStatusList[door].DoorMode = DoorModes.Secured;
+                _panelState.Doors.InternalDoorStatusList[door].DoorMode = DoorModes.Locked;
             }
             return true;
         }
@@ -652,7 +656,7 @@ namespace RemoteControlDemo.PanelService
             door--;
             if (!_panelState.DoorsBeingCycled[door])
             {
-                _panelState.Doors.InternalDoorStatusList[door].DoorMode = DoorModes.Closed;
+                _panelState.Doors.InternalDoorStatusList[door].DoorMode = DoorModes.Secured;
             }
             return true;
         }
@@ -666,7 +670,7 @@ namespace RemoteControlDemo.PanelService
             door--;
             if (!_panelState.DoorsBeingCycled[door])
             {
-                _panelState.Doors.InternalDoorStatusList[door].DoorMode = DoorModes.Secured;
+                _panelState.Doors.InternalDoorStatusList[door].DoorMode = DoorModes.Locked;
             }
             return true;
         }
@@ -1133,8 +1137,8 @@ namespace RemoteControlDemo.PanelService
                 return true;
             }
 
-            // The state becomes ArmedStay at once, and the same arming schedule is still added for
-            // the area.
+            // The state becomes ArmedStay at once; the arming schedule still added for the area
+            // replaces any pending away arming and leaves ArmedStay as it is.
             foreach (var area in areaList.Select(area => _panelState.Areas.InternalAreaStatusList.IndexOf(_panelState.Areas.AreaStatusList.First(a => a.AreaNumber == area))))
             {
                 _panelState.Areas.AreaStatusList[area].AreaArmingState = AreaArmingStates.ArmedStay;
@@ -1204,6 +1208,11 @@ namespace RemoteControlDemo.PanelService
         public void SetUserNames(List<UserDetail> userNames)
         {
 
+        }
+
+        public void SetUserNames(IList<UserDetail> userNames)
+        {
+            SetUserNames(userNames.ToList());
         }
 
         public void SetDoorNames(IList<DoorDetail> doorNames)
@@ -1424,6 +1433,10 @@ namespace RemoteControlDemo.PanelService
 
         }
 
+        public void RequestDoorTextCrcs()
+        {
+        }
+
         public void RequestOutputTextCrcs()
         {
         }
@@ -1567,13 +1580,19 @@ namespace RemoteControlDemo.PanelService
 
         public void RequestAlarmEventDetails(AlarmMemoryPriorities alarmPriority, int intervalInSeconds)
         {
-            // The interval is ignored. Details are sent once and no timer is started.
-            RequestAlarmEventDetails(alarmPriority);
+            TerminateAlarmEventDetails(_alarmDetailPriority);
+            _alarmDetailPriority = alarmPriority;
+            RequestAlarmEventDetails(alarmPriority);//send out first request right away
+            _alarmDetailTimer.Interval = intervalInSeconds * 1000;
+            _alarmDetailTimer.Start();
         }
 
         public void TerminateAlarmEventDetails(AlarmMemoryPriorities alarmMemoryPriority)
         {
-
+            if (_alarmDetailTimer.Enabled && alarmMemoryPriority == _alarmDetailPriority)
+            {
+                _alarmDetailTimer.Stop();
+            }
         }
 
 
@@ -1652,19 +1671,32 @@ namespace RemoteControlDemo.PanelService
         {
         }
 
+        /// <summary> Sends the events newer than maxEventNumber (0: every event) through HistoryArrived. </summary>
         public void RequestPanelHistory(int maxEventNumber)
         {
-            
+            SendHistory(_panelState.HistoryEvents.Where(h => h.EventNumber > maxEventNumber).ToList(), maxEventNumber == 0);
         }
 
+        /// <summary> Sends up to count events below earliestCachedEventNumber; all is retrieved once none older remain. </summary>
         public void RequestPanelHistoryChunk(int earliestCachedEventNumber, int count)
         {
-            
+            var older = _panelState.HistoryEvents.Where(h => h.EventNumber < earliestCachedEventNumber).ToList();
+            SendHistory(older.Skip(Math.Max(0, older.Count - count)).ToList(), older.Count <= count);
         }
 
+        /// <summary> Raises HistoryLastNumberArrived, then sends the newest chunk. </summary>
         public void RequestPanelLastHistoryEventNumber()
         {
-            
+            var last = _panelState.HistoryEvents.Select(h => h.EventNumber).DefaultIfEmpty(0).Max();
+            HistoryLastNumberArrived?.Invoke(last);
+            RequestPanelHistoryChunk(last + 1, HISTORY_CHUNK_SIZE);
+        }
+
+        void SendHistory(List<HistoryEvent> events, bool allHistoryRetrieved)
+        {
+            Thread.Sleep(_statusLatencyMilliseconds);
+            if (events.Count > 0 && HistoryArrived != null)
+                HistoryArrived(new HistoryEventCollection(events, allHistoryRetrieved));
         }
 
         public void StartQueueProcessor()
