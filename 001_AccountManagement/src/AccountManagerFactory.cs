@@ -13,7 +13,24 @@ namespace AccountManagement
         private static PushNotificationService _pushNotificationService;
         private static PushNotificationCategoryConverter _pushNotificationCategoryConverter;
         private static ILoginFailureRepository _loginFailureRepository;
+        private static string _accountServerUri = Environment.GetEnvironmentVariable("ACCOUNT_SERVER_URI") ?? "https://account.service.example:9900";
+        private static string _pushServerUri = Environment.GetEnvironmentVariable("PUSH_SERVER_URI") ?? "https://push.service.example/tpns";
+        private static string _dataFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
         public static event Action<string, string> RegistrarUpdated;
+
+        // Settings: the account and push server addresses and the folder of the user-settings files.
+        // Setting one drops the managers already made, so the next Make uses the new value.
+        public static string AccountServerUri { get { return _accountServerUri; } set { _accountServerUri = value; Forget(); } }
+        public static string PushServerUri { get { return _pushServerUri; } set { _pushServerUri = value; Forget(); } }
+        public static string DataFolder { get { return _dataFolder; } set { _dataFolder = value; Forget(); } }
+
+        private static void Forget()
+        {
+            _tutkAccountManager = null;
+            _demoAccountManager = null;
+            _pushNotificationService = null;
+            _loginFailureRepository = null;
+        }
 
         public static IAccountManager Make(string userName)
         {
@@ -27,7 +44,7 @@ namespace AccountManagement
                 return _demoAccountManager ?? (_demoAccountManager = new DemoAccountManager(allowsPointsInTwoAreas));
             return _tutkAccountManager ?? (_tutkAccountManager =
                        new TutkAccountManager(
-                           "https://account.service.example:9900", Migrator.UserSettingsDatabaseFullName, allowsPointsInTwoAreas, null));
+                           AccountServerUri, Migrator.UserSettingsDatabaseFullName, allowsPointsInTwoAreas, null));
         }
 
         internal static IPushNotificationService MakePushMNotificationService()
@@ -35,7 +52,7 @@ namespace AccountManagement
             if (_pushNotificationService == null)
             {
                 _pushNotificationService = new PushNotificationService(
-                    new PushRestService("https://push.service.example/tpns"));
+                    new PushRestService(PushServerUri));
                 _pushNotificationService.RegistrarChanged += (s, r) => RegistrarUpdated?.Invoke(s, r);
             }
 

@@ -13,8 +13,8 @@ namespace AccountManagement
         private static readonly ILog Logger =
             LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
-        private static readonly string SystemSettingsFile =
-            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "SystemSettings.json");
+        private static string SystemSettingsFile =>
+            Path.Combine(AccountManagerFactory.DataFolder, "SystemSettings.json");
 
         private readonly int _maxFailedAttempts;
         private readonly TimeSpan _failedAttemptsInterval;

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Newtonsoft.Json;
 
@@ -16,7 +18,7 @@ namespace AccountManagement
             var parameterList = new List<string>();
             foreach (var parameter in paramters)
             {
-                parameterList.Add(string.Format("{0}={1}", parameter.Key, parameter.Value));
+                parameterList.Add(string.Format("{0}={1}", parameter.Key, Uri.EscapeDataString(Convert.ToString(parameter.Value, CultureInfo.InvariantCulture) ?? "")));
             }
 
             return baseUri.TrimEnd('/') + '?' + string.Join("&", parameterList);

@@ -4,7 +4,6 @@ using AccountManagement.AutoMapping;
 using AccountManagement.Dtos;
 using AccountManagement.Enumeratioins;
 using AccountManagement.Exceptions;
-using Log4netMonoTouch;
 using SQLite;
 using ServiceModel;
 using ServiceModel.Enumerations;
@@ -109,7 +108,7 @@ namespace AccountManagement
 
             try
             {
-                do { } while (!UserLoggedIn);
+                while (!UserLoggedIn) Thread.Sleep(100);
 
                 Logger.Info($"RegisterMobileDeviceAsync ({request})");
 				await _pushNotificationService.ExecuteAsync(request).ConfigureAwait(false);
@@ -427,7 +426,7 @@ namespace AccountManagement
 				var response = await _restService.ExecuteAsync<AddDeviceRestResponse>(request);
 				if (response.TutkResponseCode.IsError)
 				{
-					var statusCode = DeviceResponseMapper.Map(response.Code);
+					var statusCode = DeviceResponseMapper.Map(response.TutkResponseCode.ResponseCode);
 					//make sure the duplicated uid has an appended 0-9
 					if (statusCode == ResponseCodes.DeviceIdentifierAlreadyExists && i < 10)
 					{

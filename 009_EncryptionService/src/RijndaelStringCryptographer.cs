@@ -60,7 +60,7 @@ namespace EncryptionService
             {
                 using (var decryptionStream = new CryptoStream(memoryStream, _cryptographer.CreateDecryptor(), CryptoStreamMode.Read))
                 {
-                    plainTextLength = decryptionStream.Read(plainData, 0, plainData.Length);
+                    plainTextLength = decryptionStream.ReadAtLeast(plainData, plainData.Length, false);
                 }
             }
             var result = System.Text.Encoding.Unicode.GetString(plainData, 0, plainTextLength);

@@ -40,6 +40,10 @@ namespace AccountManagement.Enumeratioins
 
 		BadRequest,
 
-		AccountLockedOut
+		AccountLockedOut,
+
+		AccountExistsButIsLockedOut = AccountLockedOut,
+
+		PasswordMaximumAttemptsReached = AccountLockedOut
 	}
 }

@@ -36,7 +36,7 @@ namespace AndroidRSC.Activities
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            _accountManager = AccountManagement.AccountManagerFactory.Make(activeSession: false);
+            _accountManager = AccountManagement.AccountManagerFactory.Make(false);
             SupportActionBar.Title = GetString(Resource.String.idle_timeout_activity_toolbar_text);
             SupportActionBar.SetHomeAsUpIndicator(Resource.Drawable.nav_back);
             Toolbar.SetNavigationOnClickListener(this);

@@ -411,7 +411,7 @@ namespace AndroidRSC.Activities
 
         private static MobileUser GetCurrentUser()
         {
-            var mobileUser = AccountManagement.AccountManagerFactory.Make(activeSession: false).GetMobileUser() ?? AccountManagement.AccountManagerFactory.Make("demo").GetMobileUser();
+            var mobileUser = AccountManagement.AccountManagerFactory.Make(false).GetMobileUser() ?? AccountManagement.AccountManagerFactory.Make("demo").GetMobileUser();
             return mobileUser;
         }
 
