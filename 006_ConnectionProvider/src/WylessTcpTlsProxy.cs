@@ -15,10 +15,11 @@ namespace ConnectionProvider
         public WylessTcpTlsProxy(string proxyAddress, string address, int port, int millisecondsTimeout,
             IEncryptionService encryptionService)
         {
-            // Starts at 20 seconds; the public setter can change it later.
-            TimeoutMilliseconds = 20000;
+            // The public setter can change it later.
+            TimeoutMilliseconds = millisecondsTimeout;
 
             PanelAddress = address;
+            PanelIdentifier = address + ":" + port;
 
             _encryptionService = encryptionService;
             // Credentials start with the empty GUID as the session key. The same object is reused
@@ -44,8 +45,8 @@ namespace ConnectionProvider
             };
             // A null or empty address falls back to the default service endpoint.
             if (string.IsNullOrEmpty(proxyAddress))
-                proxyAddress = "https://www.wyless.net:9444/DeviceCommunicationWebService.asmx";
-            this._wylessProxy = new DeviceCommunicationWebService {Url = proxyAddress};
+                proxyAddress = DefaultProxyAddress ?? "https://www.wyless.net:9444/DeviceCommunicationWebService.asmx";
+            this._wylessProxy = new DeviceCommunicationWebService {Url = proxyAddress, Timeout = TimeoutMilliseconds};
             try
             {
                 var openSessionResponse = _wylessProxy.OpenSession(openSessionInput);
@@ -78,6 +79,10 @@ namespace ConnectionProvider
         }
 
         public string PanelAddress { get; private set; }
+        public string PanelIdentifier { get; private set; }
+
+        /// <summary>The service endpoint used when none is given (setting WYLESS_SERVICE_URL).</summary>
+        public static string DefaultProxyAddress { get; set; } = Environment.GetEnvironmentVariable("WYLESS_SERVICE_URL");
 
         /// <summary>
         /// Closing is best effort. Failures, including a session that never opened, are only
@@ -140,6 +145,7 @@ namespace ConnectionProvider
                     Credentials = _credential,
                     Command = command
                 };
+                _wylessProxy.Timeout = TimeoutMilliseconds;
                 sendCommandResponse = _wylessProxy.SendCommand(sendCommandInput);
             }
             catch (Exception e)

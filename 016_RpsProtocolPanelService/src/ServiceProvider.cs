@@ -38,20 +38,18 @@ namespace RpsProtocol.PanelService
         private readonly PanelTypeFeatures _panelTypeFeatures;
 
         public IScheduler Scheduler { get; private set; }
-        /// <summary>
-        /// Each read returns a new empty dictionary, so nothing added to it is kept.
-        /// </summary>
-        public Dictionary<int, string> ConfiguredAreaNames => new Dictionary<int, string>();
-        public Dictionary<int, string> ConfiguredDoorNames => new Dictionary<int, string>();
-        public Dictionary<int, string> ConfiguredOutputNames => new Dictionary<int, string>();
-        public Dictionary<int, PointDetail> ConfiguredPointDetails => new Dictionary<int, PointDetail>();
+        public Dictionary<int, string> ConfiguredAreaNames { get; } = new Dictionary<int, string>();
+        public Dictionary<int, string> ConfiguredUserNames { get; } = new Dictionary<int, string>();
+        public Dictionary<int, string> ConfiguredDoorNames { get; } = new Dictionary<int, string>();
+        public Dictionary<int, string> ConfiguredOutputNames { get; } = new Dictionary<int, string>();
+        public Dictionary<int, PointDetail> ConfiguredPointDetails { get; } = new Dictionary<int, PointDetail>();
         public PanelProtocolVersions ProtocolVersions => new PanelProtocolVersions();
 
         private IList<AreaDetail> _areaDetailsFromCache = new List<AreaDetail>();
         private IList<DoorDetail> _doorDetailsFromCache = new List<DoorDetail>();
         private IList<OutputDetail> _outputDetailsFfomCache = new List<OutputDetail>();
         private IList<PointDetail> _pointDetailsFromCache = new List<PointDetail>();
-        private readonly PanelFeatures _panelFeatures = new PanelFeatures();
+        private readonly PanelFeatures _panelFeatures = new PanelFeatures { SilenceAlarms = true, SupportsConfiguredUserNames = true };
 
         public ServiceProvider(IConnection connection, ProductIds productId, String passcode, byte userType, IEncodingService encodingService, ISessionLog sessionLog, string userPasscode, List<int> userIndexes)
         {
@@ -238,7 +236,7 @@ namespace RpsProtocol.PanelService
                     {
                         // Each PointNumber indexes the 248-entry table directly. Metadata that has
                         // not loaded yet gives the "~" placeholder.
-                        PointStatusArrived(pointStatusForBlockReply.PointStatusReplyList.Select(pointStatusReply => new PointStatus(_pointMetadataList[pointStatusReply.PointNumber], pointStatusReply.PointNumber, pointStatusReply.IsBypassable, pointStatusReply.AreaNumber, pointStatusReply.PointCode, pointStatusReply.LoopStatus, pointStatusReply.HasAlarm, pointStatusReply.HasFireAlarm, pointStatusReply.HasTrouble, pointStatusReply.HasFireTrouble, pointStatusReply.PointState)).ToList());
+                        PointStatusArrived(new PointStatusCollection(pointStatusForBlockReply.PointStatusReplyList.Select(pointStatusReply => new PointStatus(_pointMetadataList[pointStatusReply.PointNumber], pointStatusReply.PointNumber, pointStatusReply.IsBypassable, pointStatusReply.AreaNumber, pointStatusReply.PointCode, pointStatusReply.LoopStatus, pointStatusReply.HasAlarm, pointStatusReply.HasFireAlarm, pointStatusReply.HasTrouble, pointStatusReply.HasFireTrouble, pointStatusReply.PointState)).ToList()));
                     }
                     break;
                 case ReplyTypes.PointStatusForSinglePoint:
@@ -270,14 +268,11 @@ namespace RpsProtocol.PanelService
                             {
                                 if (Logger.IsInfoEnabled)
                                 {
-                                    Logger.InfoFormat("FaultedPoint: Index={0}; Text={1}", faultedPoint + 1, _pointMetadataList[faultedPoint].PointText);
+                                    Logger.InfoFormat("FaultedPoint: Index={0}; Text={1}", faultedPoint, _pointMetadataList[faultedPoint].PointText);
                                 }
 
                                 var pointMetadata = _pointMetadataList[faultedPoint];
-                                // This list shifts the point number to one-based (index 4 is sent
-                                // as 5), matching the logged index. The bypassed and
-                                // faulted-not-bypassed lists keep the stored number.
-                                faultedPoints.Add(new PointMetaData(pointMetadata.PointNumber + 1, pointMetadata.AreaNumber, pointMetadata.PointText, pointMetadata.IsConfigured));
+                                faultedPoints.Add(new PointMetaData(pointMetadata.PointNumber, pointMetadata.AreaNumber, pointMetadata.PointText, pointMetadata.IsConfigured));
                             }
                         }
                     }
@@ -323,6 +318,22 @@ namespace RpsProtocol.PanelService
                         BypassedPointsArrived(new ReadOnlyCollection<PointMetaData>(bypassedPoints));
                     }
                     break;
+                case ReplyTypes.UserMetadataForBlockReply:
+                    var userMetadataForBlockReply = reply as UserMetadataForBlockReply;
+                    if (userMetadataForBlockReply != null)
+                    {
+                        foreach (var userReply in userMetadataForBlockReply.UserMetadataReplyList)
+                        {
+                            string oldName;
+                            ConfiguredUserNames.TryGetValue(userReply.UserNumber, out oldName);
+                            ConfiguredUserNames[userReply.UserNumber] = userReply.UserName;
+                            if (oldName != userReply.UserName && UserNameChanged != null)
+                            {
+                                UserNameChanged(userReply.UserNumber, oldName, userReply.UserName);
+                            }
+                        }
+                    }
+                    break;
                 case ReplyTypes.Exception:
                     var exceptionReply = reply as ExceptionReply;
                     if (exceptionReply != null && ProcessingError != null)
@@ -363,7 +374,7 @@ namespace RpsProtocol.PanelService
         public event Action<Exception, string> ProcessingError;
         public event Action<OutputStatusCollection> OutputStatusArrived;
         public event Action<List<CameraInfo>> CameraInfoArrived;
-        public event Action<List<PointStatus>> PointStatusArrived;
+        public event Action<PointStatusCollection> PointStatusArrived;
         public event Action<ReadOnlyCollection<PointMetaData>> FaultedPointsArrived;
         public event Action<ReadOnlyCollection<PointMetaData>> FaultedNotBypassedPointsArrived;
         public event Action<ReadOnlyCollection<PointMetaData>> BypassedPointsArrived;
@@ -384,6 +395,15 @@ namespace RpsProtocol.PanelService
         public event Action<int, string, string> AreaTextChanged;
         public event Action<int, string, string> OutputTextChanged;
         public event Action<int, string, string> DoorTextChanged;
+        public event Action<int, string, string> UserNameChanged;
+        public event Action<PointActionRights> PointActionRightsArrived;
+        public event Action<HistoryEventCollection> HistoryArrived;
+        public event Action<int> HistoryLastNumberArrived;
+        public event Action<BypassPointsEventStatus> BypassPointEventsStatusArrived;
+        public event Action<UnbypassPointsEventStatus> UnbypassPointEventsStatusArrived;
+        public event Action<BatchMultiPanelStatus> BatchMultiPanelStatusReplyArrived;
+        public event Action<BatchMultiPanelInfo> PanelStaticInfoPartArrived;
+        public event Action<List<ModuleIPAddressInfoC>> BatchNetInfoReplyArrived;
 
         #region IConnectionService Members
 
@@ -392,7 +412,7 @@ namespace RpsProtocol.PanelService
         /// failed connect is reported as PasscodeMismatch. A failed login, whether not acknowledged
         /// or a different product, is reported as ProductMismatch.
         /// </summary>
-        public PanelFeatures ConnectToPanelSyncronous()
+        public ProtocolFeatures ConnectToPanelSyncronous()
         {
             if (!PanelConnectSynchronous())
             {
@@ -412,14 +432,14 @@ namespace RpsProtocol.PanelService
             }
 
             _panelFeatures.UserIndex = userIndex;
-            return _panelFeatures;
+            return new ProtocolFeatures { PanelFeatures = _panelFeatures, PanelTypeFeatures = _panelTypeFeatures };
         }
 
         /// <summary>
         /// Same sequence as the overload without a data lock code; only the login operation
         /// differs.
         /// </summary>
-        public PanelFeatures ConnectToPanelSyncronous(int dataLockCode)
+        public ProtocolFeatures ConnectToPanelSyncronous(int dataLockCode)
         {
             if (!PanelConnectSynchronous())
             {
@@ -439,7 +459,7 @@ namespace RpsProtocol.PanelService
             }
 
             _panelFeatures.UserIndex = userIndex;
-            return _panelFeatures;
+            return new ProtocolFeatures { PanelFeatures = _panelFeatures, PanelTypeFeatures = _panelTypeFeatures };
         }
 
         /// <summary>
@@ -465,9 +485,8 @@ namespace RpsProtocol.PanelService
         }
 
         /// <summary>
-        /// The scheduler and queue are cleared so the hangup is the only pending operation. The 500
-        /// ms sleep gives a running processor time to send it before the connection is terminated.
-        /// If the processor is not running, the hangup is never sent.
+        /// The scheduler and queue are cleared and the processor stopped; the hangup is then sent
+        /// directly before the connection is terminated.
         /// </summary>
         public void Disconnect()
         {
@@ -479,8 +498,8 @@ namespace RpsProtocol.PanelService
             if (_queue != null)
             {
                 _queue.Clear();
-                _queue.Enqueue(new HangupOperation(_connection, _firmwareDriver, _sessionLog));
-                System.Threading.Thread.Sleep(500);
+                WaitForQueueProcessorToStop();
+                new HangupOperation(_connection, _firmwareDriver, _sessionLog).Execute();
             }
 
             _connection.Terminate();
@@ -511,6 +530,8 @@ namespace RpsProtocol.PanelService
                 {
                     Logger.InfoFormat("Enqueueing GetUserMetadataForBlockOperations");
                 }
+
+                RequestConfiguredUserNames();
 
                 if (Logger.IsInfoEnabled)
                 {
@@ -821,8 +842,8 @@ namespace RpsProtocol.PanelService
         }
 
         /// <summary>
-        /// The reply list must hold at least 256 entries. Entries 253, 254 and 255 are always read
-        /// as bell, strobe and buzzer, apart from the off-board outputs.
+        /// The reply list must hold at least 256 entries. Outputs 253, 254 and 255 (entries 252 to
+        /// 254) are always read as bell, strobe and buzzer, apart from the off-board outputs.
         /// </summary>
         private OutputStatusCollection BuildOutputStatusCollection(OutputListStatusReply outputListStatusReply)
         {
@@ -834,9 +855,9 @@ namespace RpsProtocol.PanelService
 
             // These three get their descriptions here because the loop below covers only
             // OutputStatusList.
-            var bellOutput = new OutputStatus(253, outputListStatusReply.OutputStatusReplyList[253].IsOn) { Description = GetOutputDescription(253) };
-            var strobeOutput = new OutputStatus(254, outputListStatusReply.OutputStatusReplyList[254].IsOn) { Description = GetOutputDescription(254) };
-            var buzzerOutput = new OutputStatus(255, outputListStatusReply.OutputStatusReplyList[255].IsOn) { Description = GetOutputDescription(255) };
+            var bellOutput = new OutputStatus(253, outputListStatusReply.OutputStatusReplyList[252].IsOn) { Description = GetOutputDescription(253) };
+            var strobeOutput = new OutputStatus(254, outputListStatusReply.OutputStatusReplyList[253].IsOn) { Description = GetOutputDescription(254) };
+            var buzzerOutput = new OutputStatus(255, outputListStatusReply.OutputStatusReplyList[254].IsOn) { Description = GetOutputDescription(255) };
 
             var outputStatusCollection = new OutputStatusCollection(outputList, bellOutput, strobeOutput, buzzerOutput);
 
@@ -924,6 +945,47 @@ namespace RpsProtocol.PanelService
             Scheduler.Remove(new PointStatusForBlockOperation(_connection, _firmwareDriver, _sessionLog, Convert.ToByte(blockNumber)));
         }
 
+        /// <summary>
+        /// Reads every block of eight that holds the panel's points, one after another.
+        /// </summary>
+        public PointStatusCollection RequestPointStatusSynchronous()
+        {
+            return new PointStatusCollection(PointBlockNumbers().SelectMany(RequestPointStatusSynchronous).ToList());
+        }
+
+        public void RequestPointStatus()
+        {
+            foreach (var blockNumber in PointBlockNumbers())
+            {
+                RequestPointStatus(blockNumber);
+            }
+        }
+
+        /// <summary>
+        /// The public RequestPointStatus(int) takes a block number; through the interface the
+        /// argument is the interval, and every block is scheduled.
+        /// </summary>
+        void IPanelServiceProvider.RequestPointStatus(int intervalInSeconds)
+        {
+            foreach (var blockNumber in PointBlockNumbers())
+            {
+                RequestPointStatus(intervalInSeconds, blockNumber);
+            }
+        }
+
+        public void TerminateRequestPointStatus()
+        {
+            foreach (var blockNumber in PointBlockNumbers())
+            {
+                TerminateRequestPointStatus(blockNumber);
+            }
+        }
+
+        private IEnumerable<int> PointBlockNumbers()
+        {
+            return Enumerable.Range(0, (_panelTypeFeatures.NumberOfPoints + 7) / 8);
+        }
+
         public PointStatus RequestSinglePointStatusSynchronous(int pointNumber)
         {
             PointStatus pointStatus = null;
@@ -976,7 +1038,7 @@ namespace RpsProtocol.PanelService
             var reply = MakeSynchronousCall(operation) as FaultedPointsReply;
             if (reply != null && reply.MessageIsValid)
             {
-                faultedPoints.AddRange(from faultedPointNumber in reply.FaultededPoints where faultedPointNumber < _panelTypeFeatures.NumberOfPoints select new PointMetaData(_pointMetadataList[faultedPointNumber].PointNumber + 1, _pointMetadataList[faultedPointNumber].AreaNumber, _pointMetadataList[faultedPointNumber].PointText, _pointMetadataList[faultedPointNumber].IsConfigured));
+                faultedPoints.AddRange(from faultedPointNumber in reply.FaultededPoints where faultedPointNumber < _panelTypeFeatures.NumberOfPoints select new PointMetaData(_pointMetadataList[faultedPointNumber].PointNumber, _pointMetadataList[faultedPointNumber].AreaNumber, _pointMetadataList[faultedPointNumber].PointText, _pointMetadataList[faultedPointNumber].IsConfigured));
             }
 
             return new ReadOnlyCollection<PointMetaData>(faultedPoints);
@@ -1072,6 +1134,12 @@ namespace RpsProtocol.PanelService
             Scheduler.Remove(new PanelTimeOperation(_connection, _firmwareDriver, _sessionLog));
         }
 
+        public bool RequestSetPanelTime(DateTime dateTime)
+        {
+            _queue.Enqueue(new SetPanelTimeOperation(_connection, _firmwareDriver, _sessionLog, dateTime), QueuePriorities.Immediate);
+            return true;
+        }
+
         #endregion
 
         #region IPanelTestService Members
@@ -1162,6 +1230,34 @@ namespace RpsProtocol.PanelService
             _pointDetailsFromCache = pointDetails;
         }
 
+        public void SetUserNames(List<UserDetail> userNames)
+        {
+            SetUserNames((IList<UserDetail>)userNames);
+        }
+
+        public void SetUserNames(IList<UserDetail> userNames)
+        {
+            foreach (var userName in userNames)
+            {
+                ConfiguredUserNames[userName.Number] = userName.Text;
+            }
+        }
+
+        /// <summary>
+        /// Queues the user name blocks (UserBlocks of UsersPerBlock users) at Low priority. The
+        /// names fill ConfiguredUserNames and raise UserNameChanged as they arrive.
+        /// </summary>
+        public bool RequestConfiguredUserNames()
+        {
+            for (byte i = 0; i < UserBlocks; i++)
+            {
+                _queue.Enqueue(new UserMetadataForBlockOperation(_connection, _firmwareDriver, _sessionLog, i), QueuePriorities.Low);
+            }
+            return true;
+        }
+
+        private const int UserBlocks = 25;
+
         /// <summary>
         /// Returns the panel's user index only when the reply is valid and the index is in
         /// userIndexes. An empty list therefore always yields null.
@@ -1225,6 +1321,19 @@ namespace RpsProtocol.PanelService
         }
 
         /// <summary>
+        /// Point rights cover every point of the panel, as the area rights cover the cached areas.
+        /// </summary>
+        public PointActionRights RequestPointActionRightsSynchronous(PointActions pointAction)
+        {
+            return new PointActionRights(pointAction, RequestConfiguredPointsSynchronous());
+        }
+
+        public Dictionary<PointActions, PointActionRights> RequestPointActionRightsSynchronous(List<PointActions> pointActionList)
+        {
+            return pointActionList.ToDictionary(pointAction => pointAction, RequestPointActionRightsSynchronous);
+        }
+
+        /// <summary>
         /// Door numbers are positions in the cache plus one, as for areas.
         /// </summary>
         public DoorActionRights RequestDoorActionRightsSynchronous(DoorActions doorAction)
@@ -1272,9 +1381,14 @@ namespace RpsProtocol.PanelService
             }
         }
 
+        public Dictionary<PanelActions, PanelActionRights> RequestPanelActionRightsSynchronously(List<PanelActions> panelActions)
+        {
+            return panelActions.ToDictionary(panelAction => panelAction, RequestPanelActionRightsSynchronously);
+        }
+
         /// <summary>
-        /// Areas are numbered from 1 (four areas give 1 to 4). The door, output and point lists
-        /// below start from 0.
+        /// Areas, doors and outputs are numbered from 1 (four areas give 1 to 4), as their status
+        /// replies number them. Points start from 0, as the point blocks number them.
         /// </summary>
         public List<int> RequestConfiguredAreasSynchronous()
         {
@@ -1304,13 +1418,13 @@ namespace RpsProtocol.PanelService
         }
 
         /// <summary>
-        /// Zero-based: four doors give 0 to 3. Every door is listed, configured or not.
+        /// Every door is listed, configured or not.
         /// </summary>
         public List<int> RequestConfiguredDoorsSynchronous()
         {
             var configuredDoors = new List<int>();
 
-            for (var door = 0; door < _panelTypeFeatures.NumberOfDoors; ++door)
+            for (var door = 1; door <= _panelTypeFeatures.NumberOfDoors; ++door)
             {
                 configuredDoors.Add(door);
             }
@@ -1322,7 +1436,7 @@ namespace RpsProtocol.PanelService
         {
             var configuredOutputs = new List<int>();
 
-            for (var output = 0; output < _panelTypeFeatures.NumberOfOffboardOutputs; ++output)
+            for (var output = 1; output <= _panelTypeFeatures.NumberOfOffboardOutputs; ++output)
             {
                 configuredOutputs.Add(output);
             }
@@ -1412,6 +1526,102 @@ namespace RpsProtocol.PanelService
         public LanguageTypes RequestUserLanguage(int? userIndex)
         {
             return LanguageTypes.English;
+        }
+
+        public Languages RequestUserLanguageSynchronous(int userIndex)
+        {
+            return Languages.English;
+        }
+
+        public int HISTORY_CHUNK_SIZE { get; }
+
+        public void RequestDoorTextCrcs()
+        {
+        }
+
+        public void BypassPoints(List<int> pointNumbers)
+        {
+        }
+
+        public void UnBypassPoints(List<int> pointNumbers)
+        {
+        }
+
+        public void ServiceBypassPoints(List<int> pointNumbers)
+        {
+        }
+
+        public void ServiceUnBypassPoints(List<int> pointNumbers)
+        {
+        }
+
+        public void ResetSensors(List<int> areaList)
+        {
+        }
+
+        public bool RequestSetPanicAlarm()
+        {
+            return true;
+        }
+
+        public bool ForceArmAreaExitDelay(List<int> areaList)
+        {
+            return true;
+        }
+
+        public bool ForceStayArm(List<int> areaList)
+        {
+            return true;
+        }
+
+        public bool StayTwoArm(List<int> areaList)
+        {
+            return true;
+        }
+
+        public bool ForceStayTwoArm(List<int> areaList)
+        {
+            return true;
+        }
+
+        public void RequestPanelHistory(int maxEventNumber)
+        {
+        }
+
+        public void RequestPanelHistoryChunk(int earliestCachedEventNumber, int count)
+        {
+        }
+
+        public void RequestPanelLastHistoryEventNumber()
+        {
+        }
+
+        /// <summary>
+        /// Panel status rights and the panel's time; the area list is not used.
+        /// </summary>
+        public BatchMultiPanelInfo RequestBatchMultiPanelInfo(List<int> areaList)
+        {
+            return new BatchMultiPanelInfo
+            {
+                ActionRights = RequestPanelActionRightsSynchronously(new List<PanelActions> { PanelActions.RequestPanelStatus }),
+                PanelTime = RequestPanelTimeSynchronous().GetValueOrDefault()
+            };
+        }
+
+        public void RequestBatchMultiPanelStatusAsynchronous(int intervalInSeconds, int sendCount = 0)
+        {
+        }
+
+        public void TerminateBatchMultiPanelStatus()
+        {
+        }
+
+        public void RequestBatchNetInfoAsynchronous(int intervalInSeconds, int sendCount = 0)
+        {
+        }
+
+        public void TerminateBatchNetInfo()
+        {
         }
         #endregion
 
@@ -1584,6 +1794,6 @@ namespace RpsProtocol.PanelService
             return $"ServiceProvider for ProductId: {this._productId}";
         }
 
-        private static readonly ILog Logger = new NullLog();
+        private static readonly ILog Logger = LogManager.GetLogger(typeof(ServiceProvider));
     }
 }

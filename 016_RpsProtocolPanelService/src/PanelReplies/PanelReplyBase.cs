@@ -53,7 +53,7 @@ namespace RpsProtocol.PanelService.PanelReplies
 
         public PanelResponseTypes ResponseType
         {
-            get { return (PanelResponseTypes) ReplyDetails.ReplyCode; }
+            get { return ReplyDetails == null ? PanelResponseTypes.Invalid : (PanelResponseTypes) ReplyDetails.ReplyCode; }
         }
 
         public byte[] EncodedPanelReplyMessage { get; private set; }

@@ -26,13 +26,14 @@ namespace RpsProtocol.PanelService.Queue
         private bool _stopRequested;
         private DateTime _timeToSendHeartBeat;
         /// <summary>
-        /// After 15 s without a dequeued operation, the loop stamps TimeOfLastMessage and moves the
-        /// deadline out another 15 s.
+        /// After 15 s without a dequeued operation, the loop queues the heartbeat operation and
+        /// moves the deadline out another 15 s.
         /// </summary>
         private readonly TimeSpan _heartBeatInterval = new TimeSpan(0, 0, 15);
         private readonly IOperation _heartBeatOperation;
 
         private Thread _processMessagesThread;
+        private volatile bool _disposed;
 
         #region Events
 
@@ -57,7 +58,7 @@ namespace RpsProtocol.PanelService.Queue
             _heartBeatOperation = heartbeatOperation;
             // The thread is created here but started only by Enable, so constructing a processor
             // does no work.
-            _processMessagesThread = new Thread(ProcessMessages);
+            _processMessagesThread = new Thread(ProcessMessages) { IsBackground = true };
         }
 
         #region Properties
@@ -98,13 +99,13 @@ namespace RpsProtocol.PanelService.Queue
 
         private void ProcessMessages()
         {
-            while (true)
+            while (!_disposed)
             {
                 if (Logger.IsDebugEnabled)
                     Logger.DebugFormat("_running = {0}", _running);
                 // The outer loop keeps the thread alive while paused. This inner loop runs only
                 // while _running is set.
-                while (_running)
+                while (_running && !_disposed)
                 {
                     IsRunning = true;
                     if (_stopRequested)
@@ -125,6 +126,7 @@ namespace RpsProtocol.PanelService.Queue
                         {
                             TimeOfLastMessage = DateTime.Now;
                             _timeToSendHeartBeat = DateTime.Now.Add(_heartBeatInterval);
+                            _queue.Enqueue(_heartBeatOperation);
                         }
                         else if (_queue.Count == 0)
                         {
@@ -214,11 +216,11 @@ namespace RpsProtocol.PanelService.Queue
             if (Logger.IsInfoEnabled)
                 Logger.Info("Disposing queue processor");
 
-            // Abort is the only way the processing loop ends.
-            _processMessagesThread.Abort();
+            // The loop ends after the operation in progress, if any.
+            _disposed = true;
             
             if (Logger.IsInfoEnabled)
-                Logger.Info("Queue thread aborted");
+                Logger.Info("Queue thread stopping");
             
             _processMessagesThread = null;
             

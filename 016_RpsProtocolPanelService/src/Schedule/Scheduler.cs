@@ -22,6 +22,7 @@ namespace RpsProtocol.PanelService.Schedule
         /// </summary>
         private readonly Dictionary<int, ScheduledOperation> _scheduleDictionary = new Dictionary<int, ScheduledOperation>();
         private readonly object _locker = new object();
+        private volatile bool _disposed;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="Scheduler"/> class.
@@ -32,7 +33,7 @@ namespace RpsProtocol.PanelService.Schedule
             _queue = queue;
             // The polling thread starts here, so an operation is enqueued as soon as it has been
             // added.
-            _processScheduleThread = new Thread(ProcessSchedule);
+            _processScheduleThread = new Thread(ProcessSchedule) { IsBackground = true };
             _processScheduleThread.Start();
         }
 
@@ -92,7 +93,7 @@ namespace RpsProtocol.PanelService.Schedule
         /// </summary>
         private void ProcessSchedule()
         {
-            while (true)
+            while (!_disposed)
             {
                 lock (_locker)
                 {
@@ -122,11 +123,11 @@ namespace RpsProtocol.PanelService.Schedule
             if (Logger.IsInfoEnabled)
                 Logger.Info("Disposing Scheduler");
             
-            // The polling loop has no exit of its own, so it is ended by aborting the thread.
-            _processScheduleThread.Abort();
+            // The polling loop ends on its next pass.
+            _disposed = true;
 
             if (Logger.IsInfoEnabled)
-                Logger.Info("Schedule thread aborted");
+                Logger.Info("Schedule thread stopping");
             
             _scheduleDictionary.Clear();
 

@@ -2,5 +2,6 @@ namespace ServiceModel.Interfaces
 {
     public interface ICheckSumCalculator
     {
+        ushort Calculate(byte[] data);
     }
 }

@@ -1,0 +1,21 @@
+using RpsProtocol.PanelService.FirmwareDrivers;
+using RpsProtocol.PanelService.Interfaces;
+using RpsProtocol.PanelService.PanelReplies;
+using ServiceModel.Enumerations;
+using ServiceModel.Interfaces;
+
+namespace RpsProtocol.PanelService.Operations
+{
+    public class DoorStatusOperation : OperationBase
+    {
+        public DoorStatusOperation(IConnection connection, IFirmwareDriver firmwareDriver, ISessionLog sessionLog)
+            : base(connection, firmwareDriver, sessionLog)
+        {
+        }
+
+        protected override IPanelReply Run()
+        {
+            return new DoorListStatusReply(Send(RpsCommandCodes.DoorStatus), FirmwareDriver);
+        }
+    }
+}
