@@ -10,8 +10,10 @@ namespace Ixdalin.RSC.CertificatesV0
     /// </summary>
     public class SecurityCertificate : IEquatable<SecurityCertificate>
     {
-        private DateTime _startDate;
-        private DateTime _expirationDate;
+        // Year 4 is a leap year, so a 29 February read back part by part (month, then day, then
+        // year) exists at every step.
+        private DateTime _startDate = new DateTime(4, 1, 1);
+        private DateTime _expirationDate = new DateTime(4, 1, 1);
         private int _productId;
         private string _tempPassCode = string.Empty;
         private ProxyConnectionData _proxyConnectionData;

@@ -40,7 +40,8 @@ namespace Ixdalin.RSC.SecurityCertificates
                     }
                 },
                 PointInfoList = new System.Collections.Generic.List<PointInfo>(),
-                Port = int.Parse(v0Certificate.Port),
+                // An empty port (TempPassCode without a port field) becomes 0.
+                Port = int.TryParse(v0Certificate.Port, out var port) ? port : 0,
                 ProductId = (Core.Enumerations.ProductIds)v0Certificate.ProductId,
                 StartDate = v0Certificate.StartDate,
                 Timeout = v0Certificate.Timeout,

@@ -166,6 +166,21 @@ namespace BrivaTia.Model.AutoMapping
         }
 
         /// <summary>
+        /// A panel UID for display: upper case in groups of four joined by dashes, so
+        /// "123456789abcdefghijk" becomes "1234-5678-9ABC-DEFG-HIJK". Null or empty is returned
+        /// as is.
+        /// </summary>
+        public static string ToFormattedUid(this string uid)
+        {
+            if (string.IsNullOrEmpty(uid))
+            {
+                return uid;
+            }
+            var groups = Enumerable.Range(0, (uid.Length + 3) / 4).Select(i => uid.Substring(i * 4, Math.Min(4, uid.Length - i * 4)));
+            return string.Join("-", groups).ToUpperInvariant();
+        }
+
+        /// <summary>
         /// For Wyless, the proxy address stands in for the panel address; every other method uses
         /// the panel's own IP address.
         /// </summary>

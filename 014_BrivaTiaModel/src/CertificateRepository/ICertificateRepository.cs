@@ -24,7 +24,15 @@ namespace BrivaTia.Model.CertificateRepository
         /// <summary>
         /// The certificate has a start date that is in the future
         /// </summary>
-        Future
+        Future,
+        /// <summary>
+        /// The certificate may not be used for now
+        /// </summary>
+        Restricted,
+        /// <summary>
+        /// The certificate has been withdrawn
+        /// </summary>
+        Revoked
     }
 
     /// <summary>

@@ -13,6 +13,13 @@ namespace BrivaTia.Model.Enumerations
         ArmedWithFaults,
         ArmedNoFaults,
         ReadyStateDisabled,
-        Unknown
+        Unknown,
+        // The per-area states the area list shows.
+        FullArmed,
+        Disarmed,
+        PartArmed,
+        PartArmedFaults,
+        NotReadyFaults,
+        Trouble
     }
 }

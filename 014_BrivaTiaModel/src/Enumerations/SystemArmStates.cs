@@ -10,6 +10,8 @@ namespace BrivaTia.Model.Enumerations
         PartiallyArmed,
         Disarmed,
         Disabled,
-        Unknown
+        Unknown,
+        Entry,
+        Exit
     }
 }

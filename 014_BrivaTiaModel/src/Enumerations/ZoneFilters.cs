@@ -7,7 +7,8 @@ namespace BrivaTia.Model.Enumerations
     {
         All,
         Normal,
-        Exceptions
+        Exceptions,
+        Abnormal = Exceptions
     }
 
 }

@@ -34,7 +34,12 @@ namespace BrivaTia.Model.SettingsRepository
         /// <summary>
         /// Records that the user accepted the licence agreement.
         /// </summary>
-        EulaAccepted
+        EulaAccepted,
+
+        /// <summary>
+        /// The name the connection list saves the last selected certificate under.
+        /// </summary>
+        CertificateStoreRemoteDeviceIndex = LastSelectedCertificateId
     }
 
     /// <summary>

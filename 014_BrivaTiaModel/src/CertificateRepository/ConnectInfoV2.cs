@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using Ixdalin.Core.Enumerations;
+
+namespace BrivaTia.Model.CertificateRepository
+{
+    /// <summary>
+    /// One stored connection record: the panel, its dealer, the users it may log in as and one
+    /// settings object per route. The route objects and the user list are never null, so a record
+    /// that allows a route leaves the others present but not allowed.
+    /// </summary>
+    public class ConnectInfoV2
+    {
+        public int Id { get; set; }
+        public Guid CertificateId { get; set; }
+
+        /// <summary>
+        /// The certificate id as text; text that is not a GUID reads back as the empty GUID.
+        /// </summary>
+        public string CertificateIdString
+        {
+            get { return CertificateId.ToString(); }
+            set { Guid id; CertificateId = Guid.TryParse(value, out id) ? id : Guid.Empty; }
+        }
+
+        public string PanelName { get; set; }
+        public string PanelId { get; set; }
+        public ProductIds PanelType { get; set; }
+        public DateTime StartDate { get; set; }
+        public DateTime ExpirationDate { get; set; }
+
+        /// <summary>
+        /// Read in the same order as <see cref="ConnectionSummary.Status"/>: a record not yet
+        /// started is Future even when its expiration has passed.
+        /// </summary>
+        public CertificateStatus Status
+        {
+            get
+            {
+                if (StartDate > DateTime.Now)
+                    return CertificateStatus.Future;
+                if (ExpirationDate < DateTime.Now)
+                    return CertificateStatus.Expired;
+                if (ExpirationDate < DateTime.Now.AddDays(ConnectionSummary.ExpirationWarningDays))
+                    return CertificateStatus.ExpiringSoon;
+                return CertificateStatus.Active;
+            }
+        }
+
+        public string DealerName { get; set; }
+        public string DealerAddress { get; set; }
+        public string DealerWebsite { get; set; }
+        public string DealerContactName { get; set; }
+        public string DealerEmail { get; set; }
+        public string DealerPhoneNumber { get; set; }
+        public byte[] DealerLogoByteArray { get; set; }
+
+        public NetworkInfo NetworkInfo { get; set; } = new NetworkInfo();
+        public WylessInfo WylessInfo { get; set; } = new WylessInfo();
+        public CloudInfo CloudInfo { get; set; } = new CloudInfo();
+        public List<User> PanelUsers { get; set; } = new List<User>();
+
+        public override string ToString()
+        {
+            return string.Format("Id: {0}, PanelName: {1}, PanelType: {2}, StartDate: {3}, ExpirationDate: {4}, Network: {5}, Wyless: {6}, Cloud: {7}",
+                Id, PanelName, PanelType, StartDate, ExpirationDate, NetworkInfo, WylessInfo, CloudInfo);
+        }
+    }
+}
