@@ -30,7 +30,7 @@ namespace AccountManagement
 		private readonly IPushNotificationService _pushNotificationService;
         private ProductIds _panelProductId;
         private const int PushInterval = 0;
-        private static readonly SemaphoreSlim reg_semaphore = new SemaphoreSlim(1,1);
+        private readonly SemaphoreSlim reg_semaphore = new SemaphoreSlim(1,1);
         private static readonly SemaphoreSlim dev_semaphore = new SemaphoreSlim(1,1);
 
         public event Action<List<Device>> DeviceStoreUpdated;

@@ -79,6 +79,16 @@ namespace AndroidRSC
 			public const int SessionLogListRow = 0x7F030016;
 			public const int system_info_layout = 0x7F030017;
 			public const int ZonesListRow = 0x7F030018;
+			public const int connected_layout = 0x7F030019;
+			public const int options_dialog = 0x7F03001A;
+			public const int fragment_history = 0x7F03001B;
+			public const int HistoryListRow = 0x7F03001C;
+			public const int user_registration = 0x7F03001D;
+			public const int legal_notices = 0x7F03001E;
+			public const int add_device = 0x7F03001F;
+			public const int edit_device = 0x7F030020;
+			public const int user_settings = 0x7F030021;
+			public const int edit_connection = 0x7F030022;
 
 			private Layout()
 			{
@@ -190,6 +200,29 @@ namespace AndroidRSC
 			public const int zoneNumberTextView = 0x7F07004D;
 			public const int zones_listview = 0x7F07004E;
 			public const int zoneStateTextView = 0x7F07004F;
+			public const int navigationDrawer = 0x7F070050;
+			public const int content_frame = 0x7F070051;
+			public const int optionsList = 0x7F070052;
+			public const int history_listview = 0x7F070053;
+			public const int no_history_text_view = 0x7F070054;
+			public const int historyTime = 0x7F070055;
+			public const int historyMessage = 0x7F070056;
+			public const int registrationEmail = 0x7F070057;
+			public const int registrationPassword = 0x7F070058;
+			public const int registrationButton = 0x7F070059;
+			public const int legalNoticesText = 0x7F07005A;
+			public const int deviceUidText = 0x7F07005B;
+			public const int deviceNameText = 0x7F07005C;
+			public const int addDeviceButton = 0x7F07005D;
+			public const int saveDeviceButton = 0x7F07005E;
+			public const int idleTimeoutText = 0x7F07005F;
+			public const int alarmEventsCheckBox = 0x7F070060;
+			public const int systemEventsCheckBox = 0x7F070061;
+			public const int armingEventsCheckBox = 0x7F070062;
+			public const int connectionNameText = 0x7F070063;
+			public const int connectionAddressText = 0x7F070064;
+			public const int connectionPortText = 0x7F070065;
+			public const int saveConnectionButton = 0x7F070066;
 
 			private Id()
 			{
@@ -945,6 +978,25 @@ namespace AndroidRSC
 			public const int view_details_argument = 0x7F0A02D2;
 			public const int WhiteBlock = 0x7F0A02D3;
 			public const int zone_string = 0x7F0A02D4;
+			public const int add_device_button = 0x7F0A02D5;
+			public const int add_device_title = 0x7F0A02D6;
+			public const int device_name_hint = 0x7F0A02D7;
+			public const int device_name_required = 0x7F0A02D8;
+			public const int device_uid_hint = 0x7F0A02D9;
+			public const int device_uid_required = 0x7F0A02DA;
+			public const int edit_device_title = 0x7F0A02DB;
+			public const int faults_title = 0x7F0A02DC;
+			public const int history_title = 0x7F0A02DD;
+			public const int no_faults = 0x7F0A02DE;
+			public const int no_history = 0x7F0A02DF;
+			public const int notification_choices = 0x7F0A02E0;
+			public const int save_button = 0x7F0A02E1;
+			public const int user_registration_activity_toolbar_text = 0x7F0A02E2;
+			public const int user_registration_in_progress = 0x7F0A02E3;
+			public const int user_registration_success_message = 0x7F0A02E4;
+			public const int address_hint = 0x7F0A02E5;
+			public const int port_hint = 0x7F0A02E6;
+			public const int port_invalid = 0x7F0A02E7;
 
 			private String()
 			{

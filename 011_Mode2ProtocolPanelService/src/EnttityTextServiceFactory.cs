@@ -11,7 +11,7 @@ namespace Mode2Protocol.PanelService
         {
             // Checksums are used only when the panel reports support for this particular entity
             // type; otherwise all configured names are re-read.
-            if ((panelFeatures.AreaTextCRCs && textCrcTypes == TextCrcTypes.Areas) || (panelFeatures.OutputTextCRCs && textCrcTypes == TextCrcTypes.Outputs) || (panelFeatures.PointTextCRCs && textCrcTypes == TextCrcTypes.Points))
+            if ((panelFeatures.AreaTextCRCs && textCrcTypes == TextCrcTypes.Areas) || (panelFeatures.OutputTextCRCs && textCrcTypes == TextCrcTypes.Outputs) || (panelFeatures.PointTextCRCs && textCrcTypes == TextCrcTypes.Points) || (panelFeatures.DoorTextCRCs && textCrcTypes == TextCrcTypes.Doors))
             {
                 return new CrcEntityTextServicee(panelTextCrc, configuredIds, cachedText);
             }

@@ -574,6 +574,14 @@ namespace Mode2Protocol.PanelService
                                     }
                                 }
                                 break;
+                            case TextCrcTypes.Doors:
+                                var doorTextService = new CrcEntityTextServicee(textCrcReply.TextCrc, _configuredDoorNames.Select(a => a.Key),
+                                    _doorNamesFromCache.Select(a => new EntityText(a.Number, a.Text)));
+                                foreach (int doorId in doorTextService.GetIdsOfTextToUpdate().ToList())
+                                {
+                                    _queue.Enqueue(new RequestDoorTextOperation(_connection, _firmwareDriver, _sessionLog, doorId));
+                                }
+                                break;
                         }
                     }
                     break;
@@ -822,6 +830,7 @@ namespace Mode2Protocol.PanelService
                     // A direct cast, so a mismatched reply class throws InvalidCastException.
                     var hlastReply = (HistoryLastEventNumberReply)reply;
                     Logger.Info(string.Format("LastHistory Data Arrived, {0}", hlastReply.LastHistoryNumber));
+                    HistoryLastNumberArrived?.Invoke(hlastReply.LastHistoryNumber);
                     // Receiving the last event number immediately starts fetching the newest
                     // chunk, counting back from that number.
                     RequestPanelHistoryChunk(hlastReply.LastHistoryNumber, HISTORY_CHUNK_SIZE);
@@ -887,6 +896,8 @@ namespace Mode2Protocol.PanelService
                 case PanelReplyTypes.SetPanelTime:
                 case PanelReplyTypes.TerminateSession:
                 case PanelReplyTypes.SetPanicAlarm:
+                case PanelReplyTypes.SilenceBells:
+                case PanelReplyTypes.ResetSensors:
                     var response = reply as SuccessOrFailureReply;
                     if (response != null && !response.Success)
                     {
@@ -1020,7 +1031,9 @@ namespace Mode2Protocol.PanelService
 
                 ConnectTimer.LogConnectTiming($"Starting DiffieHellman connection, ProductID:{_device.ProductId}, reply.id:{_productId}, appid:{_applicationIdentifier}, mid:{_mobileDeviceIdentifier}", false);
                 _device.ProductId = _productId;
-                connectOperation = new DiffieHellmanConnectionOperation(
+                connectOperation = (_connection as IOneStepConnection)?.EncryptionService.EncryptionType == EncryptionTypes.PassThru
+                    ? new TcpTlsConnectionOperation(_connection, _firmwareDriver, _sessionLog, _mode2ConnectionUser, _connectionPasscode, _productId, reply.WhatAreYouReply)
+                    : new DiffieHellmanConnectionOperation(
                     _connection,
                     _firmwareDriver,
                     _sessionLog,
@@ -2343,7 +2356,7 @@ namespace Mode2Protocol.PanelService
                     UnbypassPointRights = new PointActionRights(PointActions.UnbypassPoint, reply.UnbypassPointRights),
                     ViewPointRights = new PointActionRights(PointActions.ViewPoint, reply.ViewPointsRights),
                     IsolatePointRights = new PointActionRights(PointActions.IsolatePoint, reply.IsolatePointRights),
-                    UnIsolatePointRights = new PointActionRights(PointActions.IsolatePoint, reply.UnIsolatePointRights),
+                    UnIsolatePointRights = new PointActionRights(PointActions.UnIsolate, reply.UnIsolatePointRights),
 					ResetSensorsRights = new AreaActionRights(AreaActions.ResetSensors, reply.ResetSensorsRights),
                 };
 
@@ -2921,7 +2934,7 @@ namespace Mode2Protocol.PanelService
                 case ProductIds.Amax2000:
                 case ProductIds.Amax2000Plus:
                 case ProductIds.Amax3000:
-                    eventLogDataParser = new EventLogDataParser.AmaxEventLogDataParser(this /*this is an IPanelServiceProvider*/);
+                    eventLogDataParser = new ServiceModel.EventLogDataParser.AmaxEventLogDataParser(this /*this is an IPanelServiceProvider*/);
                     break;
                 case ProductIds.Solution2000:
                 case ProductIds.Solution3000:

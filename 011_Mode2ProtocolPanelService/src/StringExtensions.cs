@@ -13,7 +13,7 @@ namespace Mode2Protocol.PanelService
 
         public static String TruncateNullTerminatedString(this String nullTerminatedString)
         {
-           var terminatorIndex = nullTerminatedString.IndexOf(_nullCharacter);
+           var terminatorIndex = nullTerminatedString.IndexOf(_nullCharacter, StringComparison.Ordinal);
            // Text with no terminator is rejected rather than returned whole.
            if (terminatorIndex < 0)
                throw new ArgumentException("Input should conatin a null", nameof(nullTerminatedString));

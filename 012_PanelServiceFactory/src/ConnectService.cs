@@ -1,7 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using AccountManagement;
+using AccountManagement.Enumeratioins;
 using ConnectionProvider;
+using EncryptionService;
+using RDTLibraryBroker;
+using RPSM;
 using BrivaTia.Model.AutoMapping;
 using BrivaTia.Model.CertificateRepository;
 using BrivaTia.Model.Models;
@@ -30,7 +35,9 @@ namespace PanelServiceFactory
         NameResolutionFailed,
         PasscodeMissing,
         CertificateInactive,
-        PanelTypeNotSupported
+        PanelTypeNotSupported,
+        DeviceNotAssigned,
+        PasscodeInvalid
     }
 
     public class ConnectService
@@ -40,6 +47,13 @@ namespace PanelServiceFactory
         ILog Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
         public event Action<ConnectPaths> EstablishingConnection;
+
+        // The peer-to-peer link's timeout.
+        private const int PeerToPeerTimeoutMilliseconds = 20000;
+
+        public ConnectService() : this(null, false)
+        {
+        }
 
         public ConnectService(ICertificateRepository certificateRepository, bool platformHasFragmentationBug)
         {
@@ -76,6 +90,58 @@ namespace PanelServiceFactory
         }
 
         /// <summary>
+        /// The app's check before it connects: a chosen device, and a passcode of 3 to 6
+        /// characters as the passcode field takes it.
+        /// </summary>
+        public ConnectionValidationResponses ValidateConnectionValues(Device chosenDevice, string passcode)
+        {
+            if (chosenDevice == null)
+            {
+                return ConnectionValidationResponses.DeviceNotAssigned;
+            }
+            if (string.IsNullOrWhiteSpace(passcode) || passcode.Length < 3 || passcode.Length > 6)
+            {
+                return ConnectionValidationResponses.PasscodeInvalid;
+            }
+            return ConnectionValidationResponses.Valid;
+        }
+
+        /// <summary>
+        /// The app's connect: the demo account's panel is the in-memory demo panel; any other
+        /// device is reached by its UId over the peer-to-peer link, encrypted with Diffie-Hellman
+        /// over its Mode2 password, and logs in as a Mode2 user with the passcode. The session
+        /// logs in when it connects.
+        /// </summary>
+        public Session ConnectToPanel(Device device, string passcode, PushNotificationRegistrar registrar, string applicationId,
+            string deviceId, ISessionLog sessionLog, TimeSpan idleTimeout)
+        {
+            var start = DateTime.Now;
+            sessionLog.Clear();
+            var isDemo = AccountManagerFactory.Make("demo").RetrieveDeviceByUId(device.UId) != null;
+            IPanelServiceProvider serviceProvider;
+            if (isDemo)
+            {
+                var demoConnection = new DemoConnection(ServiceFactory.GetEncryptionService(ProductIds.DemoPanel, null, null));
+                serviceProvider = ServiceFactory.GetServiceProvider(ProductIds.DemoPanel, null, demoConnection, sessionLog, passcode, null);
+            }
+            else
+            {
+                if (EstablishingConnection != null) { EstablishingConnection(ConnectPaths.PeerToPeer); }
+                if (Logger.IsInfoEnabled) Logger.Info("Attempting peer-to-peer connection to {0}".Fmt(device.UId));
+                var connection = new RdtConnection(device.UId, PeerToPeerTimeoutMilliseconds,
+                    new DiffieHellmanEncryptionService(new IxdalinDH(device.Mode2Password)));
+                if (connection.IsConnected == false)
+                {
+                    throw new ConnectToPanelException("Connection failed") { Reason = ConnectToPanelFailedReasons.UnableToConnectToPanel };
+                }
+                serviceProvider = new Mode2Protocol.PanelService.ServiceProvider(connection, device, sessionLog, Mode2ConnectionUsers.UserBased,
+                    new AlarmRewriter(), passcode, device.Mode2Password, registrar, applicationId, deviceId);
+            }
+            return new Session(isDemo ? ProductIds.DemoPanel : device.ProductId, serviceProvider, passcode, new List<int>(), idleTimeout,
+                null, 0, null, 0, false, isDemo) { LoginStartTime = start };
+        }
+
+        /// <summary>
         /// Tries Cloud, then Network, then Wyless, and stops at the first path that yields a
         /// provider. A path is tried only if its Allowed flag is set. Throws
         /// ConnectToPanelException when no path succeeds.
@@ -102,6 +168,7 @@ namespace PanelServiceFactory
                 if (Logger.IsInfoEnabled) Logger.Info("Attempting Cloud connection");
                 try
                 {
+                    ConnectionInit.Init(certificateAuthority, chosenConnectInfo.CloudInfo.PanelCloudToken, chosenConnectInfo.CloudInfo.OverrideUri);
                     serviceProvider = this.CreateServiceProvider(ConnectPaths.Cloud, chosenConnectInfo, sessionLog,
                         certificateAuthority, passcode, userIndexes);
                     singleUser = chosenConnectInfo.CloudInfo.Mode2ConnectionUser == Mode2ConnectionUsers.Global;
@@ -218,7 +285,7 @@ namespace PanelServiceFactory
             }
 
             if (Logger.IsInfoEnabled) Logger.Info("Creating Provider");
-            var serviceProvider = ServiceFactory.GetServiceProvider(chosenConnectInfo.PanelType, connectionTypeInfo, connection, sessionLog, passcode, userIndexes);
+            var serviceProvider = ServiceFactory.GetServiceProvider(chosenConnectInfo.PanelType, connectionTypeInfo, connection, sessionLog, passcode, userIndexes, chosenConnectInfo.PanelId);
 
             // Names are applied after the provider exists, because the setters are on the
             // provider.

@@ -12,7 +12,7 @@ namespace PanelServiceFactory
     {
         static readonly ILog Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
-        public static void Init(byte[] certificateAuthorityBytes, string authenticationToken)
+        public static void Init(byte[] certificateAuthorityBytes, string authenticationToken, string overrideUri = null)
         {
             // Replaces the process-wide validation callback, so every later HTTPS request in the
             // app goes through this check, not just the cloud client below.
@@ -41,7 +41,7 @@ namespace PanelServiceFactory
                 return chainIsValid;
             };
 
-            var client = new JsonServiceClient("https://api.panelcloud.example/rest/intrusion");
+            var client = new JsonServiceClient(string.IsNullOrEmpty(overrideUri) ? ConnectionProvider.CbsConnection.ServiceUri : overrideUri);
 
             Logger.Info("Sending ProtocolSupportGet");
             // This runs synchronously and returns no value; the response state is only logged.

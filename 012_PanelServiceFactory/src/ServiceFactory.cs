@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using AccountManagement;
+using AccountManagement.Enumeratioins;
 using BrivaTia.Model.CertificateRepository;
 using ConnectionProvider;
 using Ixdalin.Core.Enumerations;
@@ -24,13 +26,13 @@ namespace PanelServiceFactory
     public static class ServiceFactory
     {
         private static readonly ICheckSumCalculator CheckSumCalculator = new CheckSumCalculator();
-        private static readonly ISequenceNumberGenerator SequenceNumberGenerator = new SequenceNumberGenerator();
+        private static readonly ISequenceNumberGenerator SequenceNumberGenerator = new Mode2Protocol.PanelService.SequenceNumberGenerator();
 
         /// <summary>
         /// The protocol comes from GetProtocol. Every model not listed there falls through to
         /// mode2.
         /// </summary>
-        public static IPanelServiceProvider GetServiceProvider(ProductIds productId, ConnectionTypeInfoBase connectInfo, IConnection connection, ISessionLog sessionLog, string passcode, List<int> userIndexes)
+        public static IPanelServiceProvider GetServiceProvider(ProductIds productId, ConnectionTypeInfoBase connectInfo, IConnection connection, ISessionLog sessionLog, string passcode, List<int> userIndexes, string panelId = null)
         {
             var protocol = GetProtocol(productId);
             switch (protocol)
@@ -48,7 +50,7 @@ namespace PanelServiceFactory
                     return new RemoteControlDemo.PanelService.ServiceProvider(productId, 5000, 8000, 250, 500);
 
                 case ApplicationProtocols.mode2:
-                    return new Mode2Protocol.PanelService.ServiceProvider(connection, productId, sessionLog, connectInfo.Mode2ConnectionUser, connectInfo.ConnectionPasscode, passcode, userIndexes);
+                    return new Mode2Protocol.PanelService.ServiceProvider(connection, new Device { ProductId = productId, UId = panelId }, sessionLog, connectInfo.Mode2ConnectionUser.GetValueOrDefault(), new AlarmRewriter(), passcode, connectInfo.ConnectionPasscode, PushNotificationRegistrar.Google, null, null);
 
                 default:
                     throw new InvalidOperationException(string.Format("Service provider {0} not defined", protocol));
@@ -170,7 +172,7 @@ namespace PanelServiceFactory
                 case ProductIds.Gv4U9480:
                     // The Diffie-Hellman helper is seeded from the connection passcode of the
                     // chosen path.
-                    return new DiffieHellmanEncryptionService(new IxdalinDH(connectionTypeInfo.ConnectionPasscode));
+                    return connectionTypeInfo is NetworkInfo ? new DiffieHellmanEncryptionService(new IxdalinDH(connectionTypeInfo.ConnectionPasscode)) : new PassThruEncryptionService();
                 default:
                     return new PassThruEncryptionService();
             }

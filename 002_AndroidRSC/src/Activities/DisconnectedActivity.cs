@@ -12,7 +12,6 @@ using AndroidRSC.Helpers;
 using AndroidRSC.Model;
 using AndroidRSC.Services;
 using BrivaTia.Model.Models;
-using RemoteControl.Appliaction;
 using Newtonsoft.Json;
 using ServiceModel.Exceptions;
 using Javax.Security.Cert;
@@ -21,8 +20,6 @@ using AccountManagement.Dtos;
 using AccountManagement.Exceptions;
 using AccountManagement.Enumeratioins;
 using AndroidRSC.Dialogs;
-using Ssi.Mode2;
-using Ssi.Mode2.Model;
 using ServiceStack;
 using ServiceModel.Enumerations;
 using PanelServiceFactory;
@@ -785,7 +782,7 @@ namespace AndroidRSC.Activities
             var validationResult =
                 connectService.ValidateConnectionValues(_chosenDevice, userPin);
 
-            connectService.EstablishingConnection += () =>
+            connectService.EstablishingConnection += path =>
             {
                 RunOnUiThread(() =>
                 {

@@ -10,6 +10,7 @@ using ServiceModel.Enumerations;
 using Android.Views;
 using Android.Widget;
 using AndroidRSC.Adapters;
+using AndroidRSC.Dialogs;
 using AndroidRSC.Helpers;
 using AndroidRSC.Model;
 using BrivaTia.Model.Enumerations;

@@ -11,6 +11,7 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
+using AndroidRSC.Dialogs;
 using AndroidRSC.Helpers;
 using AndroidRSC.Model;
 using AndroidX.AppCompat.App;

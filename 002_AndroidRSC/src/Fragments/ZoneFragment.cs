@@ -9,6 +9,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using AndroidRSC.Adapters;
+using AndroidRSC.Dialogs;
 using AndroidRSC.Model;
 using AndroidX.AppCompat.App;
 using BrivaTia.Model.Models;

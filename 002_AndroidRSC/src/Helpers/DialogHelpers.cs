@@ -13,7 +13,7 @@ namespace AndroidRSC.Helpers
     /// </summary>
     public static class DialogHelpers
     {
-        public static void ShowAlert(Context context, string title, string message, string buttonText, int style)
+        public static void ShowAlert(Context context, string title, string message, string buttonText, int style = 0)
         {
 
             AlertDialog.Builder alert = new AlertDialog.Builder(context, style);

@@ -2,7 +2,6 @@ using Android.Telephony.Euicc;
 using AndroidX.Lifecycle;
 using BrivaTia.Model.Models;
 using Java.Interop;
-using PanelServiceFactory.User;
 using System;
 
 namespace AndroidRSC.Model

@@ -24,11 +24,11 @@ namespace AndroidRSC.Model
     /// </summary>
     public class Option
     {
-        public Option(String text, bool enabled, int requestedCommandCode)
+        public Option(String message, bool enabled, int itemId)
         {
-            this.Text = text;
+            this.Text = message;
             this.Enabled = enabled;
-            this.RequestedCommandCode = requestedCommandCode;
+            this.RequestedCommandCode = itemId;
         }
 
         public string Text { private set; get; }

@@ -46,6 +46,11 @@ namespace ConnectionProvider.WylessProxy
                     MaxReceivedMessageSize = 1 << 20
                 };
                 _factory = new ChannelFactory<IDeviceCommunicationWebServiceSoap>(binding, new EndpointAddress(Url));
+            }
+            // A call that failed (a timeout, say) faults its channel; the next call gets a new one.
+            if (_channel == null || ((ICommunicationObject)_channel).State == CommunicationState.Faulted)
+            {
+                (_channel as ICommunicationObject)?.Abort();
                 _channel = _factory.CreateChannel();
             }
             ((IContextChannel)_channel).OperationTimeout = TimeSpan.FromMilliseconds(Timeout);

@@ -20,6 +20,15 @@ namespace Mode2Protocol.PanelService.Enumerations
         AwayArm = 12,
         ForceAwayArm = 15,
         StayTwoArm = 11,
-        ForceStayTwoArm = 14
+        ForceStayTwoArm = 14,
+        AwayArmTwo = AwayArm,
+        ForcedAwayArm = ForceAwayArm,
+        ForcedAwayArmTwo = ForceAwayArm,
+        StayArm = StayOneArm,
+        ForcedStayArm = ForceStayOneArm,
+        ForcedStayOneArm = ForceStayOneArm,
+        ForceStayArm = ForceStayOneArm,
+        StayArmSilent = StayOneArm,
+        ForceStayArmSilent = ForceStayOneArm
     }
 }

@@ -72,6 +72,7 @@ namespace Mode2Protocol.PanelService.Enumerations
         BatchMultiPanelInfo,
         BatchMultiPanelStatus,
         BatchNetInfo,
-        SetPanicAlarm
+        SetPanicAlarm,
+        UserInfo
     }
 }

@@ -16,12 +16,10 @@ using Mode2Protocol.PanelService.Interfaces;
 using Mode2Protocol.PanelService.PanelReplies;
 using Mode2Protocol.PanelService.Exceptions;
 using Mode2Protocol.PanelService.Model;
-using Mode2Protocol.PanelService.Schema;
 using ServiceModel.Interfaces;
 using ServiceModel.Model;
 using Enumerations;
 
-using FWDriverInterface;
 using AccountManagement.Enumeratioins;
 
 using Ixdalin.FeatureBits;
@@ -80,6 +78,8 @@ namespace Mode2Protocol.PanelService.FirmwareDrivers
         public void Initialize()
         {
             // need to skip the length byte on these too...
+            _batchConfigureItemCommands.Clear();
+            _batchUserRightsCommands.Clear();
             _batchConfigureItemCommands.Add(() => { return RequestConfiguredAreasCommand().Skip(1); });
             _batchConfigureItemCommands.Add(() => { return RequestConfiguredOutputsCommand().Skip(1); });
             _batchConfigureItemCommands.Add(() => { return RequestConfiguredPointsCommand().Skip(1); });
@@ -93,25 +93,25 @@ namespace Mode2Protocol.PanelService.FirmwareDrivers
             }
              
 
-            _batchUserRightsCommands.Add(() => { return RequestAllowedAreasForAreaActionCommand(AreaActions.Arm).Skip(1); });
+            // In the order BatchRightsAndConfigurationOperation reads the replies.
+            _batchUserRightsCommands.Add(() => { return RequestAllowedAreasForAreaActionCommand(AreaActions.ViewArea).Skip(1); });
             _batchUserRightsCommands.Add(() => { return RequestAllowedAreasForAreaActionCommand(AreaActions.Disarm).Skip(1); });
-            _batchUserRightsCommands.Add(() => { return RequestAllowedAreasForAreaActionCommand(AreaActions.SilenceAlarms).Skip(1); });
-            _batchUserRightsCommands.Add(() => { return RequestAllowedAreasForAreaActionCommand(AreaActions.SilenceFireAlarms).Skip(1); });
-            _batchUserRightsCommands.Add(() => { return RequestAllowedAreasForAreaActionCommand(AreaActions.ResetSensors).Skip(1); });
-            _batchUserRightsCommands.Add(() => { return RequestAllowedAreasForAreaActionCommand(AreaActions.FullArm).Skip(1); });
+            _batchUserRightsCommands.Add(() => { return RequestAllowedAreasForAreaActionCommand(AreaActions.GetAlarmEvents).Skip(1); });
+            _batchUserRightsCommands.Add(() => { return RequestAllowedAreasForAreaActionCommand(AreaActions.Arm).Skip(1); });
+            _batchUserRightsCommands.Add(() => { return RequestAllowedAreasForAreaActionCommand(AreaActions.PerimeterArm).Skip(1); });
             _batchUserRightsCommands.Add(() => { return RequestPermissionForOutputActionCommand(OutputActions.OutputControl).Skip(1); });
+            _batchUserRightsCommands.Add(() => { return RequestAllowedPointsForPointActionCommand(PointActions.ViewPoint).Skip(1); });
             _batchUserRightsCommands.Add(() => { return RequestAllowedPointsForPointActionCommand(PointActions.Bypass).Skip(1); });
             _batchUserRightsCommands.Add(() => { return RequestAllowedPointsForPointActionCommand(PointActions.Unbypass).Skip(1); });
-            _batchUserRightsCommands.Add(() => { return RequestAllowedPointsForPointActionCommand(PointActions.DetailsPlusBypassState).Skip(1); });
-            _batchUserRightsCommands.Add(() => { return RequestAllowedAreasForAreaActionCommand(AreaActions.Clear).Skip(1); });
-            _batchUserRightsCommands.Add(() => { return RequestAllowedPointsForPointActionCommand(PointActions.TroubleShoot).Skip(1); });
+            _batchUserRightsCommands.Add(() => { return RequestAllowedAreasForAreaActionCommand(AreaActions.ResetSensors).Skip(1); });
             _batchUserRightsCommands.Add(() => { return RequestAllowedPointsForPointActionCommand(PointActions.Isolate).Skip(1); });
+            _batchUserRightsCommands.Add(() => { return RequestAllowedPointsForPointActionCommand(PointActions.UnIsolate).Skip(1); });
 
             if (ProtocolFeatures.PanelTypeFeatures.SupportsDoors)
             {
-                _batchUserRightsCommands.Add(() => { return RequestAllowedDoorsForDoorActionCommand(DoorActions.AccessNormal).Skip(1); });
-                _batchUserRightsCommands.Add(() => { return RequestAllowedDoorsForDoorActionCommand(DoorActions.AccessSecure).Skip(1); });
-                _batchUserRightsCommands.Add(() => { return RequestAllowedDoorsForDoorActionCommand(DoorActions.AccessCancel).Skip(1); });
+                _batchUserRightsCommands.Add(() => { return RequestAllowedDoorsForDoorActionCommand(DoorActions.CycleDoor).Skip(1); });
+                _batchUserRightsCommands.Add(() => { return RequestAllowedDoorsForDoorActionCommand(DoorActions.SecureDoor).Skip(1); });
+                _batchUserRightsCommands.Add(() => { return RequestAllowedDoorsForDoorActionCommand(DoorActions.UnlockDoor).Skip(1); });
             }
 
             
@@ -598,6 +598,11 @@ namespace Mode2Protocol.PanelService.FirmwareDrivers
                                    ioExtenderHardwareGood,
                                    freezeSensors,
                                    printerOk);
+        }
+
+        public byte[] RequestPanelCapacitiesCommand()
+        {
+            return GenerateCommand(new byte[] { 0x1F });
         }
 
         #endregion Panel status
@@ -2002,10 +2007,9 @@ namespace Mode2Protocol.PanelService.FirmwareDrivers
                 }
 
                 var packet = extractedBatch.Skip(2).ToArray();
-                // Reference equality against the last extracted sub-reply. Only that final entry
-                // is reduced to its first data byte; every earlier entry is decoded as a list of
-                // item numbers.
-                if (extractedBatch == extractedBatches.Last())
+                // The sixth sub-reply, output control, is reduced to its first data byte; every
+                // other entry is decoded as a list of item numbers.
+                if (results.Count == 5)
                 {
                     results.Add(new List<int> { packet[0] });
                 }
@@ -2442,8 +2446,8 @@ namespace Mode2Protocol.PanelService.FirmwareDrivers
         public byte[] BatchMultiPanelInfoCommand(List<int> areaList, int startAt = 0)
         {
             var batchCommands = new List<Func<IEnumerable<byte>>>();
-            List<PanelActions> panelActions = new List<PanelActions> { PanelActions.RequestPanelTime, PanelActions.RequestPanelStatus, PanelActions.RequestAlarmMemory };
-            // Permissions for time, status and alarm memory are requested first, in one
+            List<PanelActions> panelActions = new List<PanelActions> { PanelActions.RequestPanelTime, PanelActions.RequestPanelStatus, PanelActions.RequestAlarmMemory, PanelActions.ReadEvents };
+            // Permissions for time, status, alarm memory and history are requested first, in one
             // sub-command, ahead of the data they guard.
             batchCommands.Add(() => { return RequestPermissionsForMultiplePanelActionsCommand(panelActions).Skip(1); });
             batchCommands.Add(() => { return RequestPanelTimeCommand().Skip(1); });

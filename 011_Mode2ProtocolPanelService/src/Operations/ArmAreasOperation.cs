@@ -39,25 +39,34 @@ namespace Mode2Protocol.PanelService.Operations {
     }
 
     public override IPanelReply DecodeReply(byte[] reply) {
-      // Maps the panel-specific arm type onto the coarser Away, Stay, ForceAway or ForceStay
-      // result; any arm type without a mapping throws rather than reporting a guessed state.
+      // Maps the panel-specific arm type onto the coarser Away, Stay, ForceAway, ForceStay or
+      // Disarm result; any arm type without a mapping throws rather than reporting a guessed state.
       var armType = ArmTypes.Away;
       switch (_areaArmType) {
         case AreaArmTypes.MasterDelayArm:
+        case AreaArmTypes.MasterInstantArm:
         case AreaArmTypes.AwayArm:
           armType = ArmTypes.Away;
           break;
         case AreaArmTypes.StayOneArm:
+        case AreaArmTypes.StayTwoArm:
         case AreaArmTypes.PerimeterDelayArm:
+        case AreaArmTypes.PerimeterInstantArm:
           armType = ArmTypes.Stay;
           break;
         case AreaArmTypes.ForceMasterDelayArm:
+        case AreaArmTypes.ForceMasterInstantArm:
         case AreaArmTypes.ForceAwayArm:
           armType = ArmTypes.ForceAway;
           break;
         case AreaArmTypes.ForcePerimeterDelayArm:
+        case AreaArmTypes.ForcePerimeterInstantArm:
         case AreaArmTypes.ForceStayOneArm:
+        case AreaArmTypes.ForceStayTwoArm:
           armType = ArmTypes.ForceStay;
+          break;
+        case AreaArmTypes.Disarm:
+          armType = ArmTypes.Disarm;
           break;
         default:
           throw new Exception($"Missing conversion from AreaAremTypes [{_areaArmType}] to ArnTypes");

@@ -88,9 +88,9 @@ namespace Mode2Protocol.PanelService.Operations
     }
     else 
     {
-        // Module details are not decoded on this path. Both log lines index ReadEvents, so a reply
-        // without that right throws KeyNotFoundException.
-        Logger.Info($"DecodeRequestProductIDandVersionInfoReply, PanelTime:{_batchRequestMultiPanelInfoReply.PanelTime}, HistoryActionRights:{_batchRequestMultiPanelInfoReply.ActionRights[PanelActions.ReadEvents].IsAuthorized}, uid1:{_batchRequestMultiPanelInfoReply.moduleUidInfo.sModule1UID}, uid2:{_batchRequestMultiPanelInfoReply.moduleUidInfo.sModule2UID}");
+        // Module details are not decoded on this path. Both log lines index ReadEvents, which the
+        // driver requests with the other rights.
+        Logger.Info($"DecodeRequestProductIDandVersionInfoReply, PanelTime:{_batchRequestMultiPanelInfoReply.PanelTime}, HistoryActionRights:{_batchRequestMultiPanelInfoReply.ActionRights[PanelActions.ReadEvents].IsAuthorized}, uid1:{_batchRequestMultiPanelInfoReply.moduleUidInfo?.sModule1UID}, uid2:{_batchRequestMultiPanelInfoReply.moduleUidInfo?.sModule2UID}");
     }
 
       return _batchRequestMultiPanelInfoReply;

@@ -68,7 +68,7 @@ namespace Mode2Protocol.PanelService.Operations
       {
         var _points = _multiItemsNames.configuredPointDetails;
         var pointStatusCollection = new System.Collections.Generic.List<PointStatus>();
-        // Every configured point starts as Normal. Faults applied next mark points Trouble, and
+        // Every configured point starts as Normal. Faults applied next mark points Faulted, and
         // bypass applied afterwards overrides that with Bypass.
         pointStatusCollection.AddRange(_points.Select(x => new PointStatus(x.Key, _points[x.Key].PrimaryAreaNumber, PointLogicalStates.Normal, _points[x.Key].SecondaryAreaNumber) { Description = _points[x.Key].Text }));
 
@@ -79,7 +79,7 @@ namespace Mode2Protocol.PanelService.Operations
           // Fault or bypass numbers for points that are not configured are ignored.
           if (pointStatus != null)
           {
-            pointStatus.PointLogicalState = PointLogicalStates.Trouble;
+            pointStatus.PointLogicalState = PointLogicalStates.Faulted;
           }
         }
 

@@ -77,14 +77,14 @@ namespace Mode2Protocol.PanelService.Operations
       }
 
       // These positions assume the layout without doors; indexes 12 and 13 are taken out of order
-      // on purpose for ResetSensors and Isolate. OutputRights is true only when the first value of
-      // list 8 is 1.
+      // on purpose for ResetSensors and Isolate. OutputRights is true only when list 8 holds 1
+      // (with doors, list 8 is a rights list and OutputRights is read again below).
       var commandReply = new BatchRightsAndConfigurationReply
       {
         ConfiguredAreas = replies[0], ConfiguredOutputs = replies[1],
         ConfiguredPoints = replies[2], ViewAreasRights = replies[3], DisarmRights = replies[4],
         GetAlarmEventRights = replies[5], ArmRights = replies[6], PerimeterArmRights = replies[7],
-        ResetSensorsRights = replies[12], OutputRights = replies[8][0] == 1, ViewPointsRights = replies[9],
+        ResetSensorsRights = replies[12], OutputRights = replies[8].Contains(1), ViewPointsRights = replies[9],
         BypassPointRights = replies[10], UnbypassPointRights = replies[11], IsolatePointRights = replies[13],
         UnIsolatePointRights = replies[14],
       };

@@ -35,17 +35,20 @@ namespace Mode2Protocol.PanelService.Operations
       get { return "RequestBatchUserRights"; }
     }
 
+    private byte _commandCount;
+
     public override byte[] GetCommand()
     {
-      return FirmwareDriver.BatchUserRightsCommand(0);
+      byte[] command = FirmwareDriver.BatchUserRightsCommand(0);
+      _commandCount = command[3];
+      return command;
     }
 
     public override IPanelReply DecodeReply(byte[] reply)
     {
       List<List<int>> replies = FirmwareDriver.DecodeBatchUserRightsCommand(reply);
-      // Exactly 9 lists are expected whatever the panel type, so a panel returning a different
-      // total keeps this loop going.
-      while (replies.Count != 9)
+      // As many lists as sub-commands were sent.
+      while (replies.Count != _commandCount)
       {
         // The start index is the number of lists already held, so each request continues where the
         // last reply stopped.
@@ -64,23 +67,19 @@ namespace Mode2Protocol.PanelService.Operations
         }
         replies.AddRange(FirmwareDriver.DecodeBatchUserRightsCommand(reply));
       }
-      // Without door support only lists 0 to 5 are used and OutputRights comes from the first
-      // value of list 5.
+      // Lists 0 to 5 are the area rights and output control, in the driver's order; door rights
+      // follow the point rights at 12 to 14.
       var commandReply = new BatchUserRightsReply
       {
         ViewAreasRights = replies[0], DisarmRights = replies[1],
         GetAlarmEventRights = replies[2], ArmRights = replies[3], PerimeterArmRights = replies[4],
         OutputRights = replies[5][0] == 1
       };
-      // With door support, lists 5 to 7 are door rights and output rights move to list 8, so
-      // OutputRights is overwritten here.
       if (FirmwareDriver.ProtocolFeatures.PanelTypeFeatures.SupportsDoors == true)
       {
-        /* The Enterprise returns 9 bytes */
-        commandReply.CyclDoorRights = replies[5];
-        commandReply.SecureDoorRights = replies[6];
-        commandReply.UnlockDoorRights = replies[7];
-        commandReply.OutputRights = (replies[8][0] == 1);
+        commandReply.CyclDoorRights = replies[12];
+        commandReply.SecureDoorRights = replies[13];
+        commandReply.UnlockDoorRights = replies[14];
       }
       return commandReply;
     }

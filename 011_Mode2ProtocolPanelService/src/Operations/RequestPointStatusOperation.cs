@@ -30,9 +30,9 @@ namespace Mode2Protocol.PanelService.Operations
         public override IPanelReply RunCommands()
         {
             List<PointStatus> statuses = new List<PointStatus>();
-            // Every supplied point starts as Unknown, so a point the panel never reports stays
-            // Unknown rather than being dropped from the result.
-            statuses.AddRange(_points.Select(x => new PointStatus(x.Key, _points[x.Key].PrimaryAreaNumber, PointLogicalStates.Unknown, _points[x.Key].SecondaryAreaNumber) { Description = _points[x.Key].Text }));
+            // Every supplied point starts as Normal; the faulted, bypassed and isolated lists
+            // below change it.
+            statuses.AddRange(_points.Select(x => new PointStatus(x.Key, _points[x.Key].PrimaryAreaNumber, PointLogicalStates.Normal, _points[x.Key].SecondaryAreaNumber) { Description = _points[x.Key].Text }));
 
 
             // Send request for faulted points and save the logical status as faulted.

@@ -4,6 +4,7 @@ using System.Threading;
 using log4net;
 using ServiceModel.Exceptions;
 using Ssi.Utility.ExtensionMethods;
+using Mode2Protocol.PanelService.Enumerations;
 using Mode2Protocol.PanelService.Interfaces;
 using Mode2Protocol.PanelService.PanelReplies;
 using ServiceModel.Enumerations;
@@ -202,12 +203,11 @@ namespace Mode2Protocol.PanelService.Queue
 
                         if (reply.ReplyType == PanelReplyTypes.ConnectionLost)
                         {
-                            // Subscribers still receive the ConnectionLost reply through
-                            // DataArrived after ConnectionLost has been raised.
+                            // A lost connection is reported once, through ConnectionLost.
                             HandleConnectionLost(message);
                         }
 
-                        if (DataArrived != null)
+                        else if (DataArrived != null)
                             DataArrived(reply);
 
                         if (Logger.IsDebugEnabled)

@@ -29,8 +29,8 @@ namespace Mode2Protocol.PanelService.Queue
         public Scheduler(PriorityQueue queue)
         {
             _queue = queue;
-            _processScheduleThread = new Thread(ProcessSchedule);
-            // The thread is started in the constructor and runs until Dispose aborts it.
+            _processScheduleThread = new Thread(ProcessSchedule) { IsBackground = true };
+            // The thread is started in the constructor and runs until Dispose stops it.
             _processScheduleThread.Start();
             _isDisposing = false;
         }
@@ -100,7 +100,7 @@ namespace Mode2Protocol.PanelService.Queue
 
         private void ProcessSchedule()
         {
-            while (true)
+            while (!_isDisposing)
             {
                 lock (_locker)
                 {
@@ -142,8 +142,7 @@ namespace Mode2Protocol.PanelService.Queue
             if (Logger.IsDebugEnabled)
                 Logger.Info("Disposing Scheduler");
 
-            // Thread.Abort does not work on .NET Core, but the Mono runtime used here supports it.
-            _processScheduleThread.Abort();
+            _processScheduleThread.Join();
 
             if (Logger.IsDebugEnabled)
                 Logger.Info("Schedule thread aborted");

@@ -29,7 +29,7 @@ namespace Mode2Protocol.PanelService.Queue
         public TimedMessageDispatcher(PriorityQueue queue)
         {
             _queue = queue;
-            _processMessageDispatcherThread = new Thread(ProcessMessageDispatcher);
+            _processMessageDispatcherThread = new Thread(ProcessMessageDispatcher) { IsBackground = true };
             _processMessageDispatcherThread.Start();
             _isDisposing = false;
         }
@@ -92,7 +92,7 @@ namespace Mode2Protocol.PanelService.Queue
 
         private void ProcessMessageDispatcher()
         {
-            while (true)
+            while (!_isDisposing)
             {
                 lock (_locker)
                 {
@@ -133,8 +133,7 @@ namespace Mode2Protocol.PanelService.Queue
             if (Logger.IsInfoEnabled)
                 Logger.Info("Disposing MessageDispatcher");
 
-            // Abort is supported on the Mono runtime; it is not available on .NET Core.
-            _processMessageDispatcherThread.Abort();
+            _processMessageDispatcherThread.Join();
 
             if (Logger.IsInfoEnabled)
                 Logger.Info("MessageDispatcher thread aborted");

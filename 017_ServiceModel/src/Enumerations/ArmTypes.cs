@@ -7,6 +7,7 @@ namespace ServiceModel.Enumerations
         Stay = 2,
         ArmStay = Stay,
         ForceAway = 3,
-        ForceStay = 4
+        ForceStay = 4,
+        Disarm = 5
     }
 }

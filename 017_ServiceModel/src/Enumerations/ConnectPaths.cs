@@ -4,6 +4,7 @@ namespace ServiceModel.Enumerations
     {
         Network,
         Wyless,
-        Cloud
+        Cloud,
+        PeerToPeer
     }
 }

@@ -16,6 +16,7 @@ namespace ServiceModel.Enumerations
         DetailsPlusBypassState = 4,
         TroubleShoot = 5,
         Isolate = 6,
-        IsolatePoint = Isolate
+        IsolatePoint = Isolate,
+        UnIsolate = 7
     }
 }

@@ -201,7 +201,7 @@ namespace Android.App
 			f.Id = container;
 			f.Tag = tag ?? f.Tag;
 			f.IsAdded = true;
-			f.OnAttach(Host);
+			f.OnAttach((Context)Host);
 			f.OnCreate(null);
 			f.State = LifeState.Created;
 			f.PerformCreateView(group);
