@@ -55,7 +55,7 @@ namespace Mode2Panel
                 if (!clear)
                 {
                     try { datagram = session.Cipher.Decrypt(datagram); }
-                    catch (InvalidOperationException) { continue; }
+                    catch (Exception) { continue; }
                     if (!Valid(datagram, 1)) continue;
                 }
                 var reply = session.Handle(Utilities.ExtractBytes(datagram, 3, datagram.Length - 5));
