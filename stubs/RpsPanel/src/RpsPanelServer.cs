@@ -82,7 +82,8 @@ namespace RpsPanel
                 {
                     continue;   // not a frame this panel can read
                 }
-                if (reply != null) _socket.Send(reply, reply.Length, from);
+                try { if (reply != null) _socket.Send(reply, reply.Length, from); }
+                catch (ObjectDisposedException) { return; }
             }
         }
 
