@@ -469,28 +469,47 @@ namespace Tests
         }
 
         [Fact]
-        public void PeriodicStatusDeliversUntilTerminated()
+        public void PeriodicRequestsDeliverUntilTerminated()
         {
             var provider = NamedSession();
             lock (_state) _state.Points[5].Faulted = true;
-            var statuses = new List<BatchMultiPanelStatus>();
-            provider.BatchMultiPanelStatusReplyArrived += s => { lock (statuses) statuses.Add(s); };
+            var counts = new Dictionary<string, int>();
+            BatchMultiPanelStatus batch = null;
+            void Count(string name) { lock (counts) counts[name] = counts.GetValueOrDefault(name) + 1; }
+            provider.AreaStatusArrived += _ => Count("areas");
+            provider.DoorStatusArrived += _ => Count("doors");
+            provider.OutputStatusArrived += _ => Count("outputs");
+            provider.PointStatusArrived += _ => Count("points");
+            provider.FaultedPointsArrived += _ => Count("faulted");
+            provider.PanelStatusArrived += _ => Count("panel");
+            provider.PanelTimeArrived += _ => Count("time");
+            provider.AlarmEventSummaryArrived += _ => Count("alarms");
+            provider.BatchMultiPanelStatusReplyArrived += s => { batch = s; Count("batch"); };
+            var areas = new List<int> { 1, 2 };
+            var periodic = new (Action<int> start, Action stop)[]
+            {
+                (provider.RequestAreaStatus, provider.TerminateRequestAreaStatus), (provider.RequestDoorStatus, provider.TerminateRequestDoorStatus),
+                (provider.RequestOutputStatus, provider.TerminateRequestOutputStatus), (provider.RequestPointStatus, provider.TerminateRequestPointStatus),
+                (i => provider.RequestFaultedPoints(i, areas), () => provider.TerminateRequestFaultedPoints(areas)),
+                (provider.RequestPanelStatus, provider.TerminateRequestPanelStatus), (provider.RequestPanelTime, provider.TerminateRequestPanelTime),
+                (provider.RequestAlarmEventSummary, provider.TerminateAlarmEventSummary),
+                (i => provider.RequestBatchMultiPanelStatusAsynchronous(i), provider.TerminateBatchMultiPanelStatus)
+            };
 
-            provider.RequestBatchMultiPanelStatusAsynchronous(1);
-            WaitFor(() => { lock (statuses) return statuses.Count >= 2; });
-            provider.TerminateBatchMultiPanelStatus();
-            Thread.Sleep(300);
-            int count;
-            lock (statuses) count = statuses.Count;
+            foreach (var request in periodic) request.start(1);
+            WaitFor(() => { lock (counts) return counts.Count == 9 && counts.Values.All(c => c >= 2); });
+            foreach (var request in periodic) request.stop();
+            Thread.Sleep(500);
+            Dictionary<string, int> stopped;
+            lock (counts) stopped = new Dictionary<string, int>(counts);
             Thread.Sleep(1500);
-            Assert.Equal(count, statuses.Count);
+            Assert.Equal(stopped, counts);
 
-            var status = statuses[0];
-            Assert.Equal(ProductIds.Modular6000, status.panelStatus.ProductId);
-            Assert.Equal(2, status.AreaStatusCollection.AreaStatusList.Count);
-            Assert.Equal(PointLogicalStates.Faulted, status.PointStatusCollection.PointStatusList.Single(p => p.PointNumber == 5).PointLogicalState);
-            Assert.Equal(2, status.DoorStatusCollection.DoorStatusList.Count);
-            Assert.True(status.moduleNetworkStateInfo.bModule1Present);
+            Assert.Equal(ProductIds.Modular6000, batch.panelStatus.ProductId);
+            Assert.Equal(2, batch.AreaStatusCollection.AreaStatusList.Count);
+            Assert.Equal(PointLogicalStates.Faulted, batch.PointStatusCollection.PointStatusList.Single(p => p.PointNumber == 5).PointLogicalState);
+            Assert.Equal(2, batch.DoorStatusCollection.DoorStatusList.Count);
+            Assert.True(batch.moduleNetworkStateInfo.bModule1Present);
         }
 
         [Fact]

@@ -135,7 +135,7 @@ namespace Mode2Protocol.PanelService.Operations
         results = FirmwareDriver.DecodeCheckTokenReply(reply);
 
         /* Need to encrypt if we reloaded key */
-        if (_device.Token_SessionEncryptKey.Length >= 16)
+        if (_device.Token_SessionEncryptKey?.Length >= 16)
         {
           if (results == ActionResults.KeyExchanged) // 255
           {
