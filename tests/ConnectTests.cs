@@ -229,7 +229,9 @@ namespace Tests
                 try
                 {
                     Assert.IsType<Mode2Protocol.PanelService.ServiceProvider>(session.Provider);
-                    Assert.True(session.Connect());
+                    var why = "";
+                    session.ConnectionFailed += (r, c) => why = r + " " + c;
+                    Assert.True(session.Connect(), why);
                     Assert.Equal(panelType == ProductIds.D9412GV4 ? 1 : 0, account.State.KeyExchanges);
                     Assert.Equal(1, account.State.Logins);
                 }

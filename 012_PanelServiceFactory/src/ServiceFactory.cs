@@ -50,7 +50,7 @@ namespace PanelServiceFactory
                     return new RemoteControlDemo.PanelService.ServiceProvider(productId, 5000, 8000, 250, 500);
 
                 case ApplicationProtocols.mode2:
-                    return new Mode2Protocol.PanelService.ServiceProvider(connection, new Device { ProductId = productId, UId = panelId }, sessionLog, connectInfo.Mode2ConnectionUser.GetValueOrDefault(), new AlarmRewriter(), passcode, connectInfo.ConnectionPasscode, PushNotificationRegistrar.Google, null, null);
+                    return new Mode2Protocol.PanelService.ServiceProvider(connection, AccountManagerFactory.Make().RetrieveDeviceByUId(panelId), sessionLog, connectInfo.Mode2ConnectionUser.GetValueOrDefault(), new AlarmRewriter(), passcode, connectInfo.ConnectionPasscode, PushNotificationRegistrar.Google, null, null);
 
                 default:
                     throw new InvalidOperationException(string.Format("Service provider {0} not defined", protocol));
