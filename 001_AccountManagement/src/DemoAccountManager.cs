@@ -123,6 +123,7 @@ namespace AccountManagement
         public void UpdateMobileUser(MobileUser mobileUser, bool need2SyncPush = false)
         {
             _currentUser.AutoLogin = false;
+            _currentUser.LastPanelUid = mobileUser.LastPanelUid;
         }
 
         public MobileUser Login(LoginRequest request)
@@ -179,7 +180,7 @@ namespace AccountManagement
         public void AddDevice(Device device)
         {
             _devices.Add(device);
-            DeviceStoreUpdated?.Invoke(_devices);
+            DeviceStoreUpdated?.Invoke(new List<Device>(_devices));
         }
 
         public Task AddDeviceAsync(AddDeviceRequest request)

@@ -51,9 +51,10 @@ namespace AndroidRSC.Activities
         {
             var uid = _uidView.Text.Trim();
             var name = _nameView.Text.Trim();
-            _uidView.Error = uid.Length == 0 ? GetString(Resource.String.device_uid_required) : null;
+            _uidView.Error = uid.Length == 0 ? GetString(Resource.String.device_uid_required)
+                : !new UidChecksumService().Validate(uid) ? GetString(Resource.String.InvalidDeviceIdentifier) : null;
             _nameView.Error = name.Length == 0 ? GetString(Resource.String.device_name_required) : null;
-            if (uid.Length == 0 || name.Length == 0)
+            if (_uidView.Error != null || name.Length == 0)
             {
                 return;
             }

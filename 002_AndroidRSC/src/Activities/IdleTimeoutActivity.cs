@@ -36,7 +36,7 @@ namespace AndroidRSC.Activities
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            _accountManager = AccountManagement.AccountManagerFactory.Make(false);
+            _accountManager = AccountManagement.AccountManagerFactory.Make(JsonConvert.DeserializeObject<AccountManagement.MobileUser>(Intent.GetStringExtra(KeyStrings.MobileUser)).EmailAddress);
             SupportActionBar.Title = GetString(Resource.String.idle_timeout_activity_toolbar_text);
             SupportActionBar.SetHomeAsUpIndicator(Resource.Drawable.nav_back);
             Toolbar.SetNavigationOnClickListener(this);

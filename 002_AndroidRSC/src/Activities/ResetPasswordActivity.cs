@@ -90,6 +90,7 @@ namespace AndroidRSC.Activities
         /// </summary>
         private void OnResetPasswordSucceeded()
         {
+            _progressDialog.Dismiss();
             var builder = new AndroidX.AppCompat.App.AlertDialog.Builder(this, Resource.Style.IxdalinThemeAlert);
             builder.SetTitle(GetString(Resource.String.reset_password_activity_alert_title));
             builder.SetMessage(string.Format(GetString(Resource.String.reset_password_activity_alert_message), _emailView.Text)); ;

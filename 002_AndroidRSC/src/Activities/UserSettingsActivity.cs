@@ -41,7 +41,7 @@ namespace AndroidRSC.Activities
 
             _idleTimeoutView = FindViewById<TextView>(Resource.Id.idleTimeoutText);
             _idleTimeoutView.Click += (sender, args) =>
-                StartActivityForResult(new Intent(this, typeof(IdleTimeoutActivity)), RequestCodes.IdleTimeout.Id);
+                StartActivityForResult(new Intent(this, typeof(IdleTimeoutActivity)).PutExtra(KeyStrings.MobileUser, JsonConvert.SerializeObject(_mobileUser)), RequestCodes.IdleTimeout.Id);
             ShowIdleTimeout();
 
             var categories = _mobileUser.EventCategoriesEnabled;

@@ -13,7 +13,8 @@ namespace AndroidRSC.Services
 {
     /// <summary>
     /// Registers this phone's push token with the push server for the account that logs in. The
-    /// token is registered once per run; clearing Token (as a token refresh does) registers anew.
+    /// token is registered once per account manager (new server or data folder settings make a new
+    /// one); clearing Token (as a token refresh does) registers anew.
     /// </summary>
     [Service]
     public class RegistrationIntentService : IntentService
@@ -29,6 +30,8 @@ namespace AndroidRSC.Services
         /// </summary>
         public static string Token { get; set; } = "";
 
+        private static IAccountManager _registeredWith;
+
         public static string ApplicationIdentifier => Application.Context?.PackageName;
 
         public static string DeviceIdentifier => FirebaseInstanceId.Instance.Id;
@@ -36,12 +39,14 @@ namespace AndroidRSC.Services
         protected override void OnHandleIntent(Intent intent)
         {
             var token = FirebaseInstanceId.Instance.Token;
-            if (Token == token)
+            var accountManager = AccountManagerFactory.Make(false, "");
+            if (Token == token && _registeredWith == accountManager)
             {
                 return;
             }
 
             Token = token;
+            _registeredWith = accountManager;
             var request = new RegisterMobileDeviceRequest
             {
                 Registrar = PushNotificationRegistrar.Google,
@@ -52,7 +57,7 @@ namespace AndroidRSC.Services
             };
             Logger.Info($"Registering for push: {request}");
             // The registration waits for a login, so it gets a thread of its own.
-            new Thread(() => AccountManagerFactory.Make(false, "").RegisterMobileDeviceThread(request)) { IsBackground = true }.Start();
+            new Thread(() => accountManager.RegisterMobileDeviceThread(request)) { IsBackground = true }.Start();
         }
     }
 }

@@ -1,3 +1,4 @@
+using Android.App;
 using Android.Content;
 using Firebase.Iid;
 using log4net;
@@ -5,6 +6,8 @@ using System.Reflection;
 
 namespace AndroidRSC.Services
 {
+    [Service]
+    [IntentFilter(new[] { "com.google.firebase.INSTANCE_ID_EVENT" })]
     class TutkInstanceIDListenerService : FirebaseInstanceIdService
     {
         private static readonly ILog Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
