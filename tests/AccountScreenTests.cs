@@ -118,6 +118,16 @@ namespace Tests
         }
 
         [Fact]
+        public void BackWorksOnTheLoginScreenAfterAnAutoLoginAndLogout()
+        {
+            LogIn(remember: true).Dispose();
+            var phone = Start();
+            Run(phone, "until 5000 == DisconnectedActivity", "back", "button positive");
+            WaitFor(() => !AccountManagerFactory.Make(Email).UserLoggedIn);
+            Assert.Contains("toast: Press back again to exit.", Run(phone, "back"));
+        }
+
+        [Fact]
         public void LockedAccountCountsDownAndEnablesOkWhenTheLockEnds()
         {
             var phone = Start();
@@ -256,6 +266,16 @@ namespace Tests
 
             Assert.Contains("== DisconnectedActivity", Run(phone, "back", "token"));
             WaitFor(() => _server.Read(s => s.PushCommands.Count(c => c == "client")) == 2);
+        }
+
+        [Fact]
+        public void PushOnAFreshInstallMakesTheTables()
+        {
+            Directory.CreateDirectory(_folder);
+            var phone = new Phone();
+            _phones.Add(phone);
+            Run(phone, Push);
+            Assert.Equal(0, AccountManagerFactory.Make(false).GetDeviceCount());
         }
 
         // The rules those screens rest on.

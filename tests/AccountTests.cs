@@ -179,7 +179,10 @@ namespace Tests
             Assert.Equal(2, manager.GetDeviceCount());
             Assert.Equal("Shop", manager.RetrieveDeviceByUId(uid2).Name);
 
+            var id = manager.RetrieveDeviceByUId(uid).Id;
+            manager.SaveOrUpdateUserText(id, 1, "Anna");
             await manager.RemoveDeviceByUidAsync(new RemoveDeviceRequest(uid));
+            Assert.Empty(manager.GetUsers(id));
             Assert.Equal(uid2 + "0", _server.Read(s => s.Accounts[Email].Devices.Single().UId));
             Assert.Null(manager.RetrieveDeviceByUId(uid));
             Assert.Equal(1, manager.GetDeviceCount());
@@ -227,6 +230,7 @@ namespace Tests
             user.LastPanelUid = "ABCDEFGHIJKLMNOPQRST00";
             user.IdleTimeoutMinutes = 7;
             manager.UpdateMobileUser(user);
+            Assert.Throws<AccountManagementException>(() => manager.UpdateMobileUser(new MobileUser { EmailAddress = "x@example.com" }));
 
             AccountManagerFactory.DataFolder = _folder;
             var again = AccountManagerFactory.Make(false);

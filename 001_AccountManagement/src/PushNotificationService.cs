@@ -49,6 +49,7 @@ namespace AccountManagement
                 var newValue = value == null ? "null" : value.Name;
 
                 Logger.Info("Registrar changed from " + oldValue + " to " + newValue);
+                if (_registrar != null) RegistrarChanged?.Invoke(oldValue, newValue);
 
                 _registrar = value;
             }

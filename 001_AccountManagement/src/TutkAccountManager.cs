@@ -154,7 +154,7 @@ namespace AccountManagement
             return mobileUser;
         }
 
-        public async void UpdateMobileUser(MobileUser mobileUser, bool need2SyncPush = false)
+        public void UpdateMobileUser(MobileUser mobileUser, bool need2SyncPush = false)
         {
             var userData = _db.Table<MobileUserSettings>().FirstOrDefault(x => x.Id == 1);
             if (userData == null)
@@ -177,12 +177,11 @@ namespace AccountManagement
             userData.FcmToken = mobileUser.FcmToken;
             userData.FcmTokenExpiryTime = mobileUser.FcmTokenExpiryTime;
             _db.Update(userData);
-            _db.Update(userData);
 
             if (need2SyncPush)
             {
                 Logger.Info("Calling SyncPushServiceToCache in UpdateMobileUser");
-                await SyncPushServiceToCache();
+                _ = SyncPushServiceToCache();
             }
         }
 
@@ -850,6 +849,13 @@ namespace AccountManagement
                 if (Logger.IsInfoEnabled)
                 {
                     Logger.InfoFormat("Deleted {0} Point records for panelConnection id {1}", result, panelConnection.Id);
+                }
+
+                command = _db.CreateCommand("delete from User where DeviceId = ?", panelConnection.Id);
+                result = command.ExecuteNonQuery();
+                if (Logger.IsInfoEnabled)
+                {
+                    Logger.InfoFormat("Deleted {0} User records for panelConnection id {1}", result, panelConnection.Id);
                 }
 
                 _db.Delete(panelConnection);

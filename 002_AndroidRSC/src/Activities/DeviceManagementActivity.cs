@@ -183,28 +183,28 @@ namespace AndroidRSC.Activities
                 }
                 catch (AccountManagementException)
                 {
-                    DialogHelpers.ShowAlert(this, GetString(Resource.String.errorGettingUserDevices),
+                    RunOnUiThread(() => DialogHelpers.ShowAlert(this, GetString(Resource.String.errorGettingUserDevices),
                         GetString(Resource.String.errorSavingDevice),
-                        GetString(Resource.String.alert_ok_text));
+                        GetString(Resource.String.alert_ok_text)));
                 }
                 catch (Exception e)
                 {
-                    DialogHelpers.ShowAlert(this, GetString(Resource.String.errorGettingUserDevices),
+                    RunOnUiThread(() => DialogHelpers.ShowAlert(this, GetString(Resource.String.errorGettingUserDevices),
                         string.Format(GetString(Resource.String.generic_error_change_progress_step), e.Message),
-                        GetString(Resource.String.alert_ok_text));
+                        GetString(Resource.String.alert_ok_text)));
                 }
             });
         }
 
         /// <summary>
-        /// The adapter takes the new data here, but the change notice runs on the UI thread because
+        /// The adapter takes the new data and the change notice on the UI thread because
         /// a ListView may only be touched from that thread.
         /// </summary>
         private void OnDeviceStoreUpdated(List<Device> devices)
         {
-            _adapter.LoadData(devices);
             RunOnUiThread(() =>
             {
+                _adapter.LoadData(devices);
                 _adapter.NotifyDataSetChanged();
             });
         }

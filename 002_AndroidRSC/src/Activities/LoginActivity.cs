@@ -383,6 +383,7 @@ namespace AndroidRSC.Activities
                 {
                     await OnLoginSucceeded();
                 }
+                else _loginInProcess = false;
             }
             catch (AccountManagement.Exceptions.AccountManagementException exception)
             {
@@ -482,6 +483,7 @@ namespace AndroidRSC.Activities
         {
             Logger.Info("OnLoginFailed; " + message);
             _progressDialog?.Dismiss();
+            if (!string.IsNullOrEmpty(message)) Toast.MakeText(this, message, ToastLength.Long).Show();
             _loginInProcess = false;
         }
 

@@ -42,6 +42,7 @@ namespace AndroidRSC.Services
 
             try
             {
+                AccountManagement.Migration.Migrator.Migrate();
                 // A missing "a" extra becomes an empty string, so the parser always receives a
                 // non-null message.
                 var message = intent.GetStringExtra("a")?.Trim() ?? "";
