@@ -3,9 +3,10 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
+using BrivaTia.Model.CertificateRepository;
 using ConnectionProvider;
-using EncryptionService;
 using Ixdalin.Core.Enumerations;
+using PanelServiceFactory;
 using RpsPanel;
 using RpsProtocol.PanelService;
 using ServiceModel.Enumerations;
@@ -17,9 +18,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The Rps provider over UdpConnection against the stand-in Rps panel, built as ServiceFactory
-    /// builds an rps panel: the encryption service from the key, UdpConnection with the passcode
-    /// encoder, and the provider with its own encoder, user type Master.
+    /// The Rps provider over UdpConnection against the stand-in Rps panel, built through ServiceFactory
+    /// from a ConnectInfoV2 record on loopback, as ConnectService.CreateServiceProvider builds it.
     /// </summary>
     public class RpsTests
     {
@@ -34,10 +34,11 @@ namespace Tests
             public Session(string passcode = "123456", string key = null, string userPasscode = "1234", string panelKey = null, string panelPasscode = "123456")
             {
                 Panel = new RpsPanelServer(panelPasscode, panelKey == null ? null : Utilities.HexCharsToNibbles(panelKey));
-                IEncryptionService encryption = key == null ? new PassThruEncryptionService() : new RijndaelPackageEncryptionService(Utilities.HexCharsToNibbles(key));
-                Connection = new UdpConnection("127.0.0.1", Panel.Port, 1 * 1000, encryption, new SequencePasscodeEncoder(passcode));
-                Provider = new ServiceProvider(Connection, ProductIds.D9412GV3Rps, passcode, (byte)PanelUserTypes.Master,
-                    new SequencePasscodeEncoder(passcode), this, userPasscode, new List<int> { 1, 2 });
+                var info = new ConnectInfoV2 { PanelType = ProductIds.D9412GV3Rps, NetworkInfo = new NetworkInfo { Allowed = true,
+                    PanelIpAddress = "127.0.0.1", PanelPort = Panel.Port, TimeoutSeconds = 1, ConnectionPasscode = passcode, EncryptionKey = key } };
+                var encryption = ServiceFactory.GetEncryptionService(info.PanelType, info.NetworkInfo);
+                Connection = (UdpConnection)ServiceFactory.GetConnectionProvider(ConnectPaths.Network, info, encryption, null, false);
+                Provider = (ServiceProvider)ServiceFactory.GetServiceProvider(info.PanelType, info.NetworkInfo, Connection, this, userPasscode, new List<int> { 1, 2 });
             }
 
             public void Dispose()
