@@ -427,7 +427,11 @@ namespace AndroidRSC.Activities
 
             var ixdalinPanelService = _binder.PanelService;
 
-            // these events are wired up for the disconnected activity
+            // these events are wired up for the disconnected activity, once: an earlier attempt
+            // may have left them attached
+            ixdalinPanelService.ConnectionFailed -= SessionOnConnectionFailed;
+            ixdalinPanelService.LoginLockedOut -= ServiceOnLoginLockedOut;
+            ixdalinPanelService.SessionCreated -= ServiceOnSessionCreated;
             ixdalinPanelService.ConnectionFailed += SessionOnConnectionFailed;
             ixdalinPanelService.LoginLockedOut += ServiceOnLoginLockedOut;
             ixdalinPanelService.SessionCreated += ServiceOnSessionCreated;
@@ -566,7 +570,7 @@ namespace AndroidRSC.Activities
             #region Remove event handlers, they are for the Disconnected Activity Only
 
             // SessionCreated is removed as well, so a later connect attempt does not re-run this
-            // method for a stale subscription. Note that ConnectToPanel adds all three service
+            // method for a stale subscription. ConnectToPanel detaches and adds all three service
             // handlers again on every attempt.
             _binder.PanelService.ConnectionFailed -= SessionOnConnectionFailed;
             _binder.PanelService.SessionCreated -= ServiceOnSessionCreated;
@@ -649,8 +653,9 @@ namespace AndroidRSC.Activities
                         builder.SetMessage(message.Fmt(httpStatusCode));
                         break;
 
-                    // Only an incorrect user ID clears the entered passcode; the other failure
-                    // reasons keep it for a retry.
+                    // Only a wrong passcode (a bad logon or an incorrect user ID) clears the entered
+                    // passcode; the other failure reasons keep it for a retry.
+                    case ConnectToPanelFailedReasons.BadLogon:
                     case ConnectToPanelFailedReasons.IncorrectUserId:
                         _userPinView.Text = string.Empty;
                         builder.SetMessage(GetString(Resource.String.incorrect_user_id));

@@ -60,8 +60,8 @@ namespace AndroidRSC.Adapters
             var areaStatus = _areaList[position];
 
             var name = areaStatus.Name;
-            // A recycled row keeps whatever handlers were attached to it earlier, so every field
-            // and handler below is set again for the current position.
+            // A recycled row keeps what was set on it earlier, so every field below is set again
+            // for the current position.
             var view = (convertView ?? _context.LayoutInflater.Inflate(Resource.Layout.AreaListRow, null));
             view.FindViewById<TextView>(Resource.Id.areaNumberTextView).Text = areaStatus.Id.ToString(CultureInfo.InvariantCulture);
             view.FindViewById<TextView>(Resource.Id.areaNameTextView).Text = name;
@@ -78,13 +78,13 @@ namespace AndroidRSC.Adapters
 
             view.FindViewById<ImageView>(Resource.Id.areaAlarmImageView).Visibility = bellVisibility;
             _areaDetailLink = view.FindViewById<ImageView>(Resource.Id.area_detail_link);
-            // Each time a row is bound, another handler is added. A recycled row then fires one
-            // handler per earlier binding. The context must implement IAreaFragmentListener,
-            // otherwise the cast throws when the link is clicked.
-            _areaDetailLink.Click += (sender, args) => ((IAreaFragmentListener)_context).OnShowAreaZones(areaStatus);
-            // Binding a row counts as user activity and extends the session. The session is null
-            // if the context is not an ISessionActivity.
-            _session.ExtendSessionTime();
+            // The handler is added once, when the row is made; the link's Tag names the position
+            // the row shows now. The context must implement IAreaFragmentListener, otherwise the
+            // cast throws when the link is clicked.
+            _areaDetailLink.Tag = position;
+            if (convertView == null) _areaDetailLink.Click += (sender, args) => ((IAreaFragmentListener)_context).OnShowAreaZones(_areaList[(int)((View)sender).Tag]);
+            // Binding a row is no user activity (the panel's updates redraw the rows), so it does
+            // not extend the session.
             return view;
         }
 

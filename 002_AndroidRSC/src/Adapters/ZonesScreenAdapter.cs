@@ -43,9 +43,8 @@ namespace AndroidRSC.Adapters
             // The LogicalStates enum name must match a string resource name, otherwise GetString
             // throws.
             view.FindViewById<TextView>(Resource.Id.zoneStateTextView).Text = _context.GetString( _context.Resources.GetIdentifier(zoneStatus.LogicalStates.ToString(), "string", _context.PackageName));
-            // Binding a row extends the session. The session is null if the context is not an
-            // ISessionActivity.
-            _session.ExtendSessionTime();
+            // Binding a row is no user activity (the panel's updates redraw the rows), so it does
+            // not extend the session.
             return view;
         }
 

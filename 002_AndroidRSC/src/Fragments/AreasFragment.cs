@@ -191,6 +191,8 @@ namespace AndroidRSC.Fragments
                 case AreaArmingStates.AlarmMemory:
                 case AreaArmingStates.AlarmMemoryAndTrouble:
                 case AreaArmingStates.Bypassed:
+                case AreaArmingStates.FullArmed: case AreaArmingStates.StayOneArmed: case AreaArmingStates.StayTwoArmed:
+                case AreaArmingStates.FullArming: case AreaArmingStates.StayOneArming: case AreaArmingStates.StayTwoArming:
                     // Whether the option is enabled depends on the user's rights list for this
                     // area.
                     optionsMenu.Options.Add(new Option(_armingTerminologyText.DisarmText, _session.DisarmRights.AreaList.Contains(area.Id), 4));

@@ -165,7 +165,7 @@ namespace AndroidRSC.Fragments
                 // The button is enabled again right after the dialog call returns, so this only
                 // blocks taps while the call itself runs.
                 _panicAlarmButton.Enabled = false;
-                DialogHelpers.ShowAlertWithAsyncWork(Activity, Resource.String.panic_alarm, "Are you sure you want to initiate Panic alarm?", "This will activate the alarm instantly.\n To clear the panic state,\n you’ll need to arm and disarm your system.", async () => _session.Provider.RequestSetPanicAlarm(), result => { Toast.MakeText(Activity, result ? "Success" : "Failure", ToastLength.Short).Show(); }, "OK", "Cancel");
+                DialogHelpers.ShowAlertWithAsyncWork(Activity, Resource.Style.RscAlertDialogStyle, "Are you sure you want to initiate Panic alarm?", "This will activate the alarm instantly.\n To clear the panic state,\n you’ll need to arm and disarm your system.", async () => _session.Provider.RequestSetPanicAlarm(), result => { Toast.MakeText(Activity, result ? "Success" : "Failure", ToastLength.Short).Show(); }, "OK", "Cancel");
                 _panicAlarmButton.Enabled = true;
             };
 
@@ -262,9 +262,9 @@ namespace AndroidRSC.Fragments
 
             var currentStatus = _session.SecuritySummary;
 
-            // A system in the Ready state is treated as Armed here, so it gets the disarm menu
-            // whatever SystemArmState says.
-            var currentArmState = currentStatus.ReadyState == ReadyStates.Ready ? SystemArmStates.Armed : currentStatus.SystemArmState;
+            // A system in its exit delay is treated as Armed here, so it gets the disarm menu
+            // (cancelling the arming) instead of the arm menu.
+            var currentArmState = currentStatus.ReadyState == ReadyStates.ExitDelay ? SystemArmStates.Armed : currentStatus.SystemArmState;
 
             switch (currentArmState)
             {
@@ -322,8 +322,8 @@ namespace AndroidRSC.Fragments
                     break;
                 default:
 
-                    // Any state other than Armed, PartiallyArmed or Disarmed, such as Exit or
-                    // Entry, throws. The arm button is disabled in Exit and Entry, so the menu is
+                    // Any state other than Armed, PartiallyArmed or Disarmed, such as Entry,
+                    // throws. The arm button is disabled in Exit and Entry, so the menu is
                     // normally not opened then.
                     throw new ApplicationException("Invalid System Arm State: {0}".Fmt(currentArmState));
             }

@@ -199,6 +199,9 @@ namespace BrivaTia.Model.Models
                     _idleTimer = new Timer(state => End("Session timed out"), null, _idleTimeout, Timeout.InfiniteTimeSpan);
                 }
                 Subscribe();
+                // Names, and the areas of the points, come from the panel's texts where their CRCs say so.
+                if (Features.PanelFeatures.AreaTextCRCs) Provider.RequestAreaTextCrcs();
+                if (Features.PanelFeatures.PointTextCRCs) Provider.RequestPointTextCrcs();
                 var interval = Math.Max(1, Provider.CommandIntervalSeconds);
                 if (Features.PanelFeatures.BatchCommands)
                 {
@@ -328,7 +331,7 @@ namespace BrivaTia.Model.Models
             {
                 UpdatePoints(status.PointStatusCollection);
                 UpdateSystemInfo(() => _panelStatus = status.panelStatus ?? _panelStatus);
-                UpdateSummary(status.AreaStatusCollection?.AreaStatusList, null);
+                UpdateSummary(status.AreaStatusCollection?.AreaStatusList, status.PointStatusCollection?.PointStatusList.Count(p => p.PointLogicalState == PointLogicalStates.Faulted));
             };
             Provider.ConnectionLost += End;
             // Names the panel reports are stored with the certificate for the next connection.
@@ -337,12 +340,17 @@ namespace BrivaTia.Model.Models
             Provider.OutputTextChanged += (number, oldText, text) => Remember(r => r.SaveOrUpdateOutputText(_certificateId, number, text));
             Provider.PointTextChanged += (number, oldText, text) => Remember(r => r.SaveOrUpdatePointText(_certificateId, number, text));
             Provider.PointAreaChanged += (number, oldArea, area) => Remember(r => r.SaveOrUpdatePointArea(_certificateId, number, area));
+            // A new name or point area shows with the next status, which is asked for at once.
+            Action refresh = () => { if (Features.PanelFeatures.BatchCommands) Provider.RequestBatchMultiPanelStatusAsynchronous(Math.Max(1, Provider.CommandIntervalSeconds)); };
+            Provider.AreaTextChanged += (number, oldText, text) => refresh();
+            Provider.PointTextChanged += (number, oldText, text) => refresh();
+            Provider.PointAreaChanged += (number, oldArea, area) => refresh();
         }
 
         /// <summary>
         /// Rebuilds the summary from new area states or a new fault count (null keeps the old
-        /// one), raising ArmingStateChanged when a state changed and FaultsChanged when the count
-        /// did.
+        /// one), raising ArmingStateChanged when a state or an area's name changed and FaultsChanged
+        /// when the count did.
         /// </summary>
         private void UpdateSummary(IEnumerable<AreaStatus> areas, int? faultCount)
         {
@@ -494,7 +502,7 @@ namespace BrivaTia.Model.Models
         private static string Describe(SystemSummary summary)
         {
             return summary.SystemArmState + "/" + summary.ReadyState + "/" +
-                   string.Join(",", summary.AreaStatusList.Select(a => a.AreaNumber + ":" + a.AreaArmingState));
+                   string.Join(",", summary.AreaStatusList.Select(a => a.AreaNumber + ":" + a.AreaArmingState + ":" + a.Description));
         }
 
         private static string Line(string name, object value)

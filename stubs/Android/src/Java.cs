@@ -16,6 +16,7 @@ namespace Java.Lang
 		public static implicit operator Object(bool v) => new Object(v);
 		public static implicit operator Object(double v) => new Object(v);
 		public static implicit operator Object(string v) => v == null ? null : new String(v);
+		public static explicit operator int(Object o) => Convert.ToInt32(o.Value);
 		public override string ToString() => Value != null ? Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture) : base.ToString();
 		public void Dispose() { Dispose(true); }
 		protected virtual void Dispose(bool disposing) { }

@@ -397,7 +397,7 @@ namespace Android.Host
 	{
 		public string Package, VersionName, Label;
 		public int VersionCode;
-		public readonly List<(string Name, string Label, bool Launcher)> Activities = new List<(string, string, bool)>();
+		public readonly List<(string Name, string Label, bool Launcher, bool Exported)> Activities = new List<(string, string, bool, bool)>();
 		public readonly List<(string Name, string[] Actions)> Receivers = new List<(string, string[])>();
 		public readonly List<(string Name, string[] Actions)> Services = new List<(string, string[])>();
 
@@ -413,7 +413,7 @@ namespace Android.Host
 			int.TryParse(A(root, "versionCode"), out m.VersionCode);
 			foreach (XmlElement app in root.GetElementsByTagName("application")) m.Label = A(app, "label");
 			foreach (XmlElement a in root.GetElementsByTagName("activity"))
-				m.Activities.Add((A(a, "name"), A(a, "label"), Filter(a, "action").Contains(Intent.ActionMain) && Filter(a, "category").Contains(Intent.CategoryLauncher)));
+				m.Activities.Add((A(a, "name"), A(a, "label"), Filter(a, "action").Contains(Intent.ActionMain) && Filter(a, "category").Contains(Intent.CategoryLauncher), A(a, "exported") == "true"));
 			foreach (XmlElement r in root.GetElementsByTagName("receiver"))
 				m.Receivers.Add((A(r, "name"), Filter(r, "action").ToArray()));
 			foreach (XmlElement r in root.GetElementsByTagName("service"))

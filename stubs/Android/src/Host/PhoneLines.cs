@@ -208,6 +208,8 @@ namespace Android.Host
 							var name = sp < 0 ? arg : arg.Substring(0, sp);
 							var type = ResolveType(name);
 							if (type == null || !typeof(Activity).IsAssignableFrom(type)) throw new HostError("no activity " + name);
+							// Like a phone, the host starts from outside only the activities the app exports.
+							if (Manifest?.Activities.Any(a => a.Exported && ResolveType(a.Name) == type) != true) throw new HostError(name + " is not exported by the app");
 							Crash = null;
 							Launch(Extras(new Intent(Intent.ActionMain) { Component = new ComponentName(Application, type) }, sp < 0 ? "" : arg.Substring(sp + 1)), -1, null, null);
 							return null;
