@@ -339,6 +339,21 @@ namespace Tests
         }
 
         [Fact]
+        public void BatchStatusShowsAServiceBypassedPointIsolated()
+        {
+            var provider = NamedSession();
+            BatchMultiPanelStatus batch = null;
+            provider.BatchMultiPanelStatusReplyArrived += s => batch = s;
+            bool Shows(PointLogicalStates state) => batch?.PointStatusCollection.PointStatusList.Single(p => p.PointNumber == 6).PointLogicalState == state;
+            provider.RequestBatchMultiPanelStatusAsynchronous(1);
+            provider.ServiceBypassPoints(new List<int> { 6 });
+            WaitFor(() => Shows(PointLogicalStates.Isolated));
+            provider.ServiceUnBypassPoints(new List<int> { 6 });
+            WaitFor(() => Shows(PointLogicalStates.Normal));
+            provider.TerminateBatchMultiPanelStatus();
+        }
+
+        [Fact]
         public void OutputOnThenOff()
         {
             var provider = NamedSession();

@@ -2632,6 +2632,10 @@ namespace Mode2Protocol.PanelService.FirmwareDrivers
                 {
                     batchCommands.Add(() => { return RequestBypassedPointsCommand().Skip(1); });
                 }
+                if (FeatureBitService.GetSupportedFormats(CommandCodes.ReadIsolatedPoints).Any(x => x.FormatNumber == 1))
+                {
+                    batchCommands.Add(() => { return RequestIsolatededPointsCommand().Skip(1); });
+                }
             }
 
             // Must stay the final sub-command. Callers decode the batched reply positionally, and

@@ -51,7 +51,7 @@ namespace Mode2Protocol.PanelService.Operations
       _statusInfo.batchStatus.panelStatus = FirmwareDriver.DecodeRequestPanelStatusReply(_replies[replyIndex++]);
 
       // Each optional section takes a slot only when its items were requested: areas, then doors,
-      // outputs, alarm memory, faulted points and bypassed points, in that order.
+      // outputs, alarm memory, faulted, bypassed and isolated points, in that order.
       if (_multiItemsNames.ViewAreaRights.AreaList.Count > 0)
         _statusInfo.batchStatus.AreaStatusCollection = FirmwareDriver.DecodeAreaStatusReply(_replies[replyIndex++], _multiItemsNames.configuredAreaNames);
 
@@ -101,6 +101,13 @@ namespace Mode2Protocol.PanelService.Operations
             }
           }
         }
+        // Isolated (service-bypassed) points follow under the same check as the batch command.
+        if (FirmwareDriver.FeatureBitService.GetSupportedFormats(CommandCodes.ReadIsolatedPoints).Any(x => x.FormatNumber == 1))
+          foreach (var pointNumber in FirmwareDriver.DecodeRequestIsolatedPointsReply(_replies[replyIndex++]).PointNumbers)
+          {
+            var pointStatus = pointStatusCollection.FirstOrDefault(x => x.PointNumber == pointNumber);
+            if (pointStatus != null) pointStatus.PointLogicalState = PointLogicalStates.Isolated;
+          }
         
         _statusInfo.batchStatus.PointStatusCollection = new PointStatusCollection(pointStatusCollection);
       }
