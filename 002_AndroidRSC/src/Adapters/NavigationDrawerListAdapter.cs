@@ -56,11 +56,10 @@ namespace AndroidRSC.Adapters
             if (item.IsCounterVisible)
             {
                 view.FindViewById<TextView>(Resource.Id.navListRowCounter).Text = item.Count;
+                view.FindViewById<TextView>(Resource.Id.navListRowCounter).Visibility = ViewStates.Visible;
             }
             else
             {
-                // The counter is hidden here, but the visible branch never sets it back to
-                // Visible, so a recycled row keeps it hidden.
                 view.FindViewById<TextView>(Resource.Id.navListRowCounter).Visibility = ViewStates.Gone;
             }
 

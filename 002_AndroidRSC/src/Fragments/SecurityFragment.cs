@@ -449,7 +449,7 @@ namespace AndroidRSC.Fragments
                              break;
                      }
 
-                     _advancedButton.Enabled = _session.SecuritySummary.AreaStatusList.Any();
+                     _advancedButton.Enabled = _armButton.Enabled && _session.SecuritySummary.AreaStatusList.Any();
                  }
                  catch (Exception ex)
                  {
