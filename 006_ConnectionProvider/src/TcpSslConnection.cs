@@ -7,7 +7,6 @@ using log4net;
 using ServiceModel.Enumerations;
 using ServiceModel.Exceptions;
 using ServiceModel.Interfaces;
-using ServiceModel.Model;
 using Ssi.Utility.ExtensionMethods;
 
 namespace ConnectionProvider
@@ -82,11 +81,9 @@ namespace ConnectionProvider
         public string PanelIdentifier { get; protected set; }
         public int TimeoutMilliseconds { get; set; }
         public virtual ConnectionTypes ConnectionType { get { return ConnectionTypes.TcpTls; } }
-        public EncryptionTypes EncryptionType { get { return _encryptionService.EncryptionType; } }
         public IEncryptionService EncryptionService { get { return _encryptionService; } }
         public int CommandIntervalSeconds { get { return 20; } }
         public bool IsConnected { get; private set; }
-        public PanelFeatures PanelFeatures { get; set; }
 
         /// <summary>
         /// TLS is the link's protection; frames go out as they are given.

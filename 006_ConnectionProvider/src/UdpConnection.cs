@@ -29,7 +29,6 @@ namespace ConnectionProvider
             PanelIdentifier = ip + ":" + port;
             TimeoutMilliseconds = millisecondsTimeout;
             _encryptionService = encryptionService;
-            _encodingService = encodingService;
             try
             {
                 _client = new UdpClient();
@@ -60,7 +59,6 @@ namespace ConnectionProvider
         public string PanelIdentifier { get; private set; }
         public int TimeoutMilliseconds { get; set; }
         public ConnectionTypes ConnectionType { get { return ConnectionTypes.Udp; } }
-        public EncryptionTypes EncryptionType { get { return _encryptionService.EncryptionType; } }
         public IEncryptionService EncryptionService { get { return _encryptionService; } }
         public int CommandIntervalSeconds { get { return 20; } }
         public bool IsConnected { get; private set; }
@@ -128,7 +126,6 @@ namespace ConnectionProvider
         private readonly object _sync = new object();
         private readonly UdpClient _client;
         private readonly IEncryptionService _encryptionService;
-        private readonly IEncodingService _encodingService;
 
         private static readonly ILog Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
     }

@@ -6,7 +6,6 @@ using log4net;
 using ServiceModel.Enumerations;
 using ServiceModel.Exceptions;
 using ServiceModel.Interfaces;
-using ServiceModel.Model;
 using Ssi.Utility;
 using Ssi.Utility.ExtensionMethods;
 
@@ -61,11 +60,9 @@ namespace ConnectionProvider
         public string PanelIdentifier { get; private set; }
         public int TimeoutMilliseconds { get; set; }
         public ConnectionTypes ConnectionType { get { return ConnectionTypes.UdpDiffieHellman; } }
-        public EncryptionTypes EncryptionType { get { return _encryptionService.EncryptionType; } }
         public IEncryptionService EncryptionService { get { return _encryptionService; } }
         public int CommandIntervalSeconds { get { return 20; } }
         public bool IsConnected { get; private set; }
-        public PanelFeatures PanelFeatures { get; set; }
 
         public byte[] SendAndReceive(byte[] command)
         {

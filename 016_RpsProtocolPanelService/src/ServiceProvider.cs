@@ -1794,6 +1794,6 @@ namespace RpsProtocol.PanelService
             return $"ServiceProvider for ProductId: {this._productId}";
         }
 
-        private static readonly ILog Logger = LogManager.GetLogger(typeof(ServiceProvider));
+        private static readonly ILog Logger = new NullLog();
     }
 }

@@ -1,10 +1,8 @@
 using System;
 using System.Reflection;
-using EncryptionService;
 using libIOTCAPIs;
 using libRDTAPIs;
 using log4net;
-using RPSM;
 using ServiceModel.Enumerations;
 using ServiceModel.Exceptions;
 using ServiceModel.Interfaces;
@@ -32,14 +30,6 @@ namespace RDTLibraryBroker
         private int _sessionId = -1;
         private int _channelId = -1;
         private byte _sequence;
-
-        /// <summary>
-        /// Diffie-Hellman over the given connection passcode.
-        /// </summary>
-        public RdtConnection(string uId, string connectionPasscode, int millisecondsTimeout)
-            : this(uId, millisecondsTimeout, new DiffieHellmanEncryptionService(new IxdalinDH(connectionPasscode)))
-        {
-        }
 
         public RdtConnection(string uId, int millisecondsTimeout, IEncryptionService encryptionService)
         {

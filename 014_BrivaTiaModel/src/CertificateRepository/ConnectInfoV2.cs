@@ -30,21 +30,11 @@ namespace BrivaTia.Model.CertificateRepository
         public DateTime ExpirationDate { get; set; }
 
         /// <summary>
-        /// Read in the same order as <see cref="ConnectionSummary.Status"/>: a record not yet
-        /// started is Future even when its expiration has passed.
+        /// Worked out as <see cref="ConnectionSummary.Status"/> does.
         /// </summary>
         public CertificateStatus Status
         {
-            get
-            {
-                if (StartDate > DateTime.Now)
-                    return CertificateStatus.Future;
-                if (ExpirationDate < DateTime.Now)
-                    return CertificateStatus.Expired;
-                if (ExpirationDate < DateTime.Now.AddDays(ConnectionSummary.ExpirationWarningDays))
-                    return CertificateStatus.ExpiringSoon;
-                return CertificateStatus.Active;
-            }
+            get { return new ConnectionSummary(Id, PanelName, StartDate, ExpirationDate, PanelType, false, false, false, null).Status; }
         }
 
         public string DealerName { get; set; }

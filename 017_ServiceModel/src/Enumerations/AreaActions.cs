@@ -14,10 +14,6 @@ namespace ServiceModel.Enumerations
         PerimeterArm = 5,
         StayArmNoExitDelay = PerimeterArm,
         ForceArm = 6,
-        FullArm = 7,
-        SilenceAlarms = 8,
-        SilenceFireAlarms = 9,
-        ResetSensors = 10,
-        Clear = 11
+        ResetSensors = 10
     }
 }

@@ -11,9 +11,6 @@ namespace ServiceModel.Enumerations
         Unlock = 2,
         UnlockDoor = Unlock,
         Secure = 4,
-        SecureDoor = Secure,
-        AccessNormal = 5,
-        AccessSecure = 6,
-        AccessCancel = 7
+        SecureDoor = Secure
     }
 }

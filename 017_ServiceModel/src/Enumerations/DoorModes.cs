@@ -8,7 +8,6 @@ namespace ServiceModel.Enumerations
         Unlocked,
         MomentaryUnlocked,
         Secured,
-        Closed,
         ForcedOpen,
         HeldOpen,
         DoorMissing,

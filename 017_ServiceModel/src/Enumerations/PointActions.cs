@@ -13,8 +13,6 @@ namespace ServiceModel.Enumerations
         Unbypass = 3,
         UnbypassPoint = Unbypass,
         UnbypassSensor = Unbypass,
-        DetailsPlusBypassState = 4,
-        TroubleShoot = 5,
         Isolate = 6,
         IsolatePoint = Isolate,
         UnIsolate = 7

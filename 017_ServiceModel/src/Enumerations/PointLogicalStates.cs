@@ -6,7 +6,6 @@ namespace ServiceModel.Enumerations
     /// </summary>
     public enum PointLogicalStates
     {
-        Unknown = 0,
         Normal = 1,
         Restore = Normal,
         Faulted = 2,

@@ -12,7 +12,7 @@ namespace ServiceModel.EventLogDataParser
     /// <summary>
     /// Turns one panel event record into a HistoryEvent with a timestamp, a translation lookup key,
     /// a category and name/number parameters. Names come from the live service provider when one is
-    /// given, otherwise from the stored names passed in (none: empty names).
+    /// given, otherwise they are empty.
     /// </summary>
     public class SolutionSeriesEventLogDataParser : IEventLogDataParser
     {
@@ -23,28 +23,16 @@ namespace ServiceModel.EventLogDataParser
         /// and so on) is appended to this base.
         /// </summary>
         private const string MessageLookupString = "EventMessage_01_{0:0000}";
-        /// <summary>
-        /// Names stored for the panel (for example in its account), by entity type and number. It
-        /// is only read by GetEntityNameByType when _serviceProvider is null.
-        /// </summary>
-        private readonly Func<EntityNameTypes, int, string> _storedNames;
 
         /// <summary>
-        /// This constructor leaves _serviceProvider null, so every name lookup in this instance
-        /// goes through storedNames; without it, names are empty.
+        /// This constructor leaves _serviceProvider null, so every name in this instance is empty.
         /// </summary>
-        public SolutionSeriesEventLogDataParser(Func<EntityNameTypes, int, string> storedNames = null)
+        public SolutionSeriesEventLogDataParser()
         {
-            _storedNames = storedNames;
         }
-        /// <summary>
-        /// When serviceProvider is non-null, names come only from it and storedNames is not read by
-        /// name lookups. If null is passed, lookups fall back to storedNames.
-        /// </summary>
-        public SolutionSeriesEventLogDataParser(IPanelServiceProvider serviceProvider, Func<EntityNameTypes, int, string> storedNames = null)
+        public SolutionSeriesEventLogDataParser(IPanelServiceProvider serviceProvider)
         {
             _serviceProvider = serviceProvider;
-            _storedNames = storedNames;
         }
 
         /// <summary>
@@ -1628,8 +1616,8 @@ namespace ServiceModel.EventLogDataParser
             var tEntityName = string.Empty;
 
             // The name source is chosen per lookup. When a service provider is present, names come
-            // from its Configured* dictionaries. Otherwise they come from the stored names. Only
-            // the provider path trims names; stored names are returned as given. A name that is not found is always an empty string, never null.
+            // from its Configured* dictionaries; otherwise every name is empty. A name that is not
+            // found is always an empty string, never null.
             if (_serviceProvider != null)
             {
                 switch (entityNameTypes)
@@ -1655,8 +1643,7 @@ namespace ServiceModel.EventLogDataParser
             }
             else
             {
-                // Stored names are returned as given; a name that is not found is empty.
-                tEntityName = _storedNames?.Invoke(entityNameTypes, entityIndex) ?? string.Empty;
+                tEntityName = string.Empty;
             }
 
             // Every name lookup is logged at Info level, with the resolved name and index, so one

@@ -42,7 +42,6 @@ namespace AccountServer
         public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>(StringComparer.OrdinalIgnoreCase);
         public readonly List<(string Email, string PortalUri)> ResetMails = new List<(string, string)>();
         public readonly Dictionary<string, Dictionary<string, string>> PushClients = new Dictionary<string, Dictionary<string, string>>();
-        public readonly HashSet<string> PushPanels = new HashSet<string>();
         public readonly Dictionary<string, Dictionary<string, Mapping>> Mappings = new Dictionary<string, Dictionary<string, Mapping>>();
         public readonly List<string> PushCommands = new List<string>();
 
@@ -238,7 +237,6 @@ namespace AccountServer
             if (cmd == "device")
             {
                 if (field("uid") == null) return Answer(406, "Parameter error");
-                PushPanels.Add(field("uid"));
                 return Answer(1, "OK");
             }
             if (cmd == "event") return Answer(1, "OK");

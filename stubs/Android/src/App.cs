@@ -41,7 +41,6 @@ namespace Android.App
 		public MenuInflater MenuInflater => _menuInflater ??= new MenuInflater(this);
 		public IWindowManager WindowManager => Phone.WindowManager;
 		public virtual bool IsFinishing { get; internal set; }
-		public bool IsDestroyed => State == LifeState.Destroyed;
 		public bool IsTaskRoot => Phone.IsTaskRoot(this);
 		internal FrameLayout Content => _content ??= new FrameLayout(this) { Id = Android.Resource.Id.Content, WindowRoot = true };
 
@@ -132,7 +131,6 @@ namespace Android.App
 		public string Icon { get; set; }
 		public string Label { get; set; }
 		public LaunchMode LaunchMode { get; set; }
-		public bool MainLauncher { get; set; }
 		public string Name { get; set; }
 		public bool NoHistory { get; set; }
 		public string Theme { get; set; }
@@ -217,7 +215,6 @@ namespace Android.App
 		}
 		public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(context, intent, 'a', flags);
 		public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(context, intent, 's', flags);
-		public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(context, intent, 'b', flags);
 
 		public class CanceledException : Exception { }
 
@@ -263,6 +260,5 @@ namespace Android.App
 			lock (Active) { Active.RemoveAll(n => n.Id == id); Active.Add((id, notification)); }
 		}
 		public void Cancel(int id) { lock (Active) Active.RemoveAll(n => n.Id == id); }
-		public void CancelAll() { lock (Active) Active.Clear(); }
 	}
 }

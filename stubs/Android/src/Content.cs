@@ -59,7 +59,6 @@ namespace Android.Content
 		public ComponentName(Context pkg, Type cls) : this(pkg?.PackageName, cls.FullName) { Type = cls; }
 		public string PackageName { get; }
 		public string ClassName { get; }
-		public string ShortClassName => ClassName?.Substring(ClassName.LastIndexOf('.') + 1);
 		public override string ToString() => "ComponentInfo{" + PackageName + "/" + ClassName + "}";
 	}
 
@@ -80,10 +79,7 @@ namespace Android.Content
 		public ComponentName Component { get; set; }
 		public ActivityFlags Flags { get; set; }
 		public Bundle Extras => _extras;
-		public Intent SetAction(string action) { Action = action; return this; }
-		public Intent SetClass(Context packageContext, Type type) { Component = new ComponentName(packageContext, type); return this; }
 		public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
-		public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
 
 		private Intent Put(string name, object value) { (_extras ??= new Bundle()).Map[name] = value; return this; }
 		public Intent PutExtra(string name, string value) => Put(name, value);
@@ -94,13 +90,10 @@ namespace Android.Content
 		public Intent PutExtra(string name, string[] value) => Put(name, value);
 		public Intent PutExtra(string name, Bundle value) => Put(name, value);
 		public Intent PutExtras(Bundle extras) { foreach (var kv in extras.Map) Put(kv.Key, kv.Value); return this; }
-		public bool HasExtra(string name) => _extras?.ContainsKey(name) == true;
 		public string GetStringExtra(string name) => _extras?.Get<string>(name, null);
 		public bool GetBooleanExtra(string name, bool defaultValue) => _extras == null ? defaultValue : _extras.Get(name, defaultValue);
 		public int GetIntExtra(string name, int defaultValue) => _extras == null ? defaultValue : _extras.Get(name, defaultValue);
-		public long GetLongExtra(string name, long defaultValue) => _extras == null ? defaultValue : _extras.Get(name, defaultValue);
 		public string[] GetStringArrayExtra(string name) => _extras?.Get<string[]>(name, null);
-		public Bundle GetBundleExtra(string name) => _extras?.Get<Bundle>(name, null);
 		public override string ToString() => $"Intent {{ act={Action} cmp={Component?.ClassName} flg={Flags} {_extras} }}";
 	}
 
@@ -155,7 +148,6 @@ namespace Android.Content.PM
 		public string PackageName { get; internal set; }
 		public string VersionName { get; internal set; }
 		public int VersionCode { get; internal set; }
-		public long LongVersionCode => VersionCode;
 	}
 
 	public class PackageManager : Java.Lang.Object

@@ -56,7 +56,6 @@ namespace Android.App
 			Dismiss();
 		}
 
-		public void Hide() => Dismiss();
 		public void SetCancelable(bool flag) => IsCancelable = flag;
 		public void SetCanceledOnTouchOutside(bool cancel) { }
 		public virtual void SetTitle(string title) => TitleText = title;
@@ -138,7 +137,6 @@ namespace Android.Host
 		public TSelf SetTitle(int titleId) => SetTitle(Str(titleId));
 		public TSelf SetMessage(string message) => Step(d => d.MessageText = message);
 		public TSelf SetMessage(int messageId) => SetMessage(Str(messageId));
-		public TSelf SetIcon(int iconId) => (TSelf)this;
 		public TSelf SetCancelable(bool cancelable) => Step(d => d.IsCancelable = cancelable);
 		public TSelf SetView(View view) => Step(d => d.SetContentView(view));
 		public TSelf SetView(int layoutResId) => Step(d => d.SetContentView(layoutResId));
@@ -148,14 +146,6 @@ namespace Android.Host
 		public TSelf SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNegativeButton(Str(textId), handler);
 		public TSelf SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => Step(d => d.SetButtonCore(-3, text, handler));
 		public TSelf SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNeutralButton(Str(textId), handler);
-
-		/// <summary>A list of choices; picking one runs the handler with its position and closes the dialog.</summary>
-		public TSelf SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) => Step(d =>
-		{
-			var list = new ListView(Context) { Id = Android.Resource.Id.List, Adapter = new ArrayAdapter(Context, Android.Resource.Layout.SimpleListItem1, items) };
-			list.ItemClick += (s, e) => { handler?.Invoke(d, new DialogClickEventArgs(e.Position)); d.Dismiss(); };
-			d.SetContentView(list);
-		});
 
 		public TDialog Create()
 		{

@@ -18,7 +18,6 @@ namespace Android.App
 		public Context Context => Activity;
 		public View View { get; internal set; }
 		public bool IsAdded { get; internal set; }
-		public bool IsResumed => State == LifeState.Resumed;
 		public string Tag { get; internal set; }
 		public int Id { get; internal set; }
 		public FragmentManager FragmentManager { get; internal set; }
@@ -28,7 +27,6 @@ namespace Android.App
 		public Resources Resources => (Activity ?? throw new InvalidOperationException($"Fragment {GetType().Name} not attached to Activity")).Resources;
 		public string GetString(int resId) => Resources.GetString(resId);
 		public void SetTargetFragment(Fragment fragment, int requestCode) { TargetFragment = fragment; TargetRequestCode = requestCode; }
-		public void SetHasOptionsMenu(bool hasMenu) => HasOptionsMenu = hasMenu;
 		public void StartActivity(Intent intent) => Activity.StartActivity(intent);
 
 		public virtual void OnAttach(Context context) { if (context is Activity a) OnAttach(a); }
@@ -144,7 +142,6 @@ namespace Android.App
 			return BackStack ? _manager.BackStack.Count : -1;
 		}
 
-		public int CommitAllowingStateLoss() => Commit();
 	}
 
 	public class FragmentManager : Java.Lang.Object

@@ -18,7 +18,6 @@ namespace AndroidX.AppCompat.Widget
 		public string Title { get; set; }
 		public void SetNavigationIcon(int resId) => NavigationIcon = Android.Content.Res.ResourceTable.Name(resId);
 		public void SetNavigationOnClickListener(IOnClickListener listener) => _onNavigation = listener == null ? null : listener.OnClick;
-		public event EventHandler NavigationClick { add { _onNavigation = v => value(v, EventArgs.Empty); } remove { _onNavigation = null; } }
 		internal bool ShowsUp => _onNavigation != null || NavigationIcon != null || UpShown?.Invoke() == true;
 		internal bool PerformNavigationClick()
 		{
@@ -41,7 +40,6 @@ namespace AndroidX.AppCompat.App
 		internal bool HomeAsUp;
 		internal string HomeAsUpIndicator;
 		public string Title { get => Toolbar != null ? Toolbar.Title : _title; set { if (Toolbar != null) Toolbar.Title = value; else _title = value; } }
-		public string Subtitle { get; set; }
 		public void SetHomeAsUpIndicator(int resId) => HomeAsUpIndicator = Android.Content.Res.ResourceTable.Name(resId);
 		public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => HomeAsUp = showHomeAsUp;
 		public void SetHomeButtonEnabled(bool enabled) { }
@@ -116,7 +114,6 @@ namespace AndroidX.Lifecycle
 	public class MutableLiveData : LiveData
 	{
 		public void SetValue(Java.Lang.Object value) => Set(value);
-		public void PostValue(Java.Lang.Object value) => Set(value);
 	}
 }
 
@@ -154,8 +151,6 @@ namespace Android.Support.V4.Content
 {
 	public abstract class WakefulBroadcastReceiver : BroadcastReceiver
 	{
-		public static ComponentName StartWakefulService(Context context, Intent intent) => context.StartService(intent);
-		public static bool CompleteWakefulIntent(Intent intent) => true;
 	}
 }
 
@@ -164,9 +159,6 @@ namespace Android.Gms.Common
 	public static class ConnectionResult
 	{
 		public const int Success = 0;
-		public const int ServiceMissing = 1;
-		public const int ServiceVersionUpdateRequired = 2;
-		public const int ServiceDisabled = 3;
 	}
 
 	/// <summary>The stand-in phone has Google Play services.</summary>

@@ -17,7 +17,6 @@ namespace Android.Util
 			}
 			return 1;
 		}
-		public static int Verbose(string tag, string msg) => Write('V', tag, msg);
 		public static int Debug(string tag, string msg) => Write('D', tag, msg);
 		public static int Info(string tag, string msg) => Write('I', tag, msg);
 		public static int Warn(string tag, string msg) => Write('W', tag, msg);
@@ -56,8 +55,6 @@ namespace Android.Graphics
 		private readonly int _argb;
 		public Color(int argb) { _argb = argb; }
 		public static Color Red => new Color(unchecked((int)0xFFFF0000));
-		public static Color Black => new Color(unchecked((int)0xFF000000));
-		public static Color White => new Color(-1);
 		public static Color Transparent => new Color(0);
 		public static explicit operator int(Color c) => c._argb;
 	}
@@ -86,7 +83,6 @@ namespace Android.Net
 		private readonly string _text;
 		private Uri(string text) { _text = text; }
 		public static Uri Parse(string uriString) => new Uri(uriString ?? throw new ArgumentNullException(nameof(uriString)));
-		public string Scheme => _text.IndexOf(':') > 0 ? _text.Substring(0, _text.IndexOf(':')) : null;
 		public override string ToString() => _text;
 	}
 

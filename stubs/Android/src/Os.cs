@@ -11,15 +11,8 @@ namespace Android.OS
 		public Bundle() { }
 		internal T Get<T>(string key, T fallback) => Map.TryGetValue(key ?? "", out var v) && v is T t ? t : fallback;
 		public bool ContainsKey(string key) => Map.ContainsKey(key);
-		public ICollection<string> KeySet() => Map.Keys;
 		public void PutString(string key, string value) => Map[key] = value;
 		public string GetString(string key) => Get<string>(key, null);
-		public void PutInt(string key, int value) => Map[key] = value;
-		public int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-		public void PutBoolean(string key, bool value) => Map[key] = value;
-		public bool GetBoolean(string key, bool defaultValue = false) => Get(key, defaultValue);
-		public void PutLong(string key, long value) => Map[key] = value;
-		public long GetLong(string key, long defaultValue = 0) => Get(key, defaultValue);
 		public void PutIntArray(string key, int[] value) => Map[key] = value;
 		public int[] GetIntArray(string key) => Get<int[]>(key, null);
 		public override string ToString() => "Bundle[" + string.Join(", ", Map.Keys) + "]";
@@ -46,7 +39,6 @@ namespace Android.OS
 			Last = this;
 		}
 
-		public static Looper MainLooper => Last;
 		public static Looper MyLooper() => _current;
 		public Thread Thread => _thread;
 		internal bool IsCurrent => Thread.CurrentThread == _thread;
@@ -138,7 +130,6 @@ namespace Android.OS
 		public Handler(Looper looper) { _looper = looper; }
 		public bool Post(Action action) { _looper.Post(action); return true; }
 		public bool PostDelayed(Action action, long delayMillis) { _looper.Post(action, delayMillis); return true; }
-		public void RemoveCallbacks(Action action) => _looper.Remove(action);
 	}
 
 	public interface IBinder { }

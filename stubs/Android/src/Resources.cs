@@ -60,7 +60,6 @@ namespace Android.Content.Res
 		public string[] GetStringArray(int id) => ResourceTable.Array(id);
 		public string GetQuantityString(int id, int quantity) => ResourceTable.Plural(id, quantity);
 		public string GetQuantityString(int id, int quantity, params Java.Lang.Object[] formatArgs) => ResourceTable.Format(ResourceTable.Plural(id, quantity), formatArgs);
-		public string GetResourceEntryName(int id) => ResourceTable.Name(id) ?? throw new NotFoundException("Unable to find resource ID #0x" + id.ToString("x"));
 
 		/// <summary>Id of a resource by name ("name", "type/name" or "package:type/name"), 0 when there is none.</summary>
 		public int GetIdentifier(string name, string defType, string defPackage)

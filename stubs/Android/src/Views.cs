@@ -65,8 +65,6 @@ namespace Android.Views
 			remove { _longClick -= value; }
 		}
 
-		public void SetOnClickListener(IOnClickListener l) { _onClick = l == null ? null : l.OnClick; Clickable = l != null; }
-		public void SetOnLongClickListener(IOnLongClickListener l) { _onLongClick = l == null ? null : l.OnLongClick; }
 		public virtual bool PerformClick() { if (_onClick == null) return false; _onClick(this); return true; }
 		public bool PerformLongClick() => _onLongClick != null && _onLongClick(this);
 
@@ -92,8 +90,6 @@ namespace Android.Views
 		private readonly List<View> _children = new List<View>();
 		public ViewGroup(Context context) : base(context) { }
 		internal override IEnumerable<View> Children => _children;
-		public int ChildCount => _children.Count;
-		public View GetChildAt(int index) => index >= 0 && index < _children.Count ? _children[index] : null;
 		public virtual void AddView(View child) => AddView(child, -1);
 		public virtual void AddView(View child, int index)
 		{

@@ -140,10 +140,7 @@ namespace Android.Widget
 		public virtual int GetItemViewType(int position) => 0;
 		public virtual int ViewTypeCount => 1;
 		public virtual bool IsEnabled(int position) => true;
-		public virtual bool HasStableIds => false;
-		public virtual bool IsEmpty => Count == 0;
 		public virtual void NotifyDataSetChanged() => Changed?.Invoke();
-		public virtual void NotifyDataSetInvalidated() => Changed?.Invoke();
 	}
 
 	public abstract class BaseAdapter<T> : BaseAdapter
