@@ -15,7 +15,7 @@ namespace AccountManagement
         private static ILoginFailureRepository _loginFailureRepository;
         private static string _accountServerUri = Environment.GetEnvironmentVariable("ACCOUNT_SERVER_URI") ?? "https://account.service.example:9900";
         private static string _pushServerUri = Environment.GetEnvironmentVariable("PUSH_SERVER_URI") ?? "https://push.service.example/tpns";
-        private static string _dataFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+        private static string _dataFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create);
         public static event Action<string, string> RegistrarUpdated;
 
         // Settings: the account and push server addresses and the folder of the user-settings files.

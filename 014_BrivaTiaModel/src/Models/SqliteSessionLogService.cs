@@ -16,7 +16,7 @@ namespace BrivaTia.Model.Models
         private readonly SQLiteConnection _db;
 
         public SqliteSessionLogService()
-            : this(new SqliteDatabaseInfo(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "SessionLog", new DataVersion(1), ".db3").FullName)
+            : this(new SqliteDatabaseInfo(Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create), "SessionLog", new DataVersion(1), ".db3").FullName)
         {
         }
 
