@@ -17,6 +17,8 @@ namespace AccountManagement.Validators
         
         private bool BeAValidPassword(string password)
         {
+            if (password is null)
+                return false;
             // Symbols fail the first pattern, so e.g. "Abc12345" passes and "Abc1234!" does not.
             Regex alphaNumeric = new Regex("^[a-zA-Z0-9]+$"); // 1 - Alphanumeric only
             Regex hasNumber = new Regex("[0-9]+"); // 2 - At Least One Number
@@ -32,7 +34,7 @@ namespace AccountManagement.Validators
         private bool BeAValidUri(Uri uri) {
             if (uri is null)
                 return false;
-            return Uri.IsWellFormedUriString(uri.AbsoluteUri, UriKind.Absolute);
+            return uri.IsAbsoluteUri && Uri.IsWellFormedUriString(uri.AbsoluteUri, UriKind.Absolute);
         }
     }
 }
