@@ -17,7 +17,7 @@ namespace AccountManagement.Validators
             if (uri == null)
                 return false;
             else
-                return Uri.IsWellFormedUriString(uri.AbsoluteUri, UriKind.Absolute);
+                return uri.IsAbsoluteUri && Uri.IsWellFormedUriString(uri.AbsoluteUri, UriKind.Absolute);
         }
     }
 }
