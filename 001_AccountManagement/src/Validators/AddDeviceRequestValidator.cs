@@ -10,13 +10,18 @@ namespace AccountManagement.Validators {
             
             // Empty identifiers fail NotEmpty first; Must then runs the checksum check, which
             // rejects anything under 22 characters.
+            RuleFor(x => x.Device)
+                .NotNull();
+
             RuleFor(x => x.Device.UId)
                 .NotEmpty()
                 .Must(BeAValidUId)
-                .WithErrorCode("invaliduid_error");
+                .WithErrorCode("invaliduid_error")
+                .When(x => x.Device != null);
 
             RuleFor(x => x.Device.Name)
-                .NotEmpty();
+                .NotEmpty()
+                .When(x => x.Device != null);
         }
 
         /// <summary>

@@ -12,11 +12,16 @@ namespace AccountManagement.Validators
             _checksumService = checksumService;
             // Unlike adding a device, there is no NotEmpty rule, so an empty identifier fails only
             // the checksum check.
+            RuleFor(x => x.Device)
+                .NotNull();
+
             RuleFor(x => x.Device.UId)
-                .Must(BeAValidUId);
+                .Must(BeAValidUId)
+                .When(x => x.Device != null);
 
             RuleFor(x => x.Device.Name)
-                .NotEmpty();
+                .NotEmpty()
+                .When(x => x.Device != null);
         }
 
         private bool BeAValidUId(string uId)
