@@ -185,6 +185,12 @@ namespace AndroidRSC.Activities
                                });
         }
 
+        protected override void OnDestroy()
+        {
+            CertificateRepositoryFactory.CertificateRepository.CertificateStoreUpdated -= CertificateRepositoryOnCertificateStoreUpdated;
+            base.OnDestroy();
+        }
+
         public override void OnBackPressed()
         {
             base.OnBackPressed();
