@@ -72,9 +72,13 @@ namespace AndroidRSC.Adapters
             view.FindViewById<TextView>(Resource.Id.alarmEventPriorityCount).Text = Utilities.PrintableByteArray(logMessage.Data);
 
             _logMessageDetailLink = view.FindViewById<ImageView>(Resource.Id.area_detail_link);
-            // Each time a row is bound, another handler is added. The context must implement
-            // ISessionLogSummaryListener.
-            _logMessageDetailLink.Click += (sender, args) => ((ISessionLogSummaryListener)_context).OnShowSessionLogDetail(logMessage);
+            // The handler is added once per inflated row and reads the bound position from the tag.
+            // The context must implement ISessionLogSummaryListener.
+            if (convertView == null)
+            {
+                _logMessageDetailLink.Click += (sender, args) => ((ISessionLogSummaryListener)_context).OnShowSessionLogDetail(_logMessages[(int)((View)sender).Tag]);
+            }
+            _logMessageDetailLink.Tag = position;
 
             return view;
         }
