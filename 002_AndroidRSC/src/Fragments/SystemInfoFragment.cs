@@ -71,7 +71,7 @@ namespace AndroidRSC.Fragments
                     sendDateTimeButton.Enabled = true;
                 };
                 // The button and its prompt are both hidden unless the panel allows remote users.
-                var sendDateTimeButton_State = _session.Features.PanelFeatures.RemoteUserEnabledByPanel ? ViewStates.Visible : ViewStates.Gone;
+                var sendDateTimeButton_State = _session != null && _session.Features.PanelFeatures.RemoteUserEnabledByPanel ? ViewStates.Visible : ViewStates.Gone;
                 sendDateTimeButton.Visibility = sendDateTimeButton_State;
                 view.FindViewById<TextView>(Resource.Id.SendDateTime_prompt).Visibility = sendDateTimeButton_State;
                 
@@ -94,15 +94,21 @@ namespace AndroidRSC.Fragments
             base.OnResume();
             // Removing first keeps the handler from being attached twice; OnPause removes it
             // again.
-            _session.SystemInfoSummaryChanged -= UpdateSystemInfoSummary;
-            _session.SystemInfoSummaryChanged += UpdateSystemInfoSummary;
-            _session.ExtendSessionTime();
+            if (_session != null)
+            {
+                _session.SystemInfoSummaryChanged -= UpdateSystemInfoSummary;
+                _session.SystemInfoSummaryChanged += UpdateSystemInfoSummary;
+                _session.ExtendSessionTime();
+            }
         }
 
         public override void OnPause()
         {
             base.OnPause();
-            _session.SystemInfoSummaryChanged -= UpdateSystemInfoSummary;
+            if (_session != null)
+            {
+                _session.SystemInfoSummaryChanged -= UpdateSystemInfoSummary;
+            }
         }
 
         private void UpdateSystemInfoSummary()
