@@ -294,7 +294,7 @@ namespace Ixdalin.RSC.CertificatesV0
         {
             return string.Format(
                 "PanelName: {0}, Guid: {1} Address: {2}:{3}, PanelType: {4}, DataLockCode: {5}, RpsPasscode: {6}, EncryptionKey: {7}, StartDate: {8}, ExpieDate: {9}, User: {10}, Account Number: {11}, TempPassCode: {12}, Timeout: {13}",
-                PanelName, CertificateGuid, IpAddress, Port, ProductId, DataLockCode, RpsPasscode, EncryptionKey, StartDate, ExpirationDate, PanelUser, AccountNumber, TempPassCode, Timeout);
+                PanelName, CertificateGuid, IpAddress, Port, ProductId, "****", "****", "****", StartDate, ExpirationDate, PanelUser, AccountNumber, TempPassCode, Timeout);
         }
 
         #region equality
