@@ -65,7 +65,8 @@ namespace Enumerations
 				.GetRuntimeFields()
 				.Where(x => x.IsPublic || x.IsStatic)
 				.Select(info => new { info, instance = Activator.CreateInstance(type) })
-				.Select(e => e.info.GetValue(e.instance));
+				.Select(e => e.info.GetValue(e.instance))
+				.Where(value => value is IEnumeration);
 		}
 
 		/// <summary>
