@@ -18,6 +18,8 @@ namespace Tests
             Assert.Equal(frame, new RijndaelPackageEncryptionService(key).Decrypt(packed));
             var otherKey = key.Reverse().ToArray();
             Assert.NotEqual(frame, new RijndaelPackageEncryptionService(otherKey).Decrypt(packed));
+            var largest = Enumerable.Range(0, ushort.MaxValue - 1).Select(i => (byte)i).ToArray();
+            Assert.Equal(largest, new RijndaelPackageEncryptionService(key).Decrypt(new RijndaelPackageEncryptionService(key).Encrypt(largest)));
         }
 
         [Fact]

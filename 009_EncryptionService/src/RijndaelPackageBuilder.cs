@@ -44,7 +44,7 @@ namespace EncryptionService
             {
                 iv[i] = package[i];
             }
-            var dataLength = Convert.ToInt16(package[16] * 256 + package[17]);
+            var dataLength = unchecked((short)(package[16] * 256 + package[17]));
             int encryptedDataLength = package.Length - 18;
             var data = new byte[encryptedDataLength];
             for (int i = 0; i < encryptedDataLength; i++)

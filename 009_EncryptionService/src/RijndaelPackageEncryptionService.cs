@@ -36,7 +36,7 @@ namespace EncryptionService
             _random.GetBytes(iv);
             var encryptedData = RijndaelEncryption.Encrypt(dataToEncrypt, _key, iv, PaddingMode.PKCS7);
             if (Logger.IsDebugEnabled) Logger.DebugFormat("Data to encrypt: {0}; Result: {1}", Utilities.PrintableByteArray(dataToEncrypt), Utilities.PrintableByteArray(encryptedData));
-            return RijndaelPackageBuilder.Pack(encryptedData, iv, Convert.ToInt16(dataToEncrypt.Length));
+            return RijndaelPackageBuilder.Pack(encryptedData, iv, unchecked((short)dataToEncrypt.Length));
         }
 
         public byte[] Decrypt(byte[] dataToDecrypt)
@@ -54,7 +54,7 @@ namespace EncryptionService
                 Logger.DebugFormat("Result   : {0}", Utilities.PrintableByteArray(decryptedData));
             }
 
-            return Utilities.ExtractBytes(decryptedData, 0, parameters.DataLength);
+            return Utilities.ExtractBytes(decryptedData, 0, (ushort)parameters.DataLength);
         }
 
         public EncryptionTypes EncryptionType => EncryptionTypes.RijndaelPackage;

@@ -8,7 +8,7 @@ namespace EncryptionService
     {
         public byte[] PaddedData { get; private set; }
 
-        public byte[] Data => Utilities.ExtractBytes(PaddedData, 0, DataLength); 
+        public byte[] Data => Utilities.ExtractBytes(PaddedData, 0, (ushort)DataLength); 
 
         public byte[] Iv { get; private set; }
 
