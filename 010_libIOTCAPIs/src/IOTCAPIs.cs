@@ -161,14 +161,20 @@ namespace libIOTCAPIs {
         }
 
         /// <summary>
-        /// The buffer is marshalled as LPStr, which means a null-terminated ANSI copy. Data
-        /// containing a zero character, or characters that do not map to single bytes, will not
-        /// reach native code as-is, so nBufSize and the marshalled length can disagree.
+        /// The buffer is copied byte for byte, one byte per character, into an array of at least
+        /// nBufSize bytes, so the data reaches native code without any code page conversion.
         /// </summary>
         public static int IOTCSessionWrite(int nIOTCSessionID, string cabBuf, int nBufSize, byte nIOTCChannelID) {
-            var __arg1 = cabBuf;
+            var __arg1 = PayloadBytes(cabBuf, nBufSize);
             var __ret = __Internal.IOTCSessionWrite_0(nIOTCSessionID, __arg1, nBufSize, nIOTCChannelID);
             return __ret;
+        }
+
+        private static byte[] PayloadBytes(string cabBuf, int nBufSize) {
+            if (cabBuf == null) return null;
+            var bytes = new byte[Math.Max(cabBuf.Length, nBufSize)];
+            for (int i = 0; i < cabBuf.Length; i++) bytes[i] = (byte)cabBuf[i];
+            return bytes;
         }
 
         public static void IOTCSessionClose(int nIOTCSessionID) {
@@ -279,12 +285,12 @@ namespace libIOTCAPIs {
         }
 
         /// <summary>
-        /// This uses the same LPStr marshalling as IOTCSessionWrite, so binary payloads are subject
-        /// to the same conversion and termination rules. nTimeout is passed through without any
+        /// This uses the same byte-for-byte copy as IOTCSessionWrite, so binary payloads reach
+        /// native code unconverted. nTimeout is passed through without any
         /// range check.
         /// </summary>
         public static int IOTCSessionWriteReliable(int nIOTCSessionID, string cabBuf, int nBufSize, byte nIOTCChannelID, uint nTimeout) {
-            var __arg1 = cabBuf;
+            var __arg1 = PayloadBytes(cabBuf, nBufSize);
             var __ret = __Internal.IOTCSessionWriteReliable_0(nIOTCSessionID, __arg1, nBufSize, nIOTCChannelID, nTimeout);
             return __ret;
         }
@@ -443,7 +449,7 @@ namespace libIOTCAPIs {
             [SuppressUnmanagedCodeSecurity]
             [DllImport("IOTCAPIs", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl,
                 EntryPoint="IOTC_Session_Write")]
-            internal static extern int IOTCSessionWrite_0(int nIOTCSessionID, [MarshalAs(UnmanagedType.LPStr)] string cabBuf, int nBufSize, byte nIOTCChannelID);
+            internal static extern int IOTCSessionWrite_0(int nIOTCSessionID, byte[] cabBuf, int nBufSize, byte nIOTCChannelID);
 
             [SuppressUnmanagedCodeSecurity]
             [DllImport("IOTCAPIs", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl,
@@ -543,7 +549,7 @@ namespace libIOTCAPIs {
             [SuppressUnmanagedCodeSecurity]
             [DllImport("IOTCAPIs", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl,
                 EntryPoint="IOTC_Session_Write_Reliable")]
-            internal static extern int IOTCSessionWriteReliable_0(int nIOTCSessionID, [MarshalAs(UnmanagedType.LPStr)] string cabBuf, int nBufSize, byte nIOTCChannelID, uint nTimeout);
+            internal static extern int IOTCSessionWriteReliable_0(int nIOTCSessionID, byte[] cabBuf, int nBufSize, byte nIOTCChannelID, uint nTimeout);
 
             [SuppressUnmanagedCodeSecurity]
             [DllImport("IOTCAPIs", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl,
