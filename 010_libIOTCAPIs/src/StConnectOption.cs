@@ -90,10 +90,13 @@ namespace libIOTCAPIs
         {
             StConnectOption __dummy;
             NativeToManagedMap.TryRemove(__Instance, out __dummy);
-            // Dispose has no guard against a second call, so calling it twice frees the same block
-            // twice.
+            // Ownership is dropped after the first free, so a second call does not free the block
+            // again.
             if (__ownsNativeInstance)
+            {
                 Marshal.FreeHGlobal(__Instance);
+                __ownsNativeInstance = false;
+            }
         }
     }
 }
