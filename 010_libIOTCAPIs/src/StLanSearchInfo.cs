@@ -70,15 +70,17 @@ namespace libIOTCAPIs
         }
 
         /// <summary>
-        /// Only owning instances free memory. Repeating the call on one of them frees the same
-        /// block twice.
+        /// Only owning instances free memory, and only on the first call.
         /// </summary>
         public virtual void Dispose(bool disposing)
         {
             StLanSearchInfo removed;
             NativeToManagedMap.TryRemove(__Instance, out removed);
             if (__ownsNativeInstance)
+            {
                 Marshal.FreeHGlobal(__Instance);
+                __ownsNativeInstance = false;
+            }
         }
 
         protected int __PointerAdjustment;
