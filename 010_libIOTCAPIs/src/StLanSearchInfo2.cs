@@ -681,7 +681,11 @@ namespace libIOTCAPIs
             // Memory the wrapper did not allocate is left alone, because whoever supplied the
             // pointer is responsible for freeing it.
             if (__ownsNativeInstance)
+            {
                 Marshal.FreeHGlobal(__Instance);
+                __ownsNativeInstance = false;
+                __Instance = IntPtr.Zero;
+            }
         }
     }
 }
