@@ -263,7 +263,7 @@ namespace Mode2Protocol.PanelService.FirmwareDrivers
             if (reply[2] == 0xFD)
             {
                 // authentication failed or something else went wrong
-                throw new ConnectToPanelException("Authentication failed for {0}".Fmt(password) ) { ActionResult = (ActionResults)reply[3] };
+                throw new ConnectToPanelException("Authentication failed") { ActionResult = (ActionResults)reply[3] };
             }
             // The user number is big-endian at [3..4]. For example, 01 2C gives 300.
             return new AuthenticatedUser(password, reply[3] * 256 + reply[4]);
@@ -2026,13 +2026,12 @@ namespace Mode2Protocol.PanelService.FirmwareDrivers
 
         public byte[] BatchRightsAndConfigurationCommand(int startAt = 0)
         {
-            // The same startAt is skipped in both lists, not in their concatenation. A nonzero
-            // startAt therefore drops leading entries from each list, while the count byte
-            // subtracts startAt only once.
+            // startAt counts across the concatenation of both lists, so leading entries are
+            // skipped once and the count byte matches the sub-commands sent.
             var numberOfSubCommands = (byte)(_batchConfigureItemCommands.Count + _batchUserRightsCommands.Count - startAt);
             IEnumerable<byte> batchCommandsList = new byte[] { numberOfSubCommands };
             batchCommandsList = batchCommandsList.Concat(GetBatchCoammnds(_batchConfigureItemCommands, startAt));
-            batchCommandsList = batchCommandsList.Concat(GetBatchCoammnds(_batchUserRightsCommands, startAt));
+            batchCommandsList = batchCommandsList.Concat(GetBatchCoammnds(_batchUserRightsCommands, Math.Max(0, startAt - _batchConfigureItemCommands.Count)));
             return GenerateCommand(batchCommandsList.ToArray(), 0x03);
         }
 
