@@ -16,8 +16,8 @@ namespace Mode2Protocol.PanelService.Model
 
         public override string ToString()
         {
-            // The text includes UserName and Password in full.
-            return string.Format("Id: {0}, UseHttps: {1}, UsePanelIpAddress: {2}, CameraUri: {3}, Port: {4}, UserName: {5}, Password: {6}, PanelAddress: {7}", Id,UseHttps,UsePanelIpAddress,CameraUri,Port,UserName,Password,PanelAddress);
+            // The text includes UserName in full; Password is masked.
+            return string.Format("Id: {0}, UseHttps: {1}, UsePanelIpAddress: {2}, CameraUri: {3}, Port: {4}, UserName: {5}, Password: {6}, PanelAddress: {7}", Id,UseHttps,UsePanelIpAddress,CameraUri,Port,UserName,"****",PanelAddress);
         }
     }
 }
