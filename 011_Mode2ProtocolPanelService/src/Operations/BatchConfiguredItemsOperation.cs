@@ -33,7 +33,7 @@ namespace Mode2Protocol.PanelService.Operations {
 
       // A reply may hold fewer lists than expected, so the next request starts at the count
       // already received, e.g. after 2 lists the next command asks from index 2. If a reply
-      // decodes to no lists, this loop never ends.
+      // decodes to no lists, the operation fails rather than repeating the request.
       while (configuredItems.Count < expectedCount) {
         var nextCommand = FirmwareDriver.BatchConfiguredItemsCommand(configuredItems.Count);
         reply = Connection.SendAndReceive(nextCommand, SessionLogDescription);
@@ -50,7 +50,11 @@ namespace Mode2Protocol.PanelService.Operations {
           );
         }
 
-        configuredItems.AddRange(FirmwareDriver.DecodeBatchConfiguredItemsCommand(reply));
+        var moreItems = FirmwareDriver.DecodeBatchConfiguredItemsCommand(reply);
+        if (moreItems.Count == 0) {
+          throw new Exceptions.InvalidDataException("{0} reply held no configured item lists".Fmt(SessionLogDescription));
+        }
+        configuredItems.AddRange(moreItems);
       }
       // List order is fixed: 0 areas, 1 outputs, 2 points, 3 doors.
       var batchConfiguredItems = new BatchConfiguredItemsReply {
