@@ -78,8 +78,8 @@ namespace Mode2Protocol.PanelService.Operations
         );
       }
 
-      // Indexing ReadEvents throws KeyNotFoundException if the panel did not report that right.
-      Logger.Info($"BatchMultiPanelInfo Reply decode, PanelTime:{_batchRequestMultiPanelInfoReply.PanelTime}, HistoryActionRights:{_batchRequestMultiPanelInfoReply.ActionRights[PanelActions.ReadEvents].IsAuthorized}");
+      // ReadEvents is logged as not reported if the panel did not report that right.
+      Logger.Info($"BatchMultiPanelInfo Reply decode, PanelTime:{_batchRequestMultiPanelInfoReply.PanelTime}, HistoryActionRights:{(_panelActionRightsDic.ContainsKey(PanelActions.ReadEvents) ? _panelActionRightsDic[PanelActions.ReadEvents].IsAuthorized.ToString() : "not reported")}");
 
       return _batchRequestMultiPanelInfoReply;
     }
