@@ -45,7 +45,7 @@ namespace Mode2Protocol.PanelService.Operations
     {
       byte[] getCommand = FirmwareDriver.BatchRightsAndConfigurationCommand(0);
       // Byte 3 of the first command is taken as the number of lists the panel must return in
-      // total; DecodeReply keeps requesting until it has exactly this many.
+      // total; DecodeReply keeps requesting until it has at least this many.
       _commandCount = getCommand[3];
       return getCommand;
     }
@@ -54,9 +54,9 @@ namespace Mode2Protocol.PanelService.Operations
     {
       List<List<int>> replies = FirmwareDriver.DecodeBatchRightsAndConfigurationCommand(reply);
       // Each follow-up request asks to start at replies.Count, so lists already decoded are not
-      // fetched again. The loop has no retry limit: a reply that decodes to no lists repeats the
-      // same request, and one that overshoots the count never makes Count equal it.
-      while (replies.Count != _commandCount)
+      // fetched again. The loop stops once the count is reached or passed; a reply that decodes
+      // to no lists fails the operation.
+      while (replies.Count < _commandCount)
       {
         Logger.Info(
           SsiExtensionMethods.Fmt("DecodeReply, replies.Count: {0}; _commandCount: {1}", replies.Count, _commandCount));
@@ -73,7 +73,12 @@ namespace Mode2Protocol.PanelService.Operations
         {
           SessionLog.LogReply(reply, SessionLogDescription + SsiExtensionMethods.Fmt(" Reply ({0})", (PanelResponseTypes) reply[2]));
         }
-        replies.AddRange(FirmwareDriver.DecodeBatchRightsAndConfigurationCommand(reply));
+        List<List<int>> moreReplies = FirmwareDriver.DecodeBatchRightsAndConfigurationCommand(reply);
+        if (moreReplies.Count == 0)
+        {
+          throw new Exceptions.InvalidDataException(SessionLogDescription + " reply held no lists");
+        }
+        replies.AddRange(moreReplies);
       }
 
       // These positions assume the layout without doors; indexes 12 and 13 are taken out of order
