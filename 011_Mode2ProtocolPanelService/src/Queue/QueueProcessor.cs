@@ -79,7 +79,8 @@ namespace Mode2Protocol.PanelService.Queue
                 throw new Exception("Can't Enable an already Enabled QueueProcessor");
 
             Enabled = true;
-            _task = Task.Run(ProcessMessages, _cancellationTokenSource.Token);
+            if (_task == null)
+                _task = Task.Run(ProcessMessages, _cancellationTokenSource.Token);
             Start();
         }
 
@@ -94,6 +95,7 @@ namespace Mode2Protocol.PanelService.Queue
             // Moving the heartbeat deadline forward stops a heartbeat being queued at once after a
             // restart.
             _timeToSendHeartBeat = DateTime.Now + _heartBeatInterval;
+            _stopRequested = false;
             _running = true;
             IsRunning = true;
         }
@@ -221,7 +223,7 @@ namespace Mode2Protocol.PanelService.Queue
                     {
                         Logger.Info("ConfigurationChanged", ex);
                         // A configuration change also clears Enabled, so Start becomes a no-op,
-                        // and Enable can start a second worker task on this instance.
+                        // and Enable must be called again; it reuses the existing worker task.
                         _stopRequested = true;
                         _running = false;
                         Enabled = false;
