@@ -39,7 +39,10 @@ namespace Mode2Protocol.PanelService.Queue
         {
             get
             {
-                return new ReadOnlyCollection<ScheduledOperation>(new List<ScheduledOperation>(_scheduleDictionary.Values));
+                lock (_locker)
+                {
+                    return new ReadOnlyCollection<ScheduledOperation>(new List<ScheduledOperation>(_scheduleDictionary.Values));
+                }
             }
         }
 
@@ -55,23 +58,22 @@ namespace Mode2Protocol.PanelService.Queue
 
             if (_isDisposing) return;
 
-            // These checks read the dictionary outside the lock, while the schedule thread may be
-            // changing it.
-            if (_scheduleDictionary.ContainsKey(operation.GetHashCode()))
-            {
-                valForRestore = _scheduleDictionary[operation.GetHashCode()].MillisecondsBetweenRun;
-                Remove(operation);
-            }
-
-            if (sendCount > 0)
-            {
-                valCountEnabled = true;
-            }
-            if (Logger.IsDebugEnabled)
-                Logger.InfoFormat("Scheduling Operation {0} for every {1} ms, SendCount={2}", operation, intervalInMilliseconds, sendCount);
-
             lock (_locker)
             {
+                // These checks read the dictionary under the same lock as the add below.
+                if (_scheduleDictionary.ContainsKey(operation.GetHashCode()))
+                {
+                    valForRestore = _scheduleDictionary[operation.GetHashCode()].MillisecondsBetweenRun;
+                    Remove(operation);
+                }
+
+                if (sendCount > 0)
+                {
+                    valCountEnabled = true;
+                }
+                if (Logger.IsDebugEnabled)
+                    Logger.InfoFormat("Scheduling Operation {0} for every {1} ms, SendCount={2}", operation, intervalInMilliseconds, sendCount);
+
                 _scheduleDictionary.Add(operation.GetHashCode(), new ScheduledOperation(operation, intervalInMilliseconds, valCountEnabled, sendCount, valForRestore));
             }
         }
