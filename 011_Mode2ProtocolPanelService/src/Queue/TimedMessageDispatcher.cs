@@ -38,7 +38,10 @@ namespace Mode2Protocol.PanelService.Queue
         {
             get
             {
-                return new ReadOnlyCollection<ScheduledOperation>(new List<ScheduledOperation>(_MessageDispatcherDictionary.Values));
+                lock (_locker)
+                {
+                    return new ReadOnlyCollection<ScheduledOperation>(new List<ScheduledOperation>(_MessageDispatcherDictionary.Values));
+                }
             }
         }
 
@@ -48,9 +51,12 @@ namespace Mode2Protocol.PanelService.Queue
 
             if (_isDisposing) return;
 
-            if (_MessageDispatcherDictionary.ContainsKey(operation.GetHashCode()))
+            lock (_locker)
             {
-                Remove(operation);
+                if (_MessageDispatcherDictionary.ContainsKey(operation.GetHashCode()))
+                {
+                    Remove(operation);
+                }
             }
 
             if (sendCount > 0)
@@ -64,7 +70,7 @@ namespace Mode2Protocol.PanelService.Queue
             {
                 // The restore interval is always zero, so counted entries end once their count is
                 // used up.
-                _MessageDispatcherDictionary.Add(operation.GetHashCode(), new ScheduledOperation(operation, intervalInMilliseconds, valCountEnabled, sendCount, 0));
+                _MessageDispatcherDictionary[operation.GetHashCode()] = new ScheduledOperation(operation, intervalInMilliseconds, valCountEnabled, sendCount, 0);
             }
         }
 
