@@ -2292,9 +2292,9 @@ namespace Mode2Protocol.PanelService
         public BatchUserRights RequestBatchUserRights()
         {
             IOperation operation = new BatchUserRightsOperation(_connection, _firmwareDriver, _sessionLog);
-            // Calls Execute directly instead of going through MakeSynchronousCall, so the queue
-            // processor is not paused and there is no timeout.
-            BatchUserRightsReply reply = operation.Execute() as BatchUserRightsReply;
+            // Goes through MakeSynchronousCall, so the queue processor is paused and the call has
+            // a timeout.
+            BatchUserRightsReply reply = MakeSynchronousCall(operation) as BatchUserRightsReply;
             if (reply != null && reply.ReplyType == PanelReplyTypes.BatchUserRights)
             {
                 BatchUserRights rights = new BatchUserRights()
@@ -2451,9 +2451,9 @@ namespace Mode2Protocol.PanelService
                 configuredAreaList.AddRange(reply.IdList);
             }
 
-            // Name and CRC work is started on a background task, so the id list is returned before
-            // _configuredAreaNames has been rebuilt.
-            Task.Run(() => RequestConfigAreasMetadataSynchronous(configuredAreaList));
+            // Name and CRC work is done on the calling thread, so _configuredAreaNames has been
+            // rebuilt before the id list is returned.
+            RequestConfigAreasMetadataSynchronous(configuredAreaList);
 
             return configuredAreaList;
         }
@@ -2591,7 +2591,7 @@ namespace Mode2Protocol.PanelService
                 configuredDoorsList.AddRange(reply.IdList);
             }
 
-            Task.Run(() => RequestConfigDoorsMetadataSynchronous(configuredDoorsList));
+            RequestConfigDoorsMetadataSynchronous(configuredDoorsList);
 
             return configuredDoorsList;
         }
@@ -2661,7 +2661,7 @@ namespace Mode2Protocol.PanelService
                 configuredOutputsList.AddRange(reply.IdList);
             }
 
-            Task.Run(() => RequestConfigOutputsMetadataSynchronous(configuredOutputsList));
+            RequestConfigOutputsMetadataSynchronous(configuredOutputsList);
 
             return configuredOutputsList;
         }
@@ -2732,7 +2732,7 @@ namespace Mode2Protocol.PanelService
 
             // Area keys are passed in reverse order. The point-in-area requests depend on the area
             // list, so areas must be loaded before points.
-            Task.Run(() => RequestConfigPointsMetadataSynchronous(_configuredAreaNames.Keys.Reverse().ToList(), configuredPointsList));
+            RequestConfigPointsMetadataSynchronous(_configuredAreaNames.Keys.Reverse().ToList(), configuredPointsList);
 
             return configuredPointsList;
         }
