@@ -130,7 +130,11 @@ namespace libRDTAPIs{
             // constructor.
             NativeToManagedMap.TryRemove(__Instance, out __dummy);
             if (__ownsNativeInstance)
+            {
                 Marshal.FreeHGlobal(__Instance);
+                __ownsNativeInstance = false;
+                __Instance = global::System.IntPtr.Zero;
+            }
         }
     }
 }
