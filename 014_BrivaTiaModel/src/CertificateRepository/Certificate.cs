@@ -213,7 +213,7 @@ namespace BrivaTia.Model.CertificateRepository
         public override string ToString()
         {
             return string.Format("Id: {0}, PanelName: {1}, StartDate: {2}, ExpirationDate: {3}, PanelType: {4}, DataLockCode: {5}, RpsPasscode: {6}, UserPasscode: {7} EncryptionKey: {8}, Address: {9}:{10}, Timeout: {11}",
-                Id, PanelName, StartDate, ExpirationDate, PanelType, DataLockCode, RpsPasscode, UserPasscode, EncryptionKey, IpAddress, Port, Timeout);
+                Id, PanelName, StartDate, ExpirationDate, PanelType, "***", "***", "***", "***", IpAddress, Port, Timeout);
         }
     }
 }
