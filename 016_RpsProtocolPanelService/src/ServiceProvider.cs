@@ -1706,9 +1706,10 @@ namespace RpsProtocol.PanelService
             }
 
             IPanelReply reply;
+            Task<IPanelReply> task = null;
             try
             {
-                var task = Task<IPanelReply>.Factory.StartNew(operation.Execute);
+                task = Task<IPanelReply>.Factory.StartNew(operation.Execute);
                 // The wait is the connection timeout plus a 5000 ms margin; with a 10000 ms
                 // timeout it gives up after 15000 ms. A false result from Task.Wait does not stop
                 // the operation; it is left running while this method goes on.
@@ -1740,7 +1741,15 @@ namespace RpsProtocol.PanelService
                 {
                     Logger.DebugFormat("MakeSynchronousCall({0}). Waiting for QueueProcessor to restart.", operation);
                 }
-                _queueProcessor.Start();
+                if (task != null && !task.IsCompleted)
+                {
+                    var queueProcessor = _queueProcessor;
+                    task.ContinueWith(t => queueProcessor.Start());
+                }
+                else
+                {
+                    _queueProcessor.Start();
+                }
                 if (Logger.IsDebugEnabled)
                 {
                     Logger.DebugFormat("QueueProcessor restarted.");
