@@ -55,7 +55,7 @@ namespace AccountManagement
         public override string ToString()
         {
             return
-                $"Id: {Id}, UId: {UId}, Name: {Name}, Mode2Password: {Mode2Password}, ProductId: {ProductId}, {nameof(UserAuthenticatedByPanel)} {UserAuthenticatedByPanel}";
+                $"Id: {Id}, UId: {UId}, Name: {Name}, Mode2Password: ****, ProductId: {ProductId}, {nameof(UserAuthenticatedByPanel)} {UserAuthenticatedByPanel}";
         }
     }
 }
