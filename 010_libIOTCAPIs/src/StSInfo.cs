@@ -77,7 +77,7 @@ namespace libIOTCAPIs
         }
 
         /// <summary>
-        /// Calling this twice on an owning instance frees the block twice. A non-owning instance
+        /// An owning instance frees its block on the first call only. A non-owning instance
         /// only removes its map entry, and it has none.
         /// </summary>
         public virtual void Dispose(bool disposing)
@@ -85,7 +85,10 @@ namespace libIOTCAPIs
             StSInfo removed;
             NativeToManagedMap.TryRemove(__Instance, out removed);
             if (__ownsNativeInstance)
+            {
                 Marshal.FreeHGlobal(__Instance);
+                __ownsNativeInstance = false;
+            }
         }
 
         protected int __PointerAdjustment;

@@ -83,8 +83,7 @@ namespace libIOTCAPIs
         }
 
         /// <summary>
-        /// Dispose does nothing to stop a second call, and a second call on an owning instance
-        /// frees the same block again, so call it once only. Wrapped instances are only
+        /// An owning instance frees its block on the first call only. Wrapped instances are only
         /// unregistered.
         /// </summary>
         public virtual void Dispose(bool disposing)
@@ -92,7 +91,10 @@ namespace libIOTCAPIs
             StSInfoEx removed;
             NativeToManagedMap.TryRemove(__Instance, out removed);
             if (__ownsNativeInstance)
+            {
                 Marshal.FreeHGlobal(__Instance);
+                __ownsNativeInstance = false;
+            }
         }
 
         protected int __PointerAdjustment;

@@ -121,7 +121,10 @@ namespace libIOTCAPIs
             // TryRemove simply returns false.
             NativeToManagedMap.TryRemove(__Instance, out __dummy);
             if (__ownsNativeInstance)
+            {
                 Marshal.FreeHGlobal(__Instance);
+                __ownsNativeInstance = false;
+            }
         }
     }
 }
