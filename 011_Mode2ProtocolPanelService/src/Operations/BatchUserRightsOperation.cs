@@ -47,8 +47,9 @@ namespace Mode2Protocol.PanelService.Operations
     public override IPanelReply DecodeReply(byte[] reply)
     {
       List<List<int>> replies = FirmwareDriver.DecodeBatchUserRightsCommand(reply);
-      // As many lists as sub-commands were sent.
-      while (replies.Count != _commandCount)
+      // As many lists as sub-commands were sent; a reply that decodes to no lists fails the
+      // operation.
+      while (replies.Count < _commandCount)
       {
         // The start index is the number of lists already held, so each request continues where the
         // last reply stopped.
@@ -65,7 +66,12 @@ namespace Mode2Protocol.PanelService.Operations
         {
           SessionLog.LogReply(reply, SessionLogDescription + SsiExtensionMethods.Fmt(" Reply ({0})", (PanelResponseTypes) reply[2]));
         }
-        replies.AddRange(FirmwareDriver.DecodeBatchUserRightsCommand(reply));
+        List<List<int>> moreReplies = FirmwareDriver.DecodeBatchUserRightsCommand(reply);
+        if (moreReplies.Count == 0)
+        {
+          throw new Exceptions.InvalidDataException(SessionLogDescription + " reply held no lists");
+        }
+        replies.AddRange(moreReplies);
       }
       // Lists 0 to 5 are the area rights and output control, in the driver's order; door rights
       // follow the point rights at 12 to 14.
