@@ -85,6 +85,7 @@ namespace RpsProtocol.PanelService.Queue
             // immediately finding it already expired.
             if (!Enabled) return;
             _timeToSendHeartBeat = DateTime.Now.Add(_heartBeatInterval);
+            _stopRequested = false;
             _running = true;
             IsRunning = true;
         }
