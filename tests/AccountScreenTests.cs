@@ -5,6 +5,8 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using AccountManagement;
+using AndroidRSC.Certificates;
+using BrivaTia.Model.CertificateRepository;
 using Android.Host;
 using AndroidRSC.Activities;
 using BrivaTia.Model.AutoMapping;
@@ -226,6 +228,23 @@ namespace Tests
             Assert.Contains("2 rows", screen);
             Assert.Contains("\"AMAX Demo Panel\"", screen);
             Assert.Contains("[deviceName] \"Shop\"", Run(phone, "pick deviceListScreenDevices 1"));
+        }
+
+        [Fact]
+        public void ConnectionListFollowsTheStoreAndKeepsTheChosenConnection()
+        {
+            var repository = CertificateRepositoryFactory.CertificateRepository;
+            ConnectInfoV2 Record(string name) => new ConnectInfoV2 { PanelName = name, StartDate = DateTime.Now.AddDays(-1), ExpirationDate = DateTime.Now.AddDays(30) };
+            var office = repository.Add(Record("Office"));
+            var store = repository.Add(Record("Store"));
+            var phone = LogIn("demo", "demo");
+            Assert.Contains("2 rows", Run(phone, "start ConnectionManagementActivity"));
+
+            repository.Remove(repository.Retrieve(office));
+            Assert.Contains("1 rows", Run(phone, "screen"));
+            Run(phone, "pick scrnRemoteDevices 0");
+            Assert.Equal(store, CertificateRepositoryFactory.GetLastSelectedCertificateId());
+            repository.Remove(repository.Retrieve(store));
         }
 
         [Fact]
