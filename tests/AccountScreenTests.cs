@@ -19,7 +19,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The app's account-side screens (002) through the phone host's lines, begun behind the licence
+    /// The app's account-side screens (AndroidRSC) through the phone host's lines, begun behind the licence
     /// check on a login screen made without its constructor, against the account and push stand-in.
     /// </summary>
     [Collection("AccountManagerFactory")]

@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The app (002) on the Android stand-in: the launcher stops at LoginActivity's licence check,
+    /// The app (AndroidRSC) on the Android stand-in: the launcher stops at LoginActivity's licence check,
     /// and a login screen made without its constructor (behind the check) shows the stored user,
     /// here the demo user.
     /// </summary>

@@ -13,7 +13,7 @@ namespace Tests
 {
     public class DemoProviderTests
     {
-        // As 012's ServiceFactory makes it for DemoPanel (5000, 8000, 250, 500), with shorter times.
+        // As PanelServiceFactory's ServiceFactory makes it for DemoPanel (5000, 8000, 250, 500), with shorter times.
         const int DoorCycleMs = 300, ArmDelayMs = 300;
 
         static IPanelServiceProvider Demo()

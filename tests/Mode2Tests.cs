@@ -24,7 +24,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// 011's ServiceProvider as the app joins it: a Device of the account, the peer-to-peer link to
+    /// Mode2ProtocolPanelService's ServiceProvider as the app joins it: a Device of the account, the peer-to-peer link to
     /// the stand-in panel (UId mapped to its loopback port), Diffie-Hellman over the device's Mode2
     /// password, then the user's passcode.
     /// </summary>

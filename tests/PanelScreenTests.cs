@@ -16,7 +16,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The app's panel screens (002) as a user drives them through the phone host's lines, begun
+    /// The app's panel screens (AndroidRSC) as a user drives them through the phone host's lines, begun
     /// behind the licence check: the demo panel (demo/demo), and the stand-in Mode2 panel reached
     /// over the peer-to-peer stand-in for a real account on the account stand-in.
     /// </summary>

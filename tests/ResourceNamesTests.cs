@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// Every resource the app (002) names, by Resource.Kind.name or by a name it builds at run time,
+	/// Every resource the app (AndroidRSC) names, by Resource.Kind.name or by a name it builds at run time,
 	/// exists in its Resource class and in its resource files.
 	/// </summary>
 	public class ResourceNamesTests
@@ -21,10 +21,10 @@ namespace Tests
 		{
 			for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
 			{
-				var app = Path.Combine(dir.FullName, "002_AndroidRSC");
+				var app = Path.Combine(dir.FullName, "AndroidRSC");
 				if (Directory.Exists(Path.Combine(app, "src"))) return app;
 			}
-			throw new DirectoryNotFoundException("002_AndroidRSC not found above " + AppContext.BaseDirectory);
+			throw new DirectoryNotFoundException("AndroidRSC not found above " + AppContext.BaseDirectory);
 		}
 
 		private static IEnumerable<string> Sources() =>

@@ -18,7 +18,7 @@ namespace Tests
 {
     public class SessionTests
     {
-        // As 012's ConnectService builds it for the demo panel, with short demo latencies.
+        // As PanelServiceFactory's ConnectService builds it for the demo panel, with short demo latencies.
         static Session Make(RemoteControlDemo.PanelService.ServiceProvider provider, TimeSpan idle)
         {
             return new Session(ProductIds.DemoPanel, provider, "111111", new List<int> { 1 }, idle,

@@ -26,7 +26,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// 011's provider over each transport of 006 as ServiceFactory.GetConnectionProvider builds it
+    /// Mode2ProtocolPanelService's provider over each transport of ConnectionProvider as ServiceFactory.GetConnectionProvider builds it
     /// from a certificate record, against the stand-in panel's TLS and UDP ports and the Wyless and
     /// cloud relays; the provider is joined to the account's Device as the app joins it.
     /// </summary>

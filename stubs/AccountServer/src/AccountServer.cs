@@ -1,4 +1,4 @@
-// Stand-in for the account service and the push notification service that 001's RestService and PushRestService talk to.
+// Stand-in for the account service and the push notification service that AccountManagement's RestService and PushRestService talk to.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -253,7 +253,7 @@ namespace Mode2Panel
                 return Reply((byte)(user.Number >> 8), (byte)user.Number);
             }
 
-            /// <summary>Every format of each command this stand-in answers, placed as 003's catalogue says.</summary>
+            /// <summary>Every format of each command this stand-in answers, placed as IxdalinFeatureBits' catalogue says.</summary>
             private static byte[] FeatureBits()
             {
                 var bits = new byte[32];
