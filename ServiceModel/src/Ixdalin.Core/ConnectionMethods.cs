@@ -20,7 +20,8 @@ namespace Ixdalin.Core.Enumerations
         /// </summary>
         IntrusionCloud = 2,
 
-        // Names the certificate code (IxdalinRSCCertificatesV0, IxdalinRSCSecurityCertificates, BrivaTiaModel) uses for the same three routes.
+        // Names the certificate code (IxdalinRSCCertificatesV0, IxdalinRSCSecurityCertificates,
+        // BrivaTiaModel) uses for the same three routes.
         DIRECT = Network,
         Local = Network,
         WYLESS = Wyless,
