@@ -16,6 +16,7 @@ namespace Tests
 
             Assert.False(packed.Skip(packed.Length - frame.Length).SequenceEqual(frame));
             Assert.Equal(frame, new RijndaelPackageEncryptionService(key).Decrypt(packed));
+            Assert.Equal(packed, RijndaelPackageBuilder.Pack(RijndaelPackageBuilder.Unpack(packed)));
             var otherKey = key.Reverse().ToArray();
             Assert.NotEqual(frame, new RijndaelPackageEncryptionService(otherKey).Decrypt(packed));
             var largest = Enumerable.Range(0, ushort.MaxValue - 1).Select(i => (byte)i).ToArray();

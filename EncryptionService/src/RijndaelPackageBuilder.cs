@@ -6,7 +6,7 @@ namespace EncryptionService
     {
         public static byte[] Pack(RijndaelPackageParameters parameters)
         {
-            return Pack(parameters.Data, parameters.Iv, parameters.DataLength);
+            return Pack(parameters.PaddedData, parameters.Iv, parameters.DataLength);
         }
 
         /// <summary>
