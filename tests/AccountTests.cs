@@ -186,6 +186,12 @@ namespace Tests
             Assert.Equal(uid2 + "0", _server.Read(s => s.Accounts[Email].Devices.Single().UId));
             Assert.Null(manager.RetrieveDeviceByUId(uid));
             Assert.Equal(1, manager.GetDeviceCount());
+
+            // A restarted server knows no session: its refusal keeps the cached devices.
+            _server.Dispose();
+            using var restarted = new AccountServer.Server(_server.Port);
+            var refused = await Assert.ThrowsAsync<AccountManagementException>(() => manager.RefreshDevicesAsync());
+            Assert.Equal((ResponseCodes.NoAuthority, 1), (refused.ResponseCode, manager.GetDeviceCount()));
         }
 
         [Fact]

@@ -232,6 +232,12 @@ namespace AccountManagement
             try
             {
                 var response = await _restService.ExecuteAsync<DeviceListResponse>(new GetUserDevicesRequest());
+                if (response.TutkResponseCode.IsError)
+                {
+                    var statusCode = DeviceResponseMapper.Map(response.TutkResponseCode.ResponseCode);
+                    Logger.Info($"Get Devices Failed: Code:, {statusCode} - {response.Message}");
+                    throw new AccountManagementException(statusCode, response.Message);
+                }
                 Logger.Info($"Refreshing user devices; count = {response.Result.Count}");
                 await UpdateCachedDevices(response);
 
