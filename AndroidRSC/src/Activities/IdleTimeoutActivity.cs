@@ -90,12 +90,12 @@ namespace AndroidRSC.Activities
         /// </summary>
         public override void OnBackPressed()
         {
-            base.OnBackPressed();
             var mobileUser = _accountManager.GetMobileUser();
             mobileUser.IdleTimeoutMinutes = _radioGroup.CheckedRadioButtonId;
             _accountManager.UpdateMobileUser(mobileUser);
 
             SetResult(Result.Ok);
+            base.OnBackPressed();
 
             Finish();
         }
