@@ -320,28 +320,27 @@ namespace AndroidRSC.Fragments
             }
 
 
-            _zoneStatuses.Clear();
-
-            switch (_session.ZoneFilter)
-            {
-                case ZoneFilters.All:
-                    _zoneStatuses.AddRange(zones);
-                    break;
-                case ZoneFilters.Normal:
-                    // Normal means Restore only, and every other logical state counts as Abnormal.
-                    _zoneStatuses.AddRange(zones.Where(o => o.LogicalStates == ServiceModel.Enumerations.PointLogicalStates.Restore));
-
-                    break;
-                case ZoneFilters.Abnormal:
-                    _zoneStatuses.AddRange(zones.Where(o => o.LogicalStates != ServiceModel.Enumerations.PointLogicalStates.Restore));
-
-                    break;
-            }
-
-            // The list changes on the calling thread before NotifyDataSetChanged runs on the UI
-            // thread.
+            // The adapter's list changes on the UI thread, together with NotifyDataSetChanged.
             _activity.RunOnUiThread(() =>
                 {
+                    _zoneStatuses.Clear();
+
+                    switch (_session.ZoneFilter)
+                    {
+                        case ZoneFilters.All:
+                            _zoneStatuses.AddRange(zones);
+                            break;
+                        case ZoneFilters.Normal:
+                            // Normal means Restore only, and every other logical state counts as Abnormal.
+                            _zoneStatuses.AddRange(zones.Where(o => o.LogicalStates == ServiceModel.Enumerations.PointLogicalStates.Restore));
+
+                            break;
+                        case ZoneFilters.Abnormal:
+                            _zoneStatuses.AddRange(zones.Where(o => o.LogicalStates != ServiceModel.Enumerations.PointLogicalStates.Restore));
+
+                            break;
+                    }
+
                     _noPointsTextView.Visibility = _zoneStatuses.Any() ? ViewStates.Gone : ViewStates.Visible;
 
                     _adapter.NotifyDataSetChanged();
