@@ -73,8 +73,19 @@ namespace AndroidRSC.Activities
             }
 
             // Every registrar change is shown to the user as an alert on the UI thread.
-            AccountManagement.AccountManagerFactory.RegistrarUpdated += (oldValue, newValue) => RunOnUiThread(() => DialogHelpers.ShowAlert(this, "Warning",
-                $"Registrar changed from {oldValue} to {newValue}", GetString(Resource.String.Ok))); ;
+            AccountManagement.AccountManagerFactory.RegistrarUpdated += OnRegistrarUpdated;
+        }
+
+        private void OnRegistrarUpdated(string oldValue, string newValue) => RunOnUiThread(() => DialogHelpers.ShowAlert(this, "Warning",
+                $"Registrar changed from {oldValue} to {newValue}", GetString(Resource.String.Ok)));
+
+        /// <summary>
+        /// The registrar event is static, so each instance leaves it when destroyed.
+        /// </summary>
+        protected override void OnDestroy()
+        {
+            AccountManagement.AccountManagerFactory.RegistrarUpdated -= OnRegistrarUpdated;
+            base.OnDestroy();
         }
 
         /// <summary>
