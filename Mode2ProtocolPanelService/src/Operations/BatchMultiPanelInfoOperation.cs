@@ -84,13 +84,13 @@ namespace Mode2Protocol.PanelService.Operations
         
         _batchRequestMultiPanelInfoReply.panelProductIDandVerInfo = FirmwareDriver.DecodeRequestProductIDandVersionInfoReply(_replies[replyIndex++]);
         _batchRequestMultiPanelInfoReply.moduleUidInfo = FirmwareDriver.RequestReadBigDataReply(_replies[replyIndex++]);
-        Logger.Info($"DecodeRequestProductIDandVersionInfoReply, PanelTime:{_batchRequestMultiPanelInfoReply.PanelTime}, HistoryActionRights:{_batchRequestMultiPanelInfoReply.ActionRights[PanelActions.ReadEvents].IsAuthorized}, pid:{BitConverter.ToString(_batchRequestMultiPanelInfoReply.panelProductIDandVerInfo.product_id)}, ver:{_batchRequestMultiPanelInfoReply.panelProductIDandVerInfo.version_str}, uid1:{_batchRequestMultiPanelInfoReply.moduleUidInfo.sModule1UID}, uid2:{_batchRequestMultiPanelInfoReply.moduleUidInfo.sModule2UID}");
+        Logger.Info($"DecodeRequestProductIDandVersionInfoReply, PanelTime:{_batchRequestMultiPanelInfoReply.PanelTime}, HistoryActionRights:{_batchRequestMultiPanelInfoReply.ActionRights.GetValueOrDefault(PanelActions.ReadEvents)?.IsAuthorized}, pid:{BitConverter.ToString(_batchRequestMultiPanelInfoReply.panelProductIDandVerInfo.product_id)}, ver:{_batchRequestMultiPanelInfoReply.panelProductIDandVerInfo.version_str}, uid1:{_batchRequestMultiPanelInfoReply.moduleUidInfo.sModule1UID}, uid2:{_batchRequestMultiPanelInfoReply.moduleUidInfo.sModule2UID}");
     }
     else 
     {
-        // Module details are not decoded on this path. Both log lines index ReadEvents, which the
-        // driver requests with the other rights.
-        Logger.Info($"DecodeRequestProductIDandVersionInfoReply, PanelTime:{_batchRequestMultiPanelInfoReply.PanelTime}, HistoryActionRights:{_batchRequestMultiPanelInfoReply.ActionRights[PanelActions.ReadEvents].IsAuthorized}, uid1:{_batchRequestMultiPanelInfoReply.moduleUidInfo?.sModule1UID}, uid2:{_batchRequestMultiPanelInfoReply.moduleUidInfo?.sModule2UID}");
+        // Module details are not decoded on this path. Both log lines look ReadEvents up, which the
+        // driver requests with the other rights; a reply without it logs an empty value.
+        Logger.Info($"DecodeRequestProductIDandVersionInfoReply, PanelTime:{_batchRequestMultiPanelInfoReply.PanelTime}, HistoryActionRights:{_batchRequestMultiPanelInfoReply.ActionRights.GetValueOrDefault(PanelActions.ReadEvents)?.IsAuthorized}, uid1:{_batchRequestMultiPanelInfoReply.moduleUidInfo?.sModule1UID}, uid2:{_batchRequestMultiPanelInfoReply.moduleUidInfo?.sModule2UID}");
     }
 
       return _batchRequestMultiPanelInfoReply;
